@@ -1,5 +1,4 @@
 using UnityEngine;
-using P31RestKit;
 
 /// <summary>
 /// Saved-game list that greys the load button when the selected entry carries no elemData2.

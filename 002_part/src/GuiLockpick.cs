@@ -280,7 +280,7 @@ public class GuiLockpick : SimpleGUIElement
 	
 	protected void updateLockpicking()
 	{
-		if(InputHandler.inputMode == InputHandler.InputMode.MOUSE)
+		if(InputHandler.inputMode == InputHandler.InputMode.MOUSE_AND_KEY)
 		{
 			updateLockpickingMouseAndKey();
 			return;

@@ -15,7 +15,7 @@ public class InputHandler {
 	
 	public enum ControllerInput
 	{
-		None,
+		NONE,
 		
 		LStickX,
 		LStickY,

@@ -1,7 +1,4 @@
-using BgEngBase;
 using UnityEngine;
-using Gold;
-using GAF.Core;
 
 public class LogoInit : MonoBehaviour
 {

@@ -380,7 +380,7 @@ public class SimpleGUIContainer : SimpleGUIElement
     // ******************************************************************************************************
     // POSITION
     // ******************************************************************************************************
-    public void animateToPositionGuiRelative2( Vector2 relPos, float delayTime, float animTime )
+    public void animateToPositionGuiRelative( Vector2 relPos, float delayTime, float animTime )
     {
         StartCoroutine( AnimatePositionContainerGui( relPos, delayTime, animTime ) );
     }
@@ -1449,14 +1449,14 @@ public class SimpleGUIContainer : SimpleGUIElement
     {
         // The second axis is read only when the first gives no input on this frame, so the primary
         // axis takes priority.
-        if( controlAxis != InputHandler.ControllerInput.NULL )
+        if( controlAxis != InputHandler.ControllerInput.NONE )
         {
-            if( processControllerAxis( controlAxis, false ) == false && controlAxis2 != InputHandler.ControllerInput.NULL )
+            if( processControllerAxis( controlAxis, false ) == false && controlAxis2 != InputHandler.ControllerInput.NONE )
             {
                 processControllerAxis( controlAxis2, invertControlAxis2 );
             }
         }
-        if( controlBtnPress != InputHandler.ControllerInput.NULL && enableSelection == true &&
+        if( controlBtnPress != InputHandler.ControllerInput.NONE && enableSelection == true &&
             InputHandler.instance.mapControllerInput[ controlBtnPress ].getButtonDown( ) == true )
         {
             simulatePressSelection( );
