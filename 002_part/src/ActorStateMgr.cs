@@ -85,6 +85,15 @@ public class ActorStateMgr : GameBehaviour {
 		initBasicStateData();
 	}
 
+	void Awake()
+	{
+		m_actor = GetComponent<GameActor>();
+		actorController = GetComponent<ActorController>();
+		cc = GetComponent<CharacterController>();
+		meleeStateWeightInfoMgr = m_actor.asNpc().meleeStateWeightInfoMgr;
+		GameMgr.registerGameBehaviour(this, 0.25f);
+	}
+
 	/// <summary>
 	/// Queues a re-pick of the state each time the component is enabled. Because readyState() only
 	/// fills an empty slot, an explicit request still pending is kept.

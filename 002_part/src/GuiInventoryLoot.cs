@@ -96,6 +96,7 @@ public class GuiInventoryLoot : GuiInventory {
 				// remaining charges; enhancement errors are discarded.
 				for(int i = 0; i < ii.currentQuantity; ++i) {
 					ItemInstance iiCopy = GameActorPlayer.instance.inventory.addItemInstance(ii.def);
+					iiCopy.isStolen |= itemsTakenAreStolen;
 					
 					foreach(ItemEnhancement e in ii.listEnhancements) {
 						string errorCode = null;
@@ -151,6 +152,7 @@ public class GuiInventoryLoot : GuiInventory {
 					
 					for(int i = 0; i < ii.currentQuantity; ++i) {
 						ItemInstance iiCopy = GameActorPlayer.instance.inventory.addItemInstance(ii.def);
+						iiCopy.isStolen |= itemsTakenAreStolen;
 						
 						foreach(ItemEnhancement e in ii.listEnhancements) {
 							string errorCode = null;

@@ -114,7 +114,7 @@ public class SimpleQuad : SimpleGUIMesh
 	}
 	
 	/// <summary> Set quad width to encompass current text label plus a pad of one unit. </summary>
-	public void scaleToLabelSize()
+	public override void scaleToLabelSize()
 	{
 		setSize(new Vector2(textLabel.getWorldSize().x + 1, size.y));
 	}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// A game effect kind: what GameEffect.onActivate changes on the player.
+/// </summary>
+public class EffectDef
+{
+	public enum EffectKind { GOLD, ATTRIBUTE_POINTS }
+	
+	public string id;
+	public string name;
+	public EffectKind kind;
+	
+	public EffectDef(string id, string name, EffectKind kind) {
+		this.id = id;
+		this.name = name;
+		this.kind = kind;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// What an enhancement (a gem's effect on an item) is called and does.
+/// </summary>
+public class EnhancementDef
+{
+	public string id;
+	public string name;
+	public string desc;
+}

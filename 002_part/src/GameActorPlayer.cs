@@ -1,0 +1,265 @@
+using UnityEngine;
+
+/// <summary>
+/// The player (the object named "Player"). Each frame it moves through its CharacterController:
+/// by the virtual stick (or straight ahead while auto-running) relative to its facing, plus a
+/// jump or dodge arc when one is under way.
+/// </summary>
+public class GameActorPlayer : GameActor
+{
+	public static GameActorPlayer instance;
+	
+	public static int SKILL_XP_PER_POINT = 2;	// practice per point, times the next point's value
+	
+	public string currentScene;
+	public bool isRiding = false;
+	public bool isSwimming = false;
+	public bool autoMove = false;
+	public int reputation = 0;
+	public float runSpeed = 5f;
+	public float jumpSpeed = 5f;	// upward speed at take-off
+	public float gravity = 15f;
+	public float dodgeSpeed = 6f;	// sideways speed of a dodge
+	public float detectRange = 15f;	// NPCs nearer than this can spot the player
+	public float combatRange = 20f;
+	public float baseMaxWeight = 100f;
+	public BtnSwipeContainer actionPanel;
+	public QuestMgr questMgr = new QuestMgr();
+	public GameModel gameModelThird;
+	public GameModel gameModelEquip;
+	public ItemDef lastSpellCast;
+	
+	protected VirtualStick stick;
+	protected Vector2 autoMoveDir;
+	protected SwipeLook swipeLook;
+	protected float jumpTime = -1f;	// time into the current jump, -1 when on the ground
+	protected Vector3 jumpDir;
+	
+	protected override void Awake()
+	{
+		base.Awake();
+		instance = this;
+	}
+	
+	protected override void Update()
+	{
+		base.Update();
+		if (isDead()) {
+			return;
+		}
+		Vector2 dir = Vector2.zero;
+		if (autoMove) {
+			dir = autoMoveDir;
+		} else if (stick != null) {
+			dir = stick.stickDir;
+		}
+		float speed = (isSneaking ? walkSpeed : runSpeed) * moveSpeedScale;
+		Vector3 motion = (myTransform.right * dir.x + myTransform.forward * dir.y) * speed * Time.deltaTime;
+		
+		if (jumpTime >= 0f) {
+			// height v*t - g*t*t/2, back on the ground at t = 2v/g
+			float jumpEnd = 2f * jumpSpeed / gravity;
+			float t = Mathf.Min(jumpTime + Time.deltaTime, jumpEnd);
+			motion += jumpDir * (t - jumpTime) + Vector3.up * (getJumpHeight(t) - getJumpHeight(jumpTime));
+			jumpTime = (t >= jumpEnd) ? -1f : t;
+		}
+		
+		if (motion != Vector3.zero) {
+			getCharacterController().Move(motion);
+		}
+	}
+	
+	protected float getJumpHeight(float t)
+	{
+		return jumpSpeed * t - 0.5f * gravity * t * t;
+	}
+	
+	// a jump in place (worldVelocity zero) or a leap along worldVelocity; ignored mid-air
+	protected void startJump(Vector3 worldVelocity)
+	{
+		if (jumpTime < 0f) {
+			jumpTime = 0f;
+			jumpDir = worldVelocity;
+		}
+	}
+	
+	public void setStick(VirtualStick stick)
+	{
+		this.stick = stick;
+	}
+	
+	// dir: x strafe, y forward (Vector2.up runs straight ahead)
+	public void processAutoMove(Vector2 dir)
+	{
+		autoMove = true;
+		autoMoveDir = dir;
+	}
+	
+	public void clearAutoMove()
+	{
+		autoMove = false;
+	}
+	
+	// the action set on an action button (data1), e.g. "Jump"
+	public void onAction(string data1, string data2, int n, float f)
+	{
+		if (data1 == "Jump") {
+			startJump(Vector3.zero);
+		}
+	}
+	
+	// a dodge: a low jump along worldDir
+	public void doJumpAction(Vector3 worldDir)
+	{
+		startJump(worldDir.normalized * dodgeSpeed);
+	}
+	
+	// block while the button is held
+	public void onActionBlock(SimpleButton.ButtonState state)
+	{
+		if (state == SimpleButton.ButtonState.BTN_ACTIVATED) {
+			combatState = CombatState.BLOCK;
+		} else {
+			combatState = CombatState.MELEE_IDLE;
+		}
+	}
+	
+	// the spell of the equipped magic weapon, or null
+	public ItemInstance getCurrentSpell()
+	{
+		return getEquippedItems().Find(ii => ii.def.type == ItemDef.ItemType.WEAPON_MAGIC);
+	}
+	
+	public bool shouldShowMagicButton()
+	{
+		return getCurrentSpell() != null;
+	}
+	
+	/// <summary>
+	/// Press readies the current spell; release casts it (once the attack timer allows), a press
+	/// dragged off the button casts nothing.
+	/// </summary>
+	public void onActionMagic(SimpleButton.ButtonState state)
+	{
+		ItemInstance spell = getCurrentSpell();
+		if (state == SimpleButton.ButtonState.BTN_ACTIVATED) {
+			if (spell != null) {
+				combatState = CombatState.MAGIC_READY;
+			}
+			return;
+		}
+		if (state == SimpleButton.ButtonState.BTN_RELEASED && combatState == CombatState.MAGIC_READY && spell != null && timerAttack.isReady()) {
+			lastSpellCast = spell.def;
+			timerAttack.reset();
+		}
+		if (combatState == CombatState.MAGIC_READY) {
+			combatState = CombatState.MELEE_IDLE;
+		}
+	}
+	
+	public void dismount()
+	{
+		isRiding = false;
+		if (CameraMgr.instance.cameraModeId == CameraMgr.Mode.Ride) {
+			CameraMgr.instance.cameraModeId = CameraMgr.Mode.Third;
+		}
+	}
+	
+	// an NPC near enough has the player as its enemy
+	public bool isInCombat()
+	{
+		foreach (GameActorNpc npc in GameActorNpc.listAllNpc) {
+			ActorStateMgr stateMgr = npc.GetComponent<ActorStateMgr>();
+			if (stateMgr != null && stateMgr.targetEnemy == this && !npc.isDead() && npc.isInRangePosition(myTransform.position, combatRange)) {
+				return true;
+			}
+		}
+		return false;
+	}
+	
+	// an awake, living NPC within detectRange that has the player in view, or null
+	public GameActor checkDetected()
+	{
+		foreach (GameActorNpc npc in GameActorNpc.listAllNpc) {
+			if (npc.gameObject.activeInHierarchy && !npc.isDead() && npc.isInRangePosition(myTransform.position, detectRange) && npc.isInView(this)) {
+				return npc;
+			}
+		}
+		return null;
+	}
+	
+	public float getMaxWeight()
+	{
+		return baseMaxWeight + 10f * attMgr.getAttributeValue(Attribute.AttributeId.STRENGTH);
+	}
+	
+	public GameModel getGameModelThird()
+	{
+		return gameModelThird;
+	}
+	
+	public GameModel getGameModelEquip()
+	{
+		return gameModelEquip;
+	}
+	
+	public SwipeLook getSwipeLook()
+	{
+		if (swipeLook == null) {
+			swipeLook = GameObject.Find("SwipeLook").GetComponent<SwipeLook>();
+		}
+		return swipeLook;
+	}
+	
+	/// <summary>
+	/// Each action slot holds the id of its linked item in elemData2 and shows the item's name.
+	/// clearMissing also unlinks items the player no longer has (after trading or dropping).
+	/// </summary>
+	public void updateGuiIcons(bool clearMissing)
+	{
+		if (actionPanel == null) {
+			return;
+		}
+		foreach (SimpleGUIElement slot in actionPanel.targetContainer.getChildren()) {
+			ItemInstance ii = (slot.elemData2 == null) ? null : inventory.findItembyId(slot.elemData2);
+			if (ii == null && clearMissing) {
+				slot.elemData2 = null;
+			}
+			slot.setLabelText((ii == null) ? "" : ii.def.name);
+		}
+	}
+	
+	// applies MyGameMgr.VIEW_FACTOR to the main camera through its LayerCullConfig
+	public void updateViewFactor()
+	{
+		LayerCullConfig cullConfig = (LayerCullConfig)FindObjectOfType(typeof(LayerCullConfig));
+		if (cullConfig != null) {
+			cullConfig.configureCulling(Camera.main);
+		}
+	}
+	
+	public void modifyReputation(int delta)
+	{
+		reputation += delta;
+	}
+	
+	// the change, but never above max afterwards
+	public void modifyReputationWithMax(int delta, int max)
+	{
+		reputation = Mathf.Min(reputation + delta, max);
+	}
+	
+	/// <summary>
+	/// Practice: a success adds taskLevel to the skill's practice; enough practice raises the
+	/// skill by a point, up to MyGameMgr.getMaxSkillLevel(level).
+	/// </summary>
+	public void onSkillSuccess(Attribute.AttributeId attId, int taskLevel)
+	{
+		Attribute att = attMgr.getAttribute(attId);
+		att.xp += taskLevel;
+		if (att.xp >= (att.baseValue + 1) * SKILL_XP_PER_POINT && att.baseValue < MyGameMgr.getMaxSkillLevel(level)) {
+			att.xp = 0;
+			att.modifyBase(1);
+		}
+	}
+}

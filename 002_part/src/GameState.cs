@@ -1,0 +1,50 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Writes the save game: the persistent DataTables of GameDataMgr.dataMgr as
+/// int count, then per table its id (string) and its Hashtable (property table),
+/// in a new file of the slot folder. File names sort oldest to newest.
+/// </summary>
+public class GameState
+{
+	public static int MAX_SAVES_PER_SLOT = 3;
+	
+	protected static long lastSaveTicks = 0;
+	
+	public static void saveGame(int slotIndex)
+	{
+		// the game writes its records into the DataTables first
+		if (GameMgr.instance != null) {
+			GameMgr.instance.onGameSave();
+		}
+		
+		List<string> tableIds = new List<string>();
+		foreach (KeyValuePair<string, DataTable> pair in GameDataMgr.dataMgr.htDataTable) {
+			if (pair.Value.persistent) {
+				tableIds.Add(pair.Key);
+			}
+		}
+		
+		FileWriteStream fs = FileMgr.getSaveGameStream();
+		fs.writeInt(tableIds.Count);
+		foreach (string id in tableIds) {
+			fs.writeString(id);
+			fs.writePropertyTable(GameDataMgr.dataMgr.getDataTable(id).getHashtable());
+		}
+		
+		FileMgr.saveMemoryStream(fs.ms, FileMgr.getDirName(slotIndex) + "/" + getNewSaveFileName());
+		fs.close();
+		
+		FileMgr.trimDirectoryFiles(slotIndex, MAX_SAVES_PER_SLOT);
+	}
+	
+	// "save_" + zero-padded ticks, never repeating within a run
+	protected static string getNewSaveFileName()
+	{
+		long ticks = Math.Max(DateTime.UtcNow.Ticks, lastSaveTicks + 1);
+		lastSaveTicks = ticks;
+		return "save_" + ticks.ToString("D19") + ".sav";
+	}
+}

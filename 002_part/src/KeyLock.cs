@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Lock on a door or container. The int value of lockLevel is the difficulty of picking it.
+/// </summary>
+public class KeyLock : MonoBehaviour
+{
+	public enum LockLevel
+	{
+		Unlocked = 0,
+		Novice,
+		Apprentice,
+		Adept,
+		Expert,
+		Master
+	}
+	
+	public LockLevel lockLevel = LockLevel.Novice;
+	
+	public bool isLocked()
+	{
+		return lockLevel != LockLevel.Unlocked;
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Receiver of on-screen keyboard text; InputHandler only stores it.
+/// </summary>
+public interface KeyboardInputHandler
+{
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The LocationDefs, read from Resources/Data/locations.txt:
+/// id TAB groupId TAB sceneName TAB targetObjectName TAB mapX TAB mapY TAB text.
+/// </summary>
+public class LocationDefMgr
+{
+	protected static List<LocationDef> listDefs = null;
+	
+	protected static List<LocationDef> getAll()
+	{
+		if (listDefs == null) {
+			listDefs = new List<LocationDef>();
+			foreach (string line in FileMgr.getResourceDataString("locations").Split('\n')) {
+				string[] cols = line.TrimEnd('\r').Split('\t');
+				if (cols.Length < 7) continue;
+				LocationDef def = new LocationDef();
+				def.id = cols[0];
+				def.groupId = cols[1];
+				def.sceneName = cols[2];
+				def.targetObjectName = cols[3];
+				def.mapPos = new Vector2(float.Parse(cols[4], System.Globalization.CultureInfo.InvariantCulture), float.Parse(cols[5], System.Globalization.CultureInfo.InvariantCulture));
+				def.text = cols[6];
+				listDefs.Add(def);
+			}
+		}
+		return listDefs;
+	}
+	
+	public static List<LocationDef> getLocationDefsByGroupId(string groupId)
+	{
+		return getAll().FindAll(def => def.groupId == groupId);
+	}
+	
+	// null when there is no such location
+	public static LocationDef getLocationDef(string id)
+	{
+		return getAll().Find(def => def.id == id);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Marks a track point object (see GameUtil.createTrackNode).
+public class TrackNode : MonoBehaviour
+{
+}

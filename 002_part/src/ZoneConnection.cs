@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// A way out of the zone into another.
+public class ZoneConnection : MonoBehaviour
+{
+	public bool showOnLocalMap;
+}

@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine (the host), which is not rebuilt here.
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public int width;
+		public int height;
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; name = ""; }
+	}
+}

@@ -1,0 +1,47 @@
+// Stand-in for the Unity engine (the host), which is not rebuilt here.
+using System;
+
+namespace UnityEngine
+{
+	public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+
+	public static class Cursor
+	{
+		public static Texture2D texture { get; private set; }
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; }
+	}
+
+	// The sign-in service is absent here: the local user is never signed in.
+	public static class Social
+	{
+		public static readonly LocalUser localUser = new LocalUser();
+	}
+
+	public class LocalUser
+	{
+		public bool authenticated { get { return false; } }
+		public string userName { get { return ""; } }
+		public void Authenticate(Action<bool> callback) { callback(false); }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+}
