@@ -53,7 +53,7 @@ public class ItemInstance
 		s += "Weight: " + def.weight + "\n";
 		ItemDefWeapon w = def as ItemDefWeapon;
 		if (w != null) {
-			s += "Damage: " + w.power + " (+/-" + w.variance + ")\n";
+			s += "Damage: " + w.power + " (+/-" + Mathf.Round(w.variance * 100f) + "%)\n";
 		}
 		if (def.armor > 0) {
 			s += "Armor: " + def.armor + "\n";

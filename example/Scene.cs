@@ -1,0 +1,128 @@
+// The host's part of the scenes: it creates the objects and Inspector values that the game's scene files would hold.
+// Each object is built inactive and switched on when its fields are set, as a loaded scene wakes up.
+using System;
+using UnityEngine;
+
+public static class Scene
+{
+	public static Material blankMaterial() { return new Material(Shader.Find("Unlit/Texture")) { mainTexture = new Texture2D(64, 64) }; }
+
+	public static GameObject make(string name, Transform parent = null)
+	{
+		GameObject o = new GameObject(name);
+		o.SetActive(false);
+		if (parent != null) o.transform.parent = parent;
+		return o;
+	}
+
+	public static GameObject on(GameObject o) { o.SetActive(true); return o; }
+
+	// The GUI root: the orthographic GUI camera under it, and a text prefab per TextStyle.
+	public static SimpleGUI gui()
+	{
+		GameObject root = make("SimpleGUI");
+		make("GuiCamera", root.transform).AddComponent<Camera>();
+		on(root.transform.GetChild(0).gameObject);
+		GameObject text = make("TextPrefab");
+		text.AddComponent<TextMesh>();
+		text.AddComponent<MeshRenderer>().sharedMaterial = blankMaterial();
+		SimpleGUI g = root.AddComponent<SimpleGUI>();
+		g.textPrefabs = new GameObject[] { text, text, text };
+		on(root);
+		return g;
+	}
+
+	// A GUI element of type T under the GUI root (or a parent element), with a label when asked.
+	public static T element<T>(string name, Vector2 relPos, Vector2 size, Transform parent = null, string label = null) where T : SimpleGUIElement
+	{
+		GameObject o = make(name, parent != null ? parent : SimpleGUI.instance.transform);
+		T e = o.AddComponent<T>();
+		e.relPos = relPos;
+		e.isEnabled = true;
+		SimpleGUIMesh m = e as SimpleGUIMesh;
+		if (m != null) { m.size = size; m.mat = blankMaterial(); m.uvSize = Vector2.one; }
+		if (label != null)
+		{
+			GameObject t = make(name + "Label", o.transform);
+			e.textLabel = t.AddComponent<SimpleText>();
+			e.textLabel.isEnabled = true;
+			on(t);
+		}
+		return e;
+	}
+
+	// The game level's managers: the cameras and anchors MyGameMgr looks up, the player, the music and MyGameMgr.
+	public static MyGameMgr game()
+	{
+		GameObject cam = make("MainCamera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		on(cam);
+		foreach (string n in new string[] { "CameraCapture", "CameraPostGui" }) on(make(n)).AddComponent<Camera>();
+		foreach (string n in new string[] { "tPostGuiCamPlayer", "tPostGuiCamWorldMap", "SwipeLook" }) on(make(n));
+		GameObject.Find("SwipeLook").AddComponent<SwipeLook>();
+		GameObject icons = make("GameIconMgr");
+		icons.AddComponent<IconConfigMgr>().iconMaterial = blankMaterial();
+		on(icons);
+		on(make("BackgroundFade")).AddComponent<GuiFader>();
+		GameObject player = make("Player");
+		player.AddComponent<CharacterController>();
+		GameActorPlayer p = player.AddComponent<GameActorPlayer>();
+		on(make("Model", player.transform)).AddComponent<GameModel>();
+		p.gameModelThird = p.gameModelEquip = player.GetComponentInChildren<GameModel>();
+		on(player);
+		on(make("CameraMgr")).AddComponent<CameraMgr>().camMain = cam.camera;
+		on(make("WarmupCam")).AddComponent<Camera>().gameObject.AddComponent<WarmupCam>();
+		GameObject mgr = make("GameMgr");
+		mgr.AddComponent<AudioSource>();
+		mgr.AddComponent<MusicMgr>();
+		MyGameMgr g = mgr.AddComponent<MyGameMgr>();
+		GameObject bar = make("Progress");
+		bar.AddComponent<GUITexture>();
+		g.progress = bar.AddComponent<ProgressBarGuiTexture>();
+		on(bar);
+		g.elemGameMessage = element<SimpleQuad>("GameMessage", new Vector2(0.5f, 0.1f), new Vector2(2f, 0.5f), null, "");
+		on(g.elemGameMessage.gameObject);
+		on(mgr);
+		return g;
+	}
+
+	// The options screen of the start level: the Auto Run toggle and the music volume slider.
+	public static void options(out SimplePushButton toggle, out SimpleSlider slider)
+	{
+		toggle = element<SimplePushButton>("BtnAutoRun", new Vector2(0.5f, 0.4f), new Vector2(3f, 0.8f), null, "Auto Run");
+		toggle.gameObject.AddComponent<BtnAutoRunToggle>();
+		on(toggle.gameObject);
+		slider = element<SimpleSlider>("SliderVolume", new Vector2(0.5f, 0.6f), new Vector2(4f, 0.5f));
+		slider.gameObject.AddComponent<BtnVolumeSlider>();
+		on(slider.gameObject);
+	}
+
+	// The boot level: the object holding LogoInit.
+	public static void boot() { on(make("Logo")).AddComponent<LogoInit>(); }
+
+	// A mouse click at a screen point, over two frames.
+	public static void click(Vector2 px)
+	{
+		Host.mousePosition = px;
+		Host.setMouseButton(0, true);
+		Host.frame();
+		Host.setMouseButton(0, false);
+		Host.frame();
+	}
+
+	// A mouse drag from one screen point to another.
+	public static void drag(Vector2 from, Vector2 to, int steps = 5)
+	{
+		Host.mousePosition = from;
+		Host.setMouseButton(0, true);
+		Host.frame();
+		for (int i = 1; i <= steps; i++)
+		{
+			Host.mousePosition = Vector2.Lerp(from, to, (float)i / steps);
+			Host.frame();
+		}
+		Host.setMouseButton(0, false);
+		Host.frame();
+	}
+}
