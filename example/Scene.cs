@@ -24,6 +24,7 @@ public static class Scene
 		make("GuiCamera", root.transform).AddComponent<Camera>();
 		on(root.transform.GetChild(0).gameObject);
 		GameObject text = make("TextPrefab");
+		UnityEngine.Object.DontDestroyOnLoad(text);	// a prefab is an asset: scene loads leave it
 		text.AddComponent<TextMesh>();
 		text.AddComponent<MeshRenderer>().sharedMaterial = blankMaterial();
 		SimpleGUI g = root.AddComponent<SimpleGUI>();
@@ -35,7 +36,8 @@ public static class Scene
 	// A GUI element of type T under the GUI root (or a parent element), with a label when asked.
 	public static T element<T>(string name, Vector2 relPos, Vector2 size, Transform parent = null, string label = null) where T : SimpleGUIElement
 	{
-		GameObject o = make(name, parent != null ? parent : SimpleGUI.instance.transform);
+		if (parent == null && SimpleGUI.instance != null) parent = SimpleGUI.instance.transform;
+		GameObject o = make(name, parent);
 		T e = o.AddComponent<T>();
 		e.relPos = relPos;
 		e.isEnabled = true;
@@ -64,12 +66,14 @@ public static class Scene
 		GameObject icons = make("GameIconMgr");
 		icons.AddComponent<IconConfigMgr>().iconMaterial = blankMaterial();
 		on(icons);
-		on(make("BackgroundFade")).AddComponent<GuiFader>();
+		SimpleQuad fade = element<SimpleQuad>("BackgroundFade", new Vector2(0.5f, 0.5f), new Vector2(20f, 12f));
+		fade.isEnabled = false;
+		fade.gameObject.AddComponent<GuiFader>();
+		on(fade.gameObject);
 		GameObject player = make("Player");
 		player.AddComponent<CharacterController>();
 		GameActorPlayer p = player.AddComponent<GameActorPlayer>();
-		on(make("Model", player.transform)).AddComponent<GameModel>();
-		p.gameModelThird = p.gameModelEquip = player.GetComponentInChildren<GameModel>();
+		p.gameModelThird = p.gameModelEquip = on(make("Model", player.transform)).AddComponent<GameModel>();
 		on(player);
 		on(make("CameraMgr")).AddComponent<CameraMgr>().camMain = cam.camera;
 		on(make("WarmupCam")).AddComponent<Camera>().gameObject.AddComponent<WarmupCam>();

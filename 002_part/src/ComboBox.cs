@@ -191,7 +191,7 @@ public class ComboBox
 		while (isSet == false) {
 			if (selectedItemIndex > getListEndIndex() && getListEndIndex()+1 < listContent.Length) {	
 				scrollDown();
-				tmpItemIndex = getListEndIndex();		
+				tmpItemIndex = getListEndIndex() - listStart;		
 			}
 			else {
 				isSet = true;

@@ -23,6 +23,7 @@ public class GameActorPlayer : GameActor
 	public float detectRange = 15f;	// NPCs nearer than this can spot the player
 	public float combatRange = 20f;
 	public float baseMaxWeight = 100f;
+	public float activateRange = 2f;	// reach of the "Activate" action
 	public BtnSwipeContainer actionPanel;
 	public QuestMgr questMgr = new QuestMgr();
 	public GameModel gameModelThird;
@@ -100,11 +101,18 @@ public class GameActorPlayer : GameActor
 		autoMove = false;
 	}
 	
-	// the action set on an action button (data1), e.g. "Jump"
+	// the action set on an action button (data1): "Jump" or "Activate"
 	public void onAction(string data1, string data2, int n, float f)
 	{
 		if (data1 == "Jump") {
 			startJump(Vector3.zero);
+		} else if (data1 == "Activate") {
+			// the activate message to what lies within reach (loot, doors, people)
+			foreach (Collider c in Physics.OverlapSphere(myTransform.position, activateRange, -1)) {
+				if (c.gameObject != gameObject) {
+					c.gameObject.SendMessage(SwipeLook.MSG_ACTIVATE, SendMessageOptions.DontRequireReceiver);
+				}
+			}
 		}
 	}
 	

@@ -953,8 +953,10 @@ public class MyGameMgr : GameMgr
 			yield return null;
 		}
 		        
-        progress.setProgress(0);
-        GameUtil.setActiveState(progress.gameObject, false);
+        if (progress != null) {
+            progress.setProgress(0);
+            GameUtil.setActiveState(progress.gameObject, false);
+        }
 		Time.timeScale = 1;
         yield return null;
     }
@@ -1265,11 +1267,11 @@ public class MyGameMgr : GameMgr
 					done = true;
 				} else {
 					float ht;
-					if (getWorldHeight(obj.transform.position, out ht)) {
+					if (getWorldHeight(30, obj.transform.position, out ht)) {
 						// Recovery for items that fell through the ground: once the object is more
 						// than about 10 units below the ground hit by the raycast, it is put to
 						// sleep and snapped back onto the surface (ht minus the 0.05 lift
-						// getWorldHeight adds).
+						// getWorldHeight adds). The ray starts 30 units up, so such ground is in its reach.
 						if (obj.transform.position.y < ht - 10.05f) {
 							obj.rigidbody.Sleep();
 							

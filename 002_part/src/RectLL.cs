@@ -82,6 +82,6 @@ public class RectLL
 	
 	public bool Contains(Vector2 pos)
 	{
-		return pos.x >= left && pos.x <= left + width && pos.y >= bottom && pos.y <= bottom + height;
+		return pos.x >= left && pos.x < left + width && pos.y >= bottom && pos.y < bottom + height;
 	}
 }

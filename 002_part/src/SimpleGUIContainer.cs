@@ -93,6 +93,7 @@ public class SimpleGUIContainer : SimpleGUIElement
             else
             {
                 m_meshPulse.setColor(Color.white);
+                StopCoroutine("doPulse");
                 StartCoroutine("doPulse");
             }
         }
@@ -914,18 +915,18 @@ public class SimpleGUIContainer : SimpleGUIElement
             el.setPositionScreenAbsolute( curPos );
             curPos.x += spacingX;
 
+            // keep track of the bottom most element
+            float bottom = el.getTransform( ).position.y - el.getWorldSize( ).y;
+            if( bottom < layoutEndY )
+            {
+                layoutEndY = bottom;
+            }
+
             x++;
             if( x == gridSize )
             {
                 x = 0;
                 curPos.y += spacingY; // move down by height
-
-                // keep track of the bottom most element
-                float bottom = el.getTransform( ).position.y - el.getWorldSize( ).y;
-                if( bottom < layoutEndY )
-                {
-                    layoutEndY = bottom;
-                }
 
                 curPos.x = xPosOrig;
 

@@ -39,7 +39,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Playing is a flag: true from Play until Stop.
+	// Playing is a flag: true from Play (or PlayOneShot) until Stop.
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -56,7 +56,7 @@ namespace UnityEngine
 		public void Play() { playing = clip != null; time = 0f; }
 		public void Stop() { playing = false; time = 0f; }
 		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
+		public void PlayOneShot(AudioClip c) { if (c != null) playing = true; }
+		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 	}
 }

@@ -9,36 +9,44 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		public GameObject gameObject { get { return go; } internal set { go = value; } }
-		public Transform transform { get { return go.transform; } }
+		// A destroyed component's members throw, as in the engine (a null test guards them).
+		GameObject live { get { if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return go; } }
+
+		public GameObject gameObject { get { return live; } internal set { go = value; } }
+		public Transform transform { get { return live.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string t) { return go.tag == t; }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return go.GetComponentsInChildren(type, includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public Component GetComponent(Type type) { return live.GetComponent(type); }
+		public T GetComponent<T>() { return live.GetComponent<T>(); }
+		public Component[] GetComponents(Type type) { return live.GetComponents(type); }
+		public T[] GetComponents<T>() { return live.GetComponents<T>(); }
+		public Component GetComponentInChildren(Type type) { return live.GetComponentInChildren(type); }
+		public T GetComponentInChildren<T>() { return live.GetComponentInChildren<T>(); }
+		public Component[] GetComponentsInChildren(Type type) { return live.GetComponentsInChildren(type); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return live.GetComponentsInChildren(type, includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return live.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return live.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+		public void SendMessage(string methodName) { live.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { live.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { live.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { live.SendMessage(methodName, value, options); }
 
 		// legacy shortcuts
-		public Renderer renderer { get { return go.renderer; } }
-		public Rigidbody rigidbody { get { return go.rigidbody; } }
-		public Animation animation { get { return go.animation; } }
-		public Camera camera { get { return go.camera; } }
-		public Collider collider { get { return go.collider; } }
-		public AudioSource audio { get { return go.audio; } }
-		public GUITexture guiTexture { get { return go.guiTexture; } }
+		public Renderer renderer { get { return live.renderer; } }
+		public Rigidbody rigidbody { get { return live.rigidbody; } }
+		public Animation animation { get { return live.animation; } }
+		public Camera camera { get { return live.camera; } }
+		public Collider collider { get { return live.collider; } }
+		public AudioSource audio { get { return live.audio; } }
+		public GUITexture guiTexture { get { return live.guiTexture; } }
+	}
+
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
 	}
 
 	public class Behaviour : Component

@@ -12,6 +12,7 @@ namespace UnityEngine
 		// --- host control ---
 		public static Action<string> onLoadLevel;		// builds the named level once the scene is cleared
 		public static List<Exception> exceptions = new List<Exception>();	// script exceptions caught and logged, as the engine does
+		public static List<MeshDraw> meshDraws = new List<MeshDraw>();	// Graphics.DrawMesh calls of the current frame
 
 		// --- input set by the host ---
 		public static Vector3 mousePosition;
@@ -26,6 +27,7 @@ namespace UnityEngine
 			if (down) Input.buttonsLive.Add(name); else Input.buttonsLive.Remove(name);
 		}
 		public static void setScreenSize(int w, int h) { Screen.width = w; Screen.height = h; }
+		public static void setResolutions(params Resolution[] modes) { Screen.modes = modes; }
 		public static void guiEvent(EventType type, Vector2 mousePosition)
 		{
 			pendingGuiEvent = new Event { type = type, mousePosition = mousePosition };
@@ -55,6 +57,7 @@ namespace UnityEngine
 		{
 			Time.advance(dt);
 			Input.nextFrame();
+			meshDraws.Clear();
 
 			foreach (Component c in live())
 			{
@@ -115,6 +118,7 @@ namespace UnityEngine
 			pendingGuiEvent = null;
 			onLoadLevel = null;
 			exceptions.Clear();
+			meshDraws.Clear();
 			mousePosition = Vector3.zero;
 			touches.Clear();
 			joystickNames = new string[0];
@@ -360,14 +364,18 @@ namespace UnityEngine
 		}
 
 		// Copies the instance fields declared below stopAt; objects of the copied tree are remapped,
-		// arrays, lists, sets and dictionaries are copied, other references shared.
+		// arrays, lists, sets, dictionaries and [Serializable] script classes are copied, other script
+		// classes keep the copy's own initial value (the engine does not serialize them), the rest shared.
 		internal static void copyFields(object src, object dst, Type stopAt, Dictionary<object, object> map)
 		{
 			for (Type t = src.GetType(); t != null && t != stopAt; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					f.SetValue(dst, remap(f.GetValue(src), map));
+					object v = f.GetValue(src);
+					// a script class the engine does not serialize: the copy keeps its own initial value
+					if (isPlain(v) && !v.GetType().IsSerializable) continue;
+					f.SetValue(dst, remap(v, map));
 				}
 			}
 		}
@@ -395,7 +403,19 @@ namespace UnityEngine
 				if (l != null) for (int i = 0; i < l.Count; i++) l[i] = remap(l[i], map);
 				return c;
 			}
+			// a [Serializable] script class is copied, not shared
+			if (isPlain(v) && type.IsSerializable && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			{
+				object c = Activator.CreateInstance(type, true);
+				copyFields(v, c, typeof(object), map);
+				return c;
+			}
 			return v;
+		}
+
+		static bool isPlain(object v)
+		{
+			return v != null && v.GetType().IsClass && !(v is Object) && !(v is string) && !(v is Delegate) && !(v is IEnumerable);
 		}
 
 		// --- triggers ---

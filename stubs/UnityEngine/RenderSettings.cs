@@ -25,8 +25,22 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		// Nothing is drawn.
-		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer, Camera camera) { }
+		// Nothing is drawn; the host lists the meshes queued for the current frame.
+		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer, Camera camera)
+		{
+			Host.meshDraws.Add(new MeshDraw { mesh = mesh, position = position, rotation = rotation, material = material, layer = layer, camera = camera });
+		}
+	}
+
+	// One Graphics.DrawMesh call of the current frame.
+	public class MeshDraw
+	{
+		public Mesh mesh;
+		public Vector3 position;
+		public Quaternion rotation;
+		public Material material;
+		public int layer;
+		public Camera camera;
 	}
 
 	public class Light : Behaviour

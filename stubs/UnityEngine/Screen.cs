@@ -17,6 +17,7 @@ namespace UnityEngine
 			height = 720;
 			fullScreen = false;
 			sleepTimeout = SleepTimeout.SystemSetting;
+			modes = null;
 		}
 
 		public static Resolution currentResolution
@@ -24,8 +25,9 @@ namespace UnityEngine
 			get { Resolution r = new Resolution(); r.width = width; r.height = height; r.refreshRate = 60; return r; }
 		}
 
-		// The host's display offers just its current size.
-		public static Resolution[] resolutions { get { return new Resolution[] { currentResolution }; } }
+		// The display modes the host set (Host.setResolutions), else just the current size.
+		internal static Resolution[] modes;
+		public static Resolution[] resolutions { get { return modes != null ? (Resolution[])modes.Clone() : new Resolution[] { currentResolution }; } }
 
 		public static void SetResolution(int w, int h, bool full)
 		{
