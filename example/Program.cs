@@ -40,7 +40,7 @@ public static class Program
 		Console.WriteLine("Settings kept in " + Application.persistentDataPath);
 		start();
 		Console.WriteLine("Loaded level: " + Application.loadedLevelName);
-		Console.WriteLine("At start: AutoRun = " + PlayerPrefs.GetInt(MyGameMgr.OPTION_AUTO_RUN, 1) + ", MusicVolume = " + PlayerPrefs.GetFloat(MyGameMgr.OPTION_MUSIC_VOLUME, 0.4f));
+		Console.WriteLine("At start: AutoRun = " + PlayerPrefs.GetInt(MyGameMgr.OPTION_AUTO_RUN, 1) + ", MusicVolume = " + PlayerPrefs.GetFloat(MyGameMgr.OPTION_MUSIC_VOLUME, 0.4f).ToString("0.00"));
 
 		Scene.click(toggle.r.getCenter());
 		RectLL r = slider.r;

@@ -27,6 +27,7 @@ public static class Scene
 		UnityEngine.Object.DontDestroyOnLoad(text);	// a prefab is an asset: scene loads leave it
 		text.AddComponent<TextMesh>();
 		text.AddComponent<MeshRenderer>().sharedMaterial = blankMaterial();
+		on(text);
 		SimpleGUI g = root.AddComponent<SimpleGUI>();
 		g.textPrefabs = new GameObject[] { text, text, text };
 		on(root);

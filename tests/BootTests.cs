@@ -15,6 +15,7 @@ public class BootTests : GameTest
 		Assert.Equal("StartGame_desktop", requested);
 		Assert.Equal(5, frame);
 		Assert.Equal(3, QualitySettings.GetQualityLevel());
+		Assert.True(System.IO.Directory.Exists(FileMgr.getDirName(FileMgr.NUM_SLOTS - 1)));
 		noErrors();
 	}
 
