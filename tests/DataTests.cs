@@ -282,4 +282,18 @@ public class DataTests : GameTest
 		Assert.Equal(1, GameUtil.convertBoolToInt(true));
 		Assert.Equal(0, GameUtil.convertBoolToInt(false));
 	}
+
+	[Fact]
+	public void layerListKeepsASetAndRebuildsItsMaskAfterAChange()
+	{
+		LayerList l = new LayerList();
+		l.addLayer(3);
+		l.addLayer(3);
+		l.addLayer(33);
+		Assert.Equal(2, l.listLayers.Count);
+		Assert.Equal((1 << 1) | (1 << 3), l.layerMask);
+		Assert.True(l.containsLayer(33));
+		l.clear();
+		Assert.Equal(0, l.layerMask);
+	}
 }

@@ -177,6 +177,12 @@ public class ItemTests : GameTest
 		Assert.Equal(new string[] { "sword_iron" }, shown(equip).ConvertAll(ii => ii.def.id));
 		press(filters.getChildren()[0]);
 		Assert.Equal(3, shown(equip).Count);
+		// an item added while the grid is up shows after a refresh (BtnRefreshInventory)
+		BtnRefreshInventory refresh = Scene.on(Scene.make("Refresh")).AddComponent<BtnRefreshInventory>();
+		refresh.inventoryToRefresh = equip;
+		bag.addItemInstance(def("gem_ruby"));
+		refresh.onEvent(null);
+		Assert.Equal(4, shown(equip).Count);
 		noErrors();
 	}
 
@@ -411,15 +417,28 @@ public class ItemTests : GameTest
 	}
 
 	[Fact]
-	public void aCorpsesLootContainerOpensTheLootWindowOnActivate()
+	public void aCorpsesLootContainerOpensTheLootWindowOnTheActivateAction()
 	{
-		lootScreen();
-		GameActorNpc body = npc("Bandit", new Vector3(0f, 0f, 3f), 0f);
+		level();
+		loot = screen<GuiInventoryLoot>(MyGameMgr.TAG_GUI_LOOT);
+		loot.txtTitle = text("LootTitle", new Vector2(0.3f, 0.05f), MyGameMgr.TAG_GUI_LOOT);
+		Scene.on(loot.gameObject);
+		// the HUD's action button set to "Activate"
+		SimplePushButton act = Scene.element<SimplePushButton>("BtnActivate", new Vector2(0.9f, 0.9f), new Vector2(1f, 0.5f));
+		act.elemData1 = "Activate";
+		act.sendActivateEvent = true;
+		act.gameObject.AddComponent<BtnJump>();
+		Scene.on(act.gameObject);
+		GameActorNpc body = npc("Bandit", new Vector3(0f, 0f, 4f), 0f);
 		body.inventory = stock(5, "bow_hunting");
-		GameObject corpse = Scene.on(Scene.make("Bandit (dead)"));
+		GameObject corpse = Scene.make("Bandit (dead)");
+		corpse.transform.position = new Vector3(0f, 0f, 1f);
+		corpse.AddComponent<SphereCollider>();
 		corpse.AddComponent<LootContainer>().setInventory(body.inventory);
-		corpse.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Scene.on(corpse);
 		Host.frame();
+		Assert.False(grid(loot).isEnabled);
+		Scene.click(act.r.getCenter());
 		Assert.True(grid(loot).isEnabled);
 		Assert.Equal(body.inventory.getAllItems(), shown(loot));
 		Assert.Equal("Bandit (dead)", loot.txtTitle.text);
