@@ -1,7 +1,9 @@
 using UnityEngine;
 using System.IO;
+using System.Collections.Generic;
 
-// The save folders: one per slot, and a temp folder per slot, under Application.persistentDataPath.
+// The save folders (one per slot, and a temp folder per slot, under Application.persistentDataPath) and the rows
+// of the bundled data files.
 public partial class FileMgr
 {
 	static FileMgr()
@@ -21,5 +23,18 @@ public partial class FileMgr
 	public static string getDirName(int slotIndex)
 	{
 		return Application.persistentDataPath + "/slot" + slotIndex;
+	}
+	
+	// the tab-separated rows of Resources/Data/<name> with at least minCols columns; '#' starts a comment line
+	public static List<string[]> getResourceDataRows(string name, int minCols)
+	{
+		List<string[]> rows = new List<string[]>();
+		foreach (string line in getResourceDataString(name).Split('\n')) {
+			string[] cols = line.TrimEnd('\r').Split('\t');
+			if (cols.Length >= minCols && !cols[0].StartsWith("#")) {
+				rows.Add(cols);
+			}
+		}
+		return rows;
 	}
 }

@@ -37,9 +37,7 @@ public class GameConfig
 	{
 		if (sceneInfos == null) {
 			sceneInfos = new Dictionary<string, SceneInfo>();
-			foreach (string line in FileMgr.getResourceDataString("scenes").Split('\n')) {
-				string[] cols = line.TrimEnd('\r').Split('\t');
-				if (cols.Length < 2) continue;
+			foreach (string[] cols in FileMgr.getResourceDataRows("scenes", 2)) {
 				SceneInfo info = new SceneInfo();
 				info.sceneDesc = cols[1];
 				sceneInfos[cols[0]] = info;

@@ -24,10 +24,9 @@ public class GuiReadPanel : MonoBehaviour
 		if (entries == null)
 		{
 			entries = new Dictionary<string, string[]>();
-			foreach (string line in FileMgr.getResourceDataString("journal").Split('\n'))
+			foreach (string[] cols in FileMgr.getResourceDataRows("journal", 3))
 			{
-				string[] cols = line.TrimEnd('\r').Split('\t');
-				if (cols.Length >= 3) entries[cols[0]] = cols;
+				entries[cols[0]] = cols;
 			}
 		}
 		string[] entry;

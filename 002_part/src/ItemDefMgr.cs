@@ -39,10 +39,7 @@ public class ItemDefMgr
 	
 	protected static void load() {
 		mapItemDefs = new Dictionary<string, ItemDef>();
-		foreach (string line in FileMgr.getResourceDataString("items").Split('\n')) {
-			string[] c = line.TrimEnd('\r').Split('\t');
-			if (c.Length < 15 || c[0].StartsWith("#")) continue;
-			
+		foreach (string[] c in FileMgr.getResourceDataRows("items", 15)) {
 			ItemDef def = new ItemDef();
 			def.type = (ItemDef.ItemType)Enum.Parse(typeof(ItemDef.ItemType), c[2]);
 			if (def.isWeapon()) {

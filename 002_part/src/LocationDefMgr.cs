@@ -13,9 +13,7 @@ public class LocationDefMgr
 	{
 		if (listDefs == null) {
 			listDefs = new List<LocationDef>();
-			foreach (string line in FileMgr.getResourceDataString("locations").Split('\n')) {
-				string[] cols = line.TrimEnd('\r').Split('\t');
-				if (cols.Length < 7) continue;
+			foreach (string[] cols in FileMgr.getResourceDataRows("locations", 7)) {
 				LocationDef def = new LocationDef();
 				def.id = cols[0];
 				def.groupId = cols[1];

@@ -38,9 +38,7 @@ public class LootDefMgr
 	
 	protected static void load() {
 		mapLootDefs = new Dictionary<string, LootDef>();
-		foreach (string line in FileMgr.getResourceDataString("loot").Split('\n')) {
-			string[] c = line.TrimEnd('\r').Split('\t');
-			if (c.Length < 4 || c[0].StartsWith("#")) continue;
+		foreach (string[] c in FileMgr.getResourceDataRows("loot", 4)) {
 			LootDef def;
 			if (!mapLootDefs.TryGetValue(c[0], out def)) {
 				def = new LootDef();
