@@ -6,11 +6,8 @@ using StateId = ActorState.StateId;
 
 public class ActorTests : GameTest
 {
-	// Exposes the combat pick a subclass of the state manager would use.
-	class CombatMgr : ActorStateMgr { public StateId pick() { return selectCombatState(); } }
-
 	// A game level with its GUI; the player stands at the origin.
-	static GameActorPlayer level()
+	internal static GameActorPlayer level()
 	{
 		Scene.gui();
 		Scene.game();
@@ -18,7 +15,7 @@ public class ActorTests : GameTest
 	}
 
 	// A HUD push button with handler T (hold: sendActivateEvent, as the scene sets it for hold buttons).
-	static SimplePushButton button<T>(float x, bool hold = false, string tag = null, bool shown = true, Action<T> set = null) where T : SimpleEventHandler
+	internal static SimplePushButton button<T>(float x, bool hold = false, string tag = null, bool shown = true, Action<T> set = null) where T : SimpleEventHandler
 	{
 		SimplePushButton b = Scene.element<SimplePushButton>("Hud" + typeof(T).Name, new Vector2(x, 0.8f), Vector2.one, null, "");
 		b.sendActivateEvent = hold;
@@ -30,7 +27,7 @@ public class ActorTests : GameTest
 		return b;
 	}
 
-	static SimpleQuad quad(string tag, bool shown)
+	internal static SimpleQuad quad(string tag, bool shown)
 	{
 		SimpleQuad q = Scene.element<SimpleQuad>(tag, new Vector2(0.5f, 0.2f), Vector2.one, null, "");
 		q.gameObject.tag = tag;
@@ -39,8 +36,8 @@ public class ActorTests : GameTest
 		return q;
 	}
 
-	static void press(SimpleGUIElement b) { Host.mousePosition = b.r.getCenter(); Host.setMouseButton(0, true); Host.frame(); }
-	static void release() { Host.setMouseButton(0, false); Host.frame(); }
+	internal static void press(SimpleGUIElement b) { Host.mousePosition = b.r.getCenter(); Host.setMouseButton(0, true); Host.frame(); }
+	internal static void release() { Host.setMouseButton(0, false); Host.frame(); }
 	static void tap(KeyCode k) { Host.setKey(k, true); Host.frame(); Host.setKey(k, false); Host.frame(); }
 
 	// An NPC built as a level holds it: actor, controller, capsule, model with a skinned mesh, state manager.
@@ -72,7 +69,7 @@ public class ActorTests : GameTest
 		return Scene.on(o);
 	}
 
-	static ItemInstance equip(GameActor a, string id)
+	internal static ItemInstance equip(GameActor a, string id)
 	{
 		ItemInstance ii = a.inventory.addItemInstance(ItemDefMgr.getItemDef(id));
 		a.inventory.equipItem(ii);
@@ -514,17 +511,17 @@ public class ActorTests : GameTest
 	public void combatPickByRangeAndFlankingSpotAvoidsOtherNpcs()
 	{
 		GameActorPlayer p = level();
-		GameActorNpc n = npc<CombatMgr>("Fighter", new Vector3(0, 0, 6), StateId.WAIT, s => s.targetEnemy = GameActorPlayer.instance);
-		CombatMgr m = n.GetComponent<CombatMgr>();
+		GameActorNpc n = npc<ActorStateMgrNpc>("Fighter", new Vector3(0, 0, 6), StateId.WAIT);
+		ActorStateMgrNpc m = n.GetComponent<ActorStateMgrNpc>();
 		n.meleeStateWeightInfoMgr.list.Clear();
 		n.meleeStateWeightInfoMgr.list.Add(new StateWeightInfo(StateId.FLURRY, 1f, 3f));
 		Host.frames(20);
-		Assert.Equal(StateId.CLOSE_MELEE, m.pick());
+		Assert.Equal(StateId.CLOSE_MELEE, m.getNextState());
 		n.transform.position = new Vector3(0, 0, 1.2f);
-		Assert.Equal(StateId.FLURRY, m.pick());
+		Assert.Equal(StateId.FLURRY, m.getNextState());
 		m.readyState(StateId.FLURRY);
 		Host.frames(13);
-		Assert.Equal(StateId.LUNGE, m.pick());
+		Assert.Equal(StateId.LUNGE, m.getNextState());
 		Assert.Equal(new Vector3(2, 0, 0), m.getBaseAttackPosition(p));
 		solid(new Vector3(2, 0, 0), MyGameMgr.LAYER_FRIENDLY);
 		Assert.Equal(new Vector3(-2, 0, 0), m.getBaseAttackPosition(p));

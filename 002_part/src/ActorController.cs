@@ -11,7 +11,7 @@ public class ActorController : MonoBehaviour
 	public static float PATH_INTERVAL = 1f;
 	
 	public Vector3 seekPos = Vector3.zero;
-	public float arriveDist = 0.5f;
+	public float arriveDist = 0.25f;
 	public float turnRate = 5f;
 	public float sideSpeedFactor = 0.5f;	// backing up and strafing are slower
 	

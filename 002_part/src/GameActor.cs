@@ -118,8 +118,9 @@ public class GameActor : Actor
 	}
 	
 	/// <summary>
-	/// One strike: restarts the attack and move timers, and an NPC with a weapon in hand hurts its
-	/// enemy (ActorStateMgr.targetEnemy) if it is alive and within maxAttackRange.
+	/// One strike: restarts the attack and move timers, and an actor with a weapon in hand hits its
+	/// enemy (ActorStateMgr.targetEnemy; without a state manager, as the player, the nearest living
+	/// NPC in front) if it is alive and within maxAttackRange.
 	/// </summary>
 	public void onAttack()
 	{
@@ -127,18 +128,49 @@ public class GameActor : Actor
 		timerMove.reset();
 		ActorStateMgr stateMgr = GetComponent<ActorStateMgr>();
 		ActorWeapon weapon = getWeapon();
-		if (stateMgr == null || weapon == null) {
+		if (weapon == null) {
 			return;
 		}
-		GameActor target = stateMgr.targetEnemy;
+		GameActor target = (stateMgr == null) ? findNpcInFront(maxAttackRange) : stateMgr.targetEnemy;
 		if (target != null && !target.isDead() && isInRangePosition(target.myTransform.position, maxAttackRange)) {
-			int damage = MyGameMgr.getInstance().calcWeaponDamage(target, weapon);
-			target.health -= damage;
-			ActorStateMgr targetStateMgr = target.GetComponent<ActorStateMgr>();
-			if (targetStateMgr != null) {
-				targetStateMgr.onHit(this, damage);
+			hit(target, weapon);
+		}
+	}
+	
+	/// <summary>
+	/// A blow with weapon. On a target whose combatState is BLOCK it plays MyGameMgr.clipBlock and
+	/// does no damage; else calcWeaponDamage comes off its health and its state manager gets onHit.
+	/// A kill by the player gives it the kill XP.
+	/// </summary>
+	public void hit(GameActor target, ActorWeapon weapon)
+	{
+		if (target.combatState == CombatState.BLOCK) {
+			SoundPoolMgr.instance.playClip(target.gameObject, MyGameMgr.getInstance().clipBlock);
+			return;
+		}
+		int damage = MyGameMgr.getInstance().calcWeaponDamage(target, weapon);
+		target.health -= damage;
+		ActorStateMgr targetStateMgr = target.GetComponent<ActorStateMgr>();
+		if (targetStateMgr != null) {
+			targetStateMgr.onHit(this, damage);
+		}
+		if (target.isDead() && isPlayer()) {
+			((GameActorPlayer)this).addXp(MyGameMgr.calcXpNpcKill(level, target.level, MyGameMgr.getBaseKillXpValue(level)));
+		}
+	}
+	
+	// the nearest living NPC within range and in view, or null
+	public GameActorNpc findNpcInFront(float range)
+	{
+		GameActorNpc nearest = null;
+		foreach (GameActorNpc npc in GameActorNpc.listAllNpc) {
+			if (npc.gameObject.activeInHierarchy && !npc.isDead() && isInRangePosition(npc.myTransform.position, range) && isInView(npc)) {
+				if (nearest == null || Vector3.Distance(myTransform.position, npc.myTransform.position) < Vector3.Distance(myTransform.position, nearest.myTransform.position)) {
+					nearest = npc;
+				}
 			}
 		}
+		return nearest;
 	}
 	
 	// the weapon in the primary slot, or null

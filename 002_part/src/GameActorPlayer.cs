@@ -10,6 +10,7 @@ public class GameActorPlayer : GameActor
 	public static GameActorPlayer instance;
 	
 	public static int SKILL_XP_PER_POINT = 2;	// practice per point, times the next point's value
+	public static float XP_PER_LEVEL = 100f;
 	
 	public string currentScene;
 	public bool isRiding = false;
@@ -29,6 +30,7 @@ public class GameActorPlayer : GameActor
 	public GameModel gameModelThird;
 	public GameModel gameModelEquip;
 	public ItemDef lastSpellCast;
+	public float xp = 0f;	// kill XP towards the next level
 	
 	protected VirtualStick stick;
 	protected Vector2 autoMoveDir;
@@ -144,8 +146,8 @@ public class GameActorPlayer : GameActor
 	}
 	
 	/// <summary>
-	/// Press readies the current spell; release casts it (once the attack timer allows), a press
-	/// dragged off the button casts nothing.
+	/// Press readies the current spell; release casts it (once the attack timer allows) at the
+	/// nearest NPC in view, hit with the magic weapon; a press dragged off the button casts nothing.
 	/// </summary>
 	public void onActionMagic(SimpleButton.ButtonState state)
 	{
@@ -159,9 +161,24 @@ public class GameActorPlayer : GameActor
 		if (state == SimpleButton.ButtonState.BTN_RELEASED && combatState == CombatState.MAGIC_READY && spell != null && timerAttack.isReady()) {
 			lastSpellCast = spell.def;
 			timerAttack.reset();
+			GameActor foe = findNpcInFront(viewRange);
+			if (foe != null) {
+				hit(foe, new ActorWeapon(this, spell));
+			}
 		}
 		if (combatState == CombatState.MAGIC_READY) {
 			combatState = CombatState.MELEE_IDLE;
+		}
+	}
+	
+	// kill XP: each XP_PER_LEVEL of it raises the level by one and gives an attribute point
+	public void addXp(float amount)
+	{
+		xp += amount;
+		while (xp >= XP_PER_LEVEL) {
+			xp -= XP_PER_LEVEL;
+			level++;
+			attMgr.attributePointsToSpend++;
 		}
 	}
 	
