@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class ItemTests : GameTest
+public partial class ItemTests : GameTest
 {
 	MyGameMgr game;
 	GuiConfirmDialog dialog;

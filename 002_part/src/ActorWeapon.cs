@@ -20,10 +20,15 @@ public class ActorWeapon
 		return (ItemDefWeapon)item.def;
 	}
 	
-	// variance is a fraction of power, as in GameUtil.getRandomVariance: 10 with 0.2 gives 8..12
+	// variance is a fraction of power, as in GameUtil.getRandomVariance: 10 with 0.2 gives 8..12;
+	// each enhancement adds its damage (a ruby: +2)
 	public float calcDamage()
 	{
-		return GameUtil.getRandomVariance(getItemDefWeapon().power, getItemDefWeapon().variance);
+		float damage = GameUtil.getRandomVariance(getItemDefWeapon().power, getItemDefWeapon().variance);
+		foreach (ItemEnhancement e in item.listEnhancements) {
+			damage += e.defSrc.damage;
+		}
+		return damage;
 	}
 	
 	public Attribute.AttributeId getBonusAttributeId()

@@ -8,4 +8,5 @@ public class EnhancementDef
 	public string id;
 	public string name;
 	public string desc;
+	public float damage;	// added to each hit of the enhanced weapon
 }

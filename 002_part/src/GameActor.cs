@@ -200,7 +200,7 @@ public class GameActor : Actor
 	
 	/// <summary>
 	/// Shows the equipped items on the model: each one's world prefab is hung on the model's mount
-	/// point named after its slot ("PRIMARY", "SECONDARY"), or on the model itself.
+	/// point named after its slot ("PRIMARY", "SECONDARY"), or on the model itself, on the model's layer.
 	/// </summary>
 	public void updateModelFromInventory()
 	{
@@ -218,6 +218,7 @@ public class GameActor : Actor
 				Transform mount = model.getMountPointByName(slot.ToString());
 				obj.transform.parent = (mount != null) ? mount : model.transform;
 				obj.transform.localPosition = Vector3.zero;
+				GameUtil.setLayerRecursively(obj, model.gameObject.layer);
 				listEquipObjects.Add(obj);
 			}
 		}

@@ -87,5 +87,25 @@ public class GuiInventoryEnhance : GuiInventory {
         enhancementPanel.showEnhancements(itemTarget);
     }
 
+    /// <summary>
+    /// OK gives the target the selected gem's enhancement and uses up one of the player's gems;
+    /// the grid is rebuilt (showing the target again) with no selection, so OK hides until a gem is
+    /// picked. A refusal leaves the gem and shows why.
+    /// </summary>
+    public override void onEvent(SimpleGUIElement elem) {
+        if (elem == btnOK) {
+            ItemInstance gem = (ItemInstance)currentSelection.getDataObject();
+            string errorCode;
+            if (itemTarget.addEnhancement(new ItemEnhancement(gem.def.enhancement, 1), out errorCode)) {
+                GameActorPlayer.instance.inventory.consumeItemInstance(GameActorPlayer.instance.inventory.findItembyId(gem.def.id));
+                gemInventory.consumeItemInstance(gem);
+                refreshContents();
+                myContainer.clearSelection();
+            } else {
+                MyGameMgr.getInstance().showMessage(errorCode);
+            }
+        }
+    }
+
 
 }

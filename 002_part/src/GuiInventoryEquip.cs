@@ -144,8 +144,10 @@ public class GuiInventoryEquip : GuiInventory {
 			}		
 		} else if(elem.elemData1 == "DropItemConfirm") {
 			ItemInstance ii = (ItemInstance)this.currentSelection.getDataObject();
+			GameActorPlayer.instance.unequipItem(ii);
 			GameActorPlayer.instance.inventory.removeItemInstance(ii);
 			refreshContents();
+			myContainer.clearSelection();
 			refreshPlayerWeight();
 			refreshPlayerArmor();
 			

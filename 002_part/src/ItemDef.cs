@@ -22,6 +22,7 @@ public class ItemDef
 	public int value;
 	public int armor;
 	public List<UseEffect> useEffects = new List<UseEffect>();
+	public EnhancementDef enhancement;	// what a gem gives the item it enhances; null for other items
 	
 	public bool isWeapon() {
 		return type == ItemType.WEAPON_MELEE || type == ItemType.WEAPON_RANGE || type == ItemType.WEAPON_MAGIC;

@@ -6,7 +6,8 @@ using System.Globalization;
 /// <summary>
 /// Item definitions from Resources/Data/items.txt, one per line, tab-separated:
 /// id, name, type, category, attId, weight, value, armor, power, variance, guiPrefab, questId,
-/// data, useEffects (effectId:level,...), desc. "-" marks an empty column; '#' starts a comment.
+/// data, useEffects (effectId:level,...), desc, enhancement (a gem's bonus damage). "-" marks an
+/// empty column; '#' starts a comment.
 /// </summary>
 public class ItemDefMgr
 {
@@ -39,7 +40,7 @@ public class ItemDefMgr
 	
 	protected static void load() {
 		mapItemDefs = new Dictionary<string, ItemDef>();
-		foreach (string[] c in FileMgr.getResourceDataRows("items", 15)) {
+		foreach (string[] c in FileMgr.getResourceDataRows("items", 16)) {
 			ItemDef def = new ItemDef();
 			def.type = (ItemDef.ItemType)Enum.Parse(typeof(ItemDef.ItemType), c[2]);
 			if (def.isWeapon()) {
@@ -69,6 +70,13 @@ public class ItemDefMgr
 				}
 			}
 			def.desc = opt(c[14]);
+			if (c[15] != "-") {
+				def.enhancement = new EnhancementDef();
+				def.enhancement.id = def.id;
+				def.enhancement.name = def.name;
+				def.enhancement.desc = def.desc;
+				def.enhancement.damage = parseFloat(c[15]);
+			}
 			mapItemDefs[def.id] = def;
 		}
 	}

@@ -1166,6 +1166,7 @@ public class SimpleGUIContainer : SimpleGUIElement
     {
         int count = 0;
         int indexFound = -1;
+        meshPulse = null;
         foreach( SimpleGUIElement el in listChildren )
         {
             if( el.useAutoLayout == false )
@@ -1178,8 +1179,8 @@ public class SimpleGUIContainer : SimpleGUIElement
                 SimpleGUIMesh mesh = ( SimpleGUIMesh )el;
                 if( el == elemActive )
                 {
-                    // Assigning meshPulse restores white on the previous mesh and restarts the
-                    // pulse coroutine on the new one.
+                    // The previous pulse mesh was released (whitened) before the loop, so its grey
+                    // tint stays; assigning meshPulse restarts the pulse coroutine on the new one.
                     meshPulse = mesh;
                     indexFound = count;
 
