@@ -44,7 +44,7 @@ public class ActorTests : GameTest
 	static void tap(KeyCode k) { Host.setKey(k, true); Host.frame(); Host.setKey(k, false); Host.frame(); }
 
 	// An NPC built as a level holds it: actor, controller, capsule, model with a skinned mesh, state manager.
-	static GameActorNpc npc<T>(string name, Vector3 pos, StateId defaultState, Action<T> set = null) where T : ActorStateMgr
+	internal static GameActorNpc npc<T>(string name, Vector3 pos, StateId defaultState, Action<T> set = null) where T : ActorStateMgr
 	{
 		GameObject o = Scene.make(name);
 		o.transform.position = pos;

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class ItemTests : GameTest
+public partial class ItemTests : GameTest
 {
 	MyGameMgr game;
 	GuiConfirmDialog dialog;
@@ -327,14 +327,19 @@ public class ItemTests : GameTest
 	GuiInventoryLoot loot;
 	SimplePushButton btnTake, btnTakeAll;
 
-	void lootScreen()
+	void lootGui()
 	{
-		level();
 		loot = screen<GuiInventoryLoot>(MyGameMgr.TAG_GUI_LOOT);
 		loot.txtTitle = text("LootTitle", new Vector2(0.3f, 0.05f), MyGameMgr.TAG_GUI_LOOT);
 		btnTake = button("Take", Vector2.zero, loot.gameObject, "TakeItem", loot.actionContainer.transform);
 		btnTakeAll = button("TakeAll", Vector2.zero, loot.gameObject, "TakeAll", loot.actionContainer.transform);
 		Scene.on(loot.gameObject);
+	}
+
+	void lootScreen()
+	{
+		level();
+		lootGui();
 		Host.frame();
 	}
 
@@ -451,15 +456,20 @@ public class ItemTests : GameTest
 	GuiInventoryTrade trade;
 	SimplePushButton btnBuy, btnSell, tabSell;
 
-	GameActorNpc tradeScreen(bool buysStolen)
+	void tradeGui()
 	{
-		level();
 		trade = screen<GuiInventoryTrade>(MyGameMgr.TAG_GUI_TRADE);
 		trade.btnBuy = btnBuy = button("Buy", new Vector2(0.6f, 0.62f), trade.gameObject, DialogOption.CMD_BUY);
 		trade.btnSell = btnSell = button("Sell", new Vector2(0.8f, 0.62f), trade.gameObject, DialogOption.CMD_SELL);
 		tabSell = button("TabSell", new Vector2(0.6f, 0.02f), trade.gameObject, DialogOption.CMD_TRADE_MODE_SELL, null, MyGameMgr.TAG_GUI_TRADE);
 		trade.elemTradeValue = readout("TradeValue", new Vector2(0.75f, 0.55f), null);
 		Scene.on(trade.gameObject);
+	}
+
+	GameActorNpc tradeScreen(bool buysStolen)
+	{
+		level();
+		tradeGui();
 		GameActorNpc merchant = npc("Merchant", new Vector3(0f, 0f, 2f), 180f);
 		merchant.merchantLootDefId = "merchant1";
 		merchant.merchantBuyStolenItems = buysStolen;
@@ -553,9 +563,8 @@ public class ItemTests : GameTest
 	KeyLock door;
 	Vector2 unlockDir;
 
-	void lockpickScreen(int picks)
+	void lockpickGui(int picks)
 	{
-		level();
 		SimpleObject lk = Scene.element<SimpleObject>("Lock", new Vector2(0.5f, 0.5f), Vector2.zero);
 		SimpleObject pk = Scene.element<SimpleObject>("Pick", new Vector2(0.5f, 0.5f), Vector2.zero);
 		pk.myObject = Scene.on(Scene.make("PickModel", pk.transform));
@@ -569,6 +578,12 @@ public class ItemTests : GameTest
 		foreach (SimpleGUIElement e in new SimpleGUIElement[] { lk, pk, lockpick }) Scene.on(e.gameObject);
 		door = Scene.on(Scene.make("Door")).AddComponent<KeyLock>();
 		bag.addItemInstances(def("Lockpick"), picks);
+	}
+
+	void lockpickScreen(int picks)
+	{
+		level();
+		lockpickGui(picks);
 		Host.frame();
 		// the hidden direction setKeyLock will draw: one Range, then insideUnitCircle
 		UnityEngine.Random.seed = 11;

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Opens the dialog with an NPC: holds the NPC spoken to and shows the NPC dialog GUI.
+/// Opens the dialog with an NPC: holds the NPC spoken to and shows the NPC dialog GUI with its
+/// options (GuiDialogOptions).
 /// </summary>
 public class CutSceneDialog
 {
@@ -12,6 +13,6 @@ public class CutSceneDialog
 	public void initDialog(GameActorNpc npc)
 	{
 		this.npc = npc;
-		SimpleGUI.instance.showOnlyElementsWithTag(MyGameMgr.TAG_GUI_DIALOG_NPC);
+		SimpleGUI.instance.showOnlyElementsWithTags(MyGameMgr.TAG_GUI_DIALOG_NPC, MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
 	}
 }

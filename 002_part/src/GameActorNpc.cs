@@ -55,6 +55,16 @@ public class GameActorNpc : GameActor
 		return npcDef;
 	}
 	
+	// the Activate action: a sneaking player picks its pockets, else a friendly NPC greets the player
+	void onActivate()
+	{
+		if (GameActorPlayer.instance.isSneaking) {
+			LootContainer.showLoot(inventory, name, this, true);
+		} else if (gameObject.layer == MyGameMgr.LAYER_FRIENDLY) {
+			GetComponent<ActorStateMgr>().readyState(ActorState.StateId.GREET);
+		}
+	}
+	
 	public string getSavedPrefabName()
 	{
 		if (string.IsNullOrEmpty(prefabName)) {

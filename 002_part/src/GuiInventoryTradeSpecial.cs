@@ -76,6 +76,12 @@ public class GuiInventoryTradeSpecial : GuiInventory {
 		}
 	}
 	
+	// the shop is filled each time it opens
+	public override void preShowContents(SimpleGUIContainer container) {
+		init();
+		base.preShowContents(container);
+	}
+	
 	/// <summary>
 	/// Looks up the shown entry with the given item id; unmatched ids do nothing.
 	/// </summary>

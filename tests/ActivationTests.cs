@@ -1,0 +1,107 @@
+using UnityEngine;
+using Xunit;
+
+// The screens opened from play: the Activate action on what is in reach, or a menu button.
+public partial class ItemTests
+{
+	// the HUD's action button set to "Activate"
+	static SimplePushButton activator()
+	{
+		SimplePushButton act = Scene.element<SimplePushButton>("BtnActivate", new Vector2(0.9f, 0.9f), new Vector2(1f, 0.5f));
+		act.elemData1 = "Activate";
+		act.sendActivateEvent = true;
+		act.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
+		act.gameObject.AddComponent<BtnJump>();
+		Scene.on(act.gameObject);
+		return act;
+	}
+
+	// Holds the pick still in each of eight directions until one is near enough the hidden one.
+	void pickTheLock(KeyLock keyLock)
+	{
+		for (int i = 0; i < 8 && keyLock.isLocked(); i++) pickAt(new Vector2(Mathf.Cos(i * Mathf.PI / 4f), Mathf.Sin(i * Mathf.PI / 4f)), 0f);
+		Host.frames(60);
+	}
+
+	[Fact]
+	public void activatingALockedDoorOpensTheLockpickScreenUntilPicked()
+	{
+		level();
+		lockpickGui(1);
+		SimplePushButton act = activator();
+		door.gameObject.AddComponent<BoxCollider>();
+		Host.frame();
+		press(act);
+		Assert.True(lockpick.isEnabled);
+		Assert.Equal("Pick Lock (Novice)", lockpick.txtTitle.text);
+		pickTheLock(door);
+		Assert.False(door.isLocked());
+		Assert.False(lockpick.isEnabled);
+		press(act);
+		Assert.False(lockpick.isEnabled);
+		noErrors();
+	}
+
+	[Fact]
+	public void aLockedChestShowsTheLockFirstAndItsLootOnceOpen()
+	{
+		level();
+		lockpickGui(1);
+		lootGui();
+		SimplePushButton act = activator();
+		GameObject chest = Scene.make("Chest");
+		chest.transform.position = new Vector3(0f, 0f, 1f);
+		chest.AddComponent<BoxCollider>();
+		KeyLock lk = chest.AddComponent<KeyLock>();
+		chest.AddComponent<LootContainer>().setInventory(stock(7, "gem_ruby"));
+		Scene.on(chest);
+		Host.frame();
+		press(act);
+		Assert.True(lockpick.isEnabled);
+		Assert.False(grid(loot).isEnabled);
+		pickTheLock(lk);
+		press(act);
+		Assert.True(grid(loot).isEnabled);
+		Assert.Equal("Chest", loot.txtTitle.text);
+		noErrors();
+	}
+
+	[Fact]
+	public void aMerchantsGreetingLeadsToTradeAndDoneReturnsToTheDialog()
+	{
+		level();
+		tradeGui();
+		SimplePushButton done = button("Done", new Vector2(0.8f, 0.02f), trade.gameObject, DialogOption.CMD_TRADE_DONE, null, MyGameMgr.TAG_GUI_TRADE);
+		GameObject options = Scene.on(Scene.make("DialogOptions"));
+		options.AddComponent<GuiDialogOptions>();
+		SimplePushButton btnTrade = button("Trade", new Vector2(0.3f, 0.5f), options, GuiDialogOptions.CMD_TRADE, null, MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
+		SimplePushButton btnLeave = button("Leave", new Vector2(0.3f, 0.6f), options, GuiDialogOptions.CMD_LEAVE, null, MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
+		SimplePushButton act = activator();
+		GameActorNpc merchant = ActorTests.npc<ActorStateMgr>("Merchant", new Vector3(0f, 0f, 1.5f), ActorState.StateId.WAIT, delegate(ActorStateMgr s)
+		{
+			s.gameObject.layer = MyGameMgr.LAYER_FRIENDLY;
+			s.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+			GameActorNpc n = s.GetComponent<GameActorNpc>();
+			n.merchantLootDefId = "merchant1";
+			n.npcDef.dialogId = "merchant";
+		});
+		bag.setGold(100);
+		Host.frames(20);
+		press(act);
+		Host.frames(60);
+		Assert.Equal(ActorState.StateId.TALK, merchant.GetComponent<ActorStateMgr>().getCurrentStateId());
+		Assert.True(btnTrade.isEnabled && btnLeave.isEnabled);
+		press(btnTrade);
+		pick(trade, inShop("sword_iron"));
+		press(btnBuy);
+		press(dialog.btnConfirm);
+		Assert.NotNull(bag.findItembyId("sword_iron"));
+		press(done);
+		Host.frame();
+		Assert.True(btnTrade.isEnabled);
+		Assert.False(grid(trade).isEnabled);
+		press(btnLeave);
+		Assert.True(act.isEnabled);
+		noErrors();
+	}
+}
