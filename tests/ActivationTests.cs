@@ -104,4 +104,74 @@ public partial class ItemTests
 		Assert.True(act.isEnabled);
 		noErrors();
 	}
+
+	[Fact]
+	public void sneakingUpOnAnNpcAndActivatingOpensItsPocketsWhereAWatchedTryIsCaught()
+	{
+		level();
+		lootGui();
+		SimplePushButton act = activator();
+		GameObject h = Scene.on(Scene.make("Stealth"));
+		h.AddComponent<BtnToggleStealthMode>();
+		SimplePushButton sneak = button("Sneak", new Vector2(0.1f, 0.9f), h, null, null, MyGameMgr.TAG_GUI_GAME);
+		sneak.isEnabled = true;
+		GameActorNpc mark = ActorTests.npc<ActorStateMgr>("Mark", new Vector3(0f, 0f, 1.5f), ActorState.StateId.WAIT, s => s.gameObject.layer = MyGameMgr.LAYER_FRIENDLY);
+		mark.inventory.setGold(50);
+		Host.frames(60);
+		press(sneak);
+		press(act);
+		Assert.True(grid(loot).isEnabled);
+		Assert.Equal("Mark", loot.txtTitle.text);
+		npc("Guard", new Vector3(0f, 0f, 5f), 180f);
+		press(btnTake);
+		Assert.Equal("You were caught!", message);
+		Assert.Equal(50, mark.inventory.getGold());
+		noErrors();
+	}
+
+	[Fact]
+	public void theMenuOpensTheFilledSpecialShopWhoseBuyGrantsNothing()
+	{
+		level();
+		GuiInventoryTradeSpecial shop = screen<GuiInventoryTradeSpecial>(MyGameMgr.TAG_GUI_TRADE_SPECIAL);
+		SimplePushButton buy = button("Buy", new Vector2(0.6f, 0.62f), shop.gameObject, DialogOption.CMD_BUY);
+		shop.btnBuy = buy;
+		shop.elemTradeValue = readout("TradeValue", new Vector2(0.75f, 0.55f), null);
+		Scene.on(shop.gameObject);
+		GameObject h = Scene.make("ShopTab");
+		h.AddComponent<BtnManageTaggedElements>().tagsToShow = new string[] { "GuiMenuTabs", MyGameMgr.TAG_GUI_TRADE_SPECIAL };
+		SimplePushButton tab = button("Shop", new Vector2(0.1f, 0.02f), Scene.on(h), null, null, "GuiMenuTabs");
+		tab.isEnabled = true;
+		Host.frame();
+		press(tab);
+		Assert.Equal(5, shown(shop).Count);
+		pick(shop, shop.shopInventory.findItembyId("iap_gold2"));
+		press(buy);
+		Assert.Equal(0, bag.getGold());
+		Assert.Empty(bag.getAllItems());
+		noErrors();
+	}
+
+	[Fact]
+	public void aDroppedItemIsTakenBackAfterTheConfirm()
+	{
+		SimplePushButton act = null;
+		equipScreen(delegate { lootGui(); act = activator(); });
+		ItemInstance sword = bag.addItemInstance(def("sword_iron"));
+		open("GuiInventory");
+		pick(equip, sword);
+		press(btnDrop);
+		press(dialog.btnConfirm);
+		open(MyGameMgr.TAG_GUI_GAME);
+		press(act);
+		Assert.Equal("Take Iron Sword?", dialog.txtMessage.text);
+		press(dialog.btnCancel);
+		Assert.Null(bag.findItembyId("sword_iron"));
+		press(act);
+		press(dialog.btnConfirm);
+		Assert.NotNull(bag.findItembyId("sword_iron"));
+		Host.frame();
+		Assert.Null(Object.FindObjectOfType(typeof(WorldItem)));
+		noErrors();
+	}
 }
