@@ -66,30 +66,37 @@ public partial class ItemTests
 		noErrors();
 	}
 
+	SimplePushButton btnTrade, btnLeave;
+
+	// The dialog's option buttons, and a friendly NPC in reach with a dialog (trading from the stock named).
+	ActorStateMgr talker(string stock)
+	{
+		GameObject options = Scene.on(Scene.make("DialogOptions"));
+		options.AddComponent<GuiDialogOptions>();
+		btnTrade = button("Trade", new Vector2(0.3f, 0.5f), options, GuiDialogOptions.CMD_TRADE, null, MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
+		btnLeave = button("Leave", new Vector2(0.3f, 0.6f), options, GuiDialogOptions.CMD_LEAVE, null, MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
+		GameActorNpc npc = ActorTests.npc<ActorStateMgr>("Npc", new Vector3(0f, 0f, 1.5f), ActorState.StateId.WAIT, delegate(ActorStateMgr s)
+		{
+			s.gameObject.layer = MyGameMgr.LAYER_FRIENDLY;
+			s.GetComponent<GameActorNpc>().merchantLootDefId = stock;
+			s.GetComponent<GameActorNpc>().npcDef.dialogId = "hello";
+		});
+		return npc.GetComponent<ActorStateMgr>();
+	}
+
 	[Fact]
 	public void aMerchantsGreetingLeadsToTradeAndDoneReturnsToTheDialog()
 	{
 		level();
 		tradeGui();
 		SimplePushButton done = button("Done", new Vector2(0.8f, 0.02f), trade.gameObject, DialogOption.CMD_TRADE_DONE, null, MyGameMgr.TAG_GUI_TRADE);
-		GameObject options = Scene.on(Scene.make("DialogOptions"));
-		options.AddComponent<GuiDialogOptions>();
-		SimplePushButton btnTrade = button("Trade", new Vector2(0.3f, 0.5f), options, GuiDialogOptions.CMD_TRADE, null, MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
-		SimplePushButton btnLeave = button("Leave", new Vector2(0.3f, 0.6f), options, GuiDialogOptions.CMD_LEAVE, null, MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
 		SimplePushButton act = activator();
-		GameActorNpc merchant = ActorTests.npc<ActorStateMgr>("Merchant", new Vector3(0f, 0f, 1.5f), ActorState.StateId.WAIT, delegate(ActorStateMgr s)
-		{
-			s.gameObject.layer = MyGameMgr.LAYER_FRIENDLY;
-			s.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-			GameActorNpc n = s.GetComponent<GameActorNpc>();
-			n.merchantLootDefId = "merchant1";
-			n.npcDef.dialogId = "merchant";
-		});
+		ActorStateMgr merchant = talker("merchant1");
 		bag.setGold(100);
 		Host.frames(20);
 		press(act);
 		Host.frames(60);
-		Assert.Equal(ActorState.StateId.TALK, merchant.GetComponent<ActorStateMgr>().getCurrentStateId());
+		Assert.Equal(ActorState.StateId.TALK, merchant.getCurrentStateId());
 		Assert.True(btnTrade.isEnabled && btnLeave.isEnabled);
 		press(btnTrade);
 		pick(trade, inShop("sword_iron"));
@@ -172,6 +179,24 @@ public partial class ItemTests
 		Assert.NotNull(bag.findItembyId("sword_iron"));
 		Host.frame();
 		Assert.Null(Object.FindObjectOfType(typeof(WorldItem)));
+		noErrors();
+	}
+
+	[Fact]
+	public void aGreetingOffersNoTradeWithoutAStockAndLeaveEndsTheTalk()
+	{
+		level();
+		SimplePushButton act = activator();
+		ActorStateMgr npc = talker("no_such_stock");
+		Host.frames(20);
+		press(act);
+		Host.frames(60);
+		Assert.True(btnLeave.isEnabled);
+		Assert.False(btnTrade.isEnabled);
+		press(btnLeave);
+		Host.frames(10);
+		Assert.True(act.isEnabled);
+		Assert.Equal(ActorState.StateId.WAIT, npc.getCurrentStateId());
 		noErrors();
 	}
 }

@@ -55,10 +55,10 @@ public class GameActorNpc : GameActor
 		return npcDef;
 	}
 	
-	// the Activate action: a sneaking player picks its pockets, else a friendly NPC greets the player
+	// the Activate action: a sneaking player picks a living NPC's pockets, else a friendly NPC greets
 	void onActivate()
 	{
-		if (GameActorPlayer.instance.isSneaking) {
+		if (GameActorPlayer.instance.isSneaking && !isDead()) {
 			LootContainer.showLoot(inventory, name, this, true);
 		} else if (gameObject.layer == MyGameMgr.LAYER_FRIENDLY) {
 			GetComponent<ActorStateMgr>().readyState(ActorState.StateId.GREET);

@@ -15,9 +15,11 @@ public class GuiDialogOptions : SimpleEventHandler
 	
 	public override void onShowElement(SimpleGUIElement elem)
 	{
-		string lootDefId = CutSceneDialog.instance.npc.merchantLootDefId;
-		if (elem.elemData1 == CMD_TRADE && !(Util.isValid(lootDefId) && LootDefMgr.getLootDef(lootDefId) != null)) {
-			elem.hide(true);
+		if (elem.elemData1 == CMD_TRADE) {
+			string lootDefId = CutSceneDialog.instance.npc.merchantLootDefId;
+			if (!Util.isValid(lootDefId) || LootDefMgr.getLootDef(lootDefId) == null) {
+				elem.hide(true);
+			}
 		}
 	}
 	
