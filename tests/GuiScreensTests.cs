@@ -431,7 +431,7 @@ public class GuiScreensTests : GameTest
 		Scene.on(info.gameObject);
 		SimpleGUIContainer c = GuiFrameworkTests.list(2, false, k => { GuiGameList g = k.gameObject.AddComponent<GuiGameList>(); g.txtInfo = info; g.elemLoadButton = load; });
 		Host.frame();
-		c.getChildren()[1].elemData2 = "save_1.sav";
+		GameState.saveGame(1);	// a save in the second row's slot only
 		c.show(true);
 		Func<Color> loadColor = () => load.textLabel.GetComponentsInChildren<MeshRenderer>(true)[0].material.color;
 		Scene.click(GuiFrameworkTests.rr(c, 1).getCenter());

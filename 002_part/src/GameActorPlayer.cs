@@ -246,6 +246,67 @@ public class GameActorPlayer : GameActor
 		}
 	}
 	
+	protected static string PLAYER_TABLE = "PlayerDataTable";
+	protected static string PROP_SCENE = "Scene";
+	
+	protected string getItemDataId(int index, string suffix)
+	{
+		return "Item." + index + "." + suffix;
+	}
+	
+	// the level it is in, where it stands and faces, gold, items (and what is equipped), attributes,
+	// points to spend and level, into its save table
+	public void onGameSave()
+	{
+		DataTable dataTable = GameDataMgr.dataMgr.getDataTable(PLAYER_TABLE, true);
+		dataTable.setString(PROP_SCENE, Application.loadedLevelName);
+		dataTable.setVector3("Position", myTransform.position);
+		dataTable.setFloat("Facing", myTransform.eulerAngles.y);
+		dataTable.setInt("Gold", inventory.getGold());
+		dataTable.setInt("Level", level);
+		dataTable.setInt("Points", attMgr.attributePointsToSpend);
+		int i = 0;
+		foreach (ItemInstance ii in inventory.getAllItems()) {
+			dataTable.setString(getItemDataId(i, "id"), ii.def.id);
+			dataTable.setInt(getItemDataId(i, "qty"), ii.currentQuantity);
+			dataTable.setBool(getItemDataId(i, "equipped"), inventory.isEquipped(ii));
+			i++;
+		}
+		dataTable.setInt("ItemCount", i);
+		foreach (Attribute.AttributeId attId in System.Enum.GetValues(typeof(Attribute.AttributeId))) {
+			dataTable.setInt("Att." + attId, attMgr.getAttributeValueInt(attId));
+		}
+	}
+	
+	public void onGameLoad()
+	{
+		DataTable dataTable = GameDataMgr.dataMgr.getDataTable(PLAYER_TABLE);
+		currentScene = dataTable.getString(PROP_SCENE);
+		myTransform.position = dataTable.getVector3("Position");
+		myTransform.rotation = Quaternion.Euler(0, dataTable.getFloat("Facing"), 0);
+		inventory.clear();
+		inventory.setGold(dataTable.getInt("Gold"));
+		level = dataTable.getInt("Level");
+		attMgr.attributePointsToSpend = dataTable.getInt("Points");
+		for (int i = 0; i < dataTable.getInt("ItemCount"); i++) {
+			ItemInstance ii = inventory.addItemInstance(ItemDefMgr.getItemDef(dataTable.getString(getItemDataId(i, "id"))));
+			ii.currentQuantity = dataTable.getInt(getItemDataId(i, "qty"));
+			if (dataTable.getBool(getItemDataId(i, "equipped"))) {
+				inventory.equipItem(ii);
+			}
+		}
+		updateModelFromInventory();
+		foreach (Attribute.AttributeId attId in System.Enum.GetValues(typeof(Attribute.AttributeId))) {
+			attMgr.getAttribute(attId).baseValue = dataTable.getInt("Att." + attId);
+		}
+	}
+	
+	// the level of the save game just read
+	public static string getSavedScene()
+	{
+		return GameDataMgr.dataMgr.getDataTable(PLAYER_TABLE).getString(PROP_SCENE);
+	}
+	
 	public void modifyReputation(int delta)
 	{
 		reputation += delta;

@@ -144,6 +144,13 @@ public class GameMgr : MonoBehaviour
 			}
 		}
 		
+		// a level loaded from a save game: the game takes its records back
+		if (GameState.loadPending) {
+			GameState.loadPending = false;
+			onGameLoad();
+			GameActorPlayer.instance.onGameLoad();
+		}
+		
 		MyGameMgr.globalState = MyGameMgr.GlobalState.PLAY;
 	}
 	

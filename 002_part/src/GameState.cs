@@ -6,6 +6,8 @@ using System.Collections.Generic;
 /// Writes the save game: the persistent DataTables of GameDataMgr.dataMgr as
 /// int count, then per table its id (string) and its Hashtable (property table),
 /// in a new file of the slot folder. File names sort oldest to newest.
+/// loadGame reads such a file back into the tables and loads the saved level, whose
+/// start hands the records to the game (onGameLoad).
 /// </summary>
 public class GameState
 {
@@ -13,11 +15,15 @@ public class GameState
 	
 	protected static long lastSaveTicks = 0;
 	
+	// set by loadGame, taken by the start of the level it loads
+	public static bool loadPending = false;
+	
 	public static void saveGame(int slotIndex)
 	{
 		// the game writes its records into the DataTables first
 		if (GameMgr.instance != null) {
 			GameMgr.instance.onGameSave();
+			GameActorPlayer.instance.onGameSave();
 		}
 		
 		List<string> tableIds = new List<string>();
@@ -38,6 +44,20 @@ public class GameState
 		fs.close();
 		
 		FileMgr.trimDirectoryFiles(slotIndex, MAX_SAVES_PER_SLOT);
+	}
+	
+	public static void loadGame(string filename)
+	{
+		FileReadStream fs = FileMgr.getFileReadStream(filename);
+		GameDataMgr.dataMgr.clearAllData();
+		for (int n = fs.readInt(); n > 0; n--) {
+			string id = fs.readString();
+			GameDataMgr.dataMgr.htDataTable[id] = new DataTable(fs.readPropertyTable(), true);
+		}
+		fs.close();
+		
+		loadPending = true;
+		Application.LoadLevel(GameActorPlayer.getSavedScene());
 	}
 	
 	// "save_" + zero-padded ticks, never repeating within a run

@@ -73,11 +73,20 @@ public class GuiGameList : SimpleEventHandler, ContainerListener {
 		return currentSelection;
 	}
 
+	// each row (in list order) carries its slot's newest save, null for an empty slot
 	public void refreshDisplay() {
 		myContainer.layout();
+		for (int i = 0; i < myContainer.getChildren().Count; i++) {
+			myContainer.getChildren()[i].elemData2 = FileMgr.getNewestSaveGameFilename(i);
+		}
 	}
 
+	// Load: a row with a save makes its slot the active one and loads that file
 	public override void onEvent(SimpleGUIElement elem) {
+		if (currentSelection != null && currentSelection.elemData2 != null) {
+			GameConfig.activeSlotIndex = myContainer.getChildren().IndexOf(currentSelection);
+			GameState.loadGame(currentSelection.elemData2);
+		}
 	}
 
 }

@@ -467,6 +467,7 @@ public class MyGameMgr : GameMgr
 	}
 	//-------------------
 	public override void onGameLoad() {
+		restoreNpcs();
 	}
 	
 	//-------------------

@@ -1,0 +1,81 @@
+using UnityEngine;
+using Xunit;
+
+public class SaveLoadTests : GameTest
+{
+	static SimplePushButton save, open, load;
+	static SimpleGUIContainer list;
+
+	// The start level as the example builds it, with a save button and a menu button opening the saved-game
+	// list (a row per slot) and its Load button.
+	static void build(string level)
+	{
+		Program.buildLevel(level);
+		Transform gui = SimpleGUI.instance.transform;
+		load = Scene.element<SimplePushButton>("BtnLoad", new Vector2(0.9f, 0.8f), new Vector2(1f, 0.5f), null, "Load");
+		load.isEnabled = false;
+		list = GuiFrameworkTests.list(2, false, c => { c.isEnabled = false; GuiGameList g = c.gameObject.AddComponent<GuiGameList>(); g.txtInfo = Scene.on(Scene.make("Info", gui)).AddComponent<SimpleText>(); g.elemLoadButton = load; });
+		load.objHandler = list.gameObject;
+		Scene.on(load.gameObject);
+		save = Scene.element<SimplePushButton>("BtnSave", new Vector2(0.6f, 0.9f), new Vector2(1f, 0.5f));
+		save.gameObject.AddComponent<BtnSaveGame>().txtGameSaved = Scene.on(Scene.make("Saved", gui)).AddComponent<SimpleText>();
+		Scene.on(save.gameObject);
+		open = Scene.element<SimplePushButton>("BtnSavedGames", new Vector2(0.75f, 0.9f), new Vector2(1f, 0.5f));
+		BtnManageElements m = open.gameObject.AddComponent<BtnManageElements>();
+		m.elementsToShow = new SimpleGUIElement[] { list, load };
+		m.elementsToHide = new SimpleGUIElement[0];
+		Scene.on(open.gameObject);
+	}
+
+	static Color loadColor() { return load.textLabel.GetComponentsInChildren<MeshRenderer>(true)[0].material.color; }
+
+	[Fact]
+	public void loadOnTheSavedSlotBringsBackTheSavedLevelPlayerAndNpcs()
+	{
+		GameConfig.activeSlotIndex = 0;	// slot 1
+		Host.onLoadLevel = build;
+		Scene.boot();
+		Host.frames(8);
+		GameActorPlayer p = GameActorPlayer.instance;
+		GameObject bandit = (GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "Bandit"));
+		p.myTransform.position = new Vector3(4, 0, 7);
+		p.myTransform.rotation = Quaternion.Euler(0, 90, 0);
+		ItemInstance sword = p.inventory.addItemInstance(ItemDefMgr.getItemDef("sword_iron"));
+		p.equipItem(sword);
+		p.inventory.addItemInstances(ItemDefMgr.getItemDef("potion_restore"), 3);
+		p.inventory.setGold(25);
+		p.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).modifyBase(2);
+		p.attMgr.attributePointsToSpend = 1;
+		p.level = 3;
+		Scene.click(save.r.getCenter());
+		// then: walk off, drop the sword, spend the point, the bandit is gone
+		p.myTransform.position = Vector3.zero;
+		p.inventory.removeItemInstance(sword);
+		p.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).modifyBase(1);
+		p.attMgr.attributePointsToSpend--;
+		Object.Destroy(bandit);
+		Scene.click(open.r.getCenter());
+		Scene.click(GuiFrameworkTests.rr(list, 1).getCenter());	// slot 2: empty
+		Assert.Equal(Color.gray, loadColor());
+		Scene.click(load.r.getCenter());
+		Host.frames(2);
+		Assert.Same(p, GameActorPlayer.instance);
+		Scene.click(GuiFrameworkTests.rr(list, 0).getCenter());
+		Assert.Equal(Color.white, loadColor());
+		Scene.click(load.r.getCenter());
+		Host.frame();
+		GameActorPlayer q = GameActorPlayer.instance;
+		Assert.NotSame(p, q);
+		Assert.Equal(MyGameMgr.getStartGameSceneName(), q.currentScene);
+		Assert.Equal(new Vector3(4, 0, 7), q.myTransform.position);
+		Assert.Equal(90f, q.myTransform.eulerAngles.y, 3);
+		Assert.Equal(25, q.inventory.getGold());
+		Assert.True(q.inventory.isEquipped(q.inventory.findItembyId("sword_iron")));
+		Assert.Equal(3, q.inventory.findItembyId("potion_restore").currentQuantity);
+		Assert.Equal(2, q.attMgr.getAttributeValueInt(Attribute.AttributeId.STRENGTH));
+		Assert.Equal(1, q.attMgr.attributePointsToSpend);
+		Assert.Equal(3, q.level);
+		Assert.Equal("Bandit", Assert.Single(GameActorNpc.listAllNpc).name);
+		noErrors();
+	}
+}
