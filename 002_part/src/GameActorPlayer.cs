@@ -272,7 +272,7 @@ public class GameActorPlayer : GameActor
 	}
 	
 	// the level it is in, where it stands and faces, gold, items (and what is equipped), attributes,
-	// points to spend and level, into its save table
+	// points to spend, level and XP, into its save table
 	public void onGameSave()
 	{
 		DataTable dataTable = GameDataMgr.dataMgr.getDataTable(PLAYER_TABLE, true);
@@ -282,6 +282,7 @@ public class GameActorPlayer : GameActor
 		dataTable.setInt("Gold", inventory.getGold());
 		dataTable.setInt("Level", level);
 		dataTable.setInt("Points", attMgr.attributePointsToSpend);
+		dataTable.setFloat("Xp", xp);
 		int i = 0;
 		foreach (ItemInstance ii in inventory.getAllItems()) {
 			dataTable.setString(getItemDataId(i, "id"), ii.def.id);
@@ -305,6 +306,7 @@ public class GameActorPlayer : GameActor
 		inventory.setGold(dataTable.getInt("Gold"));
 		level = dataTable.getInt("Level");
 		attMgr.attributePointsToSpend = dataTable.getInt("Points");
+		xp = dataTable.getFloat("Xp");
 		for (int i = 0; i < dataTable.getInt("ItemCount"); i++) {
 			ItemInstance ii = inventory.addItemInstance(ItemDefMgr.getItemDef(dataTable.getString(getItemDataId(i, "id"))));
 			ii.currentQuantity = dataTable.getInt(getItemDataId(i, "qty"));
