@@ -17,6 +17,7 @@ public static class Program
 			Scene.game();
 			Scene.options(out toggle, out slider);
 		}
+		if (level == "GameLoader") Scene.on(Scene.make("GameLoader")).AddComponent<GameLoader>();
 	}
 
 	// Boots the game and runs frames until the start level is up; returns the frames it took.

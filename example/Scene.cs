@@ -82,7 +82,7 @@ public static class Scene
 		mgr.AddComponent<AudioSource>();
 		mgr.AddComponent<MusicMgr>();
 		MyGameMgr g = mgr.AddComponent<MyGameMgr>();
-		GameObject bar = make("Progress");
+		GameObject bar = make("Progress", SimpleGUI.instance.transform);	// the GUI holds the load bar
 		bar.AddComponent<GUITexture>();
 		g.progress = bar.AddComponent<ProgressBarGuiTexture>();
 		on(bar);

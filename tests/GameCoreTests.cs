@@ -280,8 +280,6 @@ public class GameCoreTests : GameTest
 	{
 		MyGameMgr g = level();
 		Host.frame();
-		Object.DontDestroyOnLoad(g.gameObject);	// a manager kept through the load, with its bar
-		Object.DontDestroyOnLoad(g.progress.gameObject);
 		string loaded = null;
 		Host.onLoadLevel = delegate(string l) { loaded = l; Scene.gui(); Scene.game(); };
 		GameMgr.DEVICE_GEN = GameMgr.DEVICE_GEN1;
@@ -302,7 +300,6 @@ public class GameCoreTests : GameTest
 	{
 		MyGameMgr g = level();
 		Host.frame();
-		Object.DontDestroyOnLoad(g.gameObject);
 		Host.onLoadLevel = delegate(string l) { Scene.gui(); Scene.game(); };
 		g.loadScene("snow_level");
 		Host.frames(20);

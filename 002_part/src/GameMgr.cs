@@ -130,8 +130,18 @@ public class GameMgr : MonoBehaviour
 	{
 		levelStarted = true;
 		
-		// a debug session (DebugGame) went through the start scene: go on to its scene
+		// the start scene holds the game's objects: they are kept through the loads of the game's levels
+		if (Application.loadedLevelName == MyGameMgr.getStartGameSceneName()) {
+			foreach (GameObject o in Resources.FindObjectsOfTypeAll(typeof(GameObject))) {
+				if (o.transform.parent == null) {
+					DontDestroyOnLoad(o);
+				}
+			}
+		}
+		
+		// a debug session (DebugGame) went through the start scene: go on to its scene, started there
 		if (GameConfig.DEBUG_GAME_START_SCENE != null && Application.loadedLevelName != GameConfig.DEBUG_GAME_START_SCENE) {
+			levelStarted = false;
 			Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
 			return;
 		}
@@ -148,7 +158,7 @@ public class GameMgr : MonoBehaviour
 	}
 	
 	//------------------
-	// puts the player at the debug start, or at the link target of a travel
+	// puts the player at the debug start (with its items and reputation), or at the link target of a travel
 	protected void placePlayer()
 	{
 		if (GameConfig.DEBUG_GAME_START_SCENE != null) {
@@ -156,6 +166,10 @@ public class GameMgr : MonoBehaviour
 			player.myTransform.position = GameConfig.DEBUG_GAME_START_POS;
 			player.myTransform.rotation = Quaternion.Euler(0, GameConfig.DEBUG_GAME_START_FACING, 0);
 			player.level = GameConfig.DEBUG_GAME_START_LEVEL;
+			player.reputation = GameConfig.debugReputation;
+			foreach (string id in GameConfig.debugItems) {
+				player.inventory.addItemInstance(ItemDefMgr.getItemDef(id));
+			}
 			player.currentScene = GameConfig.DEBUG_GAME_START_SCENE;
 			GameConfig.DEBUG_GAME_START_SCENE = null;
 		} else if (GameConfig.getLinkTarget() != null) {

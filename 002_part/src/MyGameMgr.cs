@@ -879,7 +879,7 @@ public class MyGameMgr : GameMgr
 	
 	//------------------------
 	public void loadScene(string sceneName) {
-		StartCoroutine(doLoad (sceneName));
+		SimpleGUI.instance.StartCoroutine(doLoad (sceneName));
 	}
 
 	//------------------------
@@ -933,6 +933,8 @@ public class MyGameMgr : GameMgr
              
 			yield return null; 
         } 
+		// the new level starts (a kept GameMgr places the player there)
+		levelStarted = false;
 		
 		// After the async load reports done, the bar is stepped up by 0.1 each frame until it
 		// reaches 1, so it visibly completes. If progress is destroyed during the load, this stops

@@ -64,12 +64,15 @@ namespace UnityEngine
 		}
 
 		// Returns an array of the element type, so "as T[]" works.
-		public static Object[] FindObjectsOfType(Type type)
+		public static Object[] FindObjectsOfType(Type type) { return find(type, true); }
+
+		// Scene objects (the active ones only when asked) and their components of the type.
+		internal static Object[] find(Type type, bool activeOnly)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in Host.objects)
 			{
-				if (!go.activeInHierarchy) continue;
+				if (activeOnly && !go.activeInHierarchy) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
 				foreach (Component c in go.components)
 				{

@@ -30,6 +30,9 @@ namespace UnityEngine
 			return o != null && type.IsInstanceOfType(o) ? o : null;
 		}
 
+		// Every scene object of the type (inactive ones and those kept through loads too) and its components.
+		public static Object[] FindObjectsOfTypeAll(Type type) { return Object.find(type, false); }
+
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation op = new AsyncOperation();
