@@ -315,24 +315,27 @@ public class GameCoreTests : GameTest
 		Host.onLoadLevel = delegate(string l)
 		{
 			loads.Add(l);
-			if (loads.Count > 1) { Scene.gui(); Scene.game(); }
+			Program.buildLevel(l);
 			if (l != "forest_level3") return;
 			start = Scene.make("DebugStart");
 			start.transform.position = new Vector3(7, 1, 9);
 			start.transform.rotation = Quaternion.Euler(0, 90, 0);
 			start.AddComponent<Camera>();
-			start.AddComponent<DebugGame>().startLevel = 12;
+			DebugGame d = start.AddComponent<DebugGame>();
+			d.startLevel = 12;
+			d.items = new string[] { "sword_iron", "shield_wood" };
 			Scene.on(start);
 		};
 		Application.LoadLevel("forest_level3");
-		Host.frames(5);
+		Host.frames(10);
 		Assert.Equal(new string[] { "forest_level3", "StartGame_desktop", "forest_level3" }, loads);
 		GameActorPlayer p = GameActorPlayer.instance;
 		Assert.Equal(new Vector3(7, 1, 9), p.transform.position);
 		Assert.Equal(90f, p.transform.eulerAngles.y, 3);
 		Assert.Equal(12, p.level);
 		Assert.Equal("forest_level3", p.currentScene);
-		Assert.Equal(350, GameConfig.debugReputation);
+		Assert.Equal(350, p.reputation);
+		Assert.Equal(new string[] { "sword_iron", "shield_wood" }, p.inventory.getAllItems().Select(ii => ii.def.id));
 		Assert.Null(GameConfig.DEBUG_GAME_START_SCENE);
 		Assert.False(start.camera.enabled);
 		noErrors();
