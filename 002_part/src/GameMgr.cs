@@ -130,17 +130,9 @@ public class GameMgr : MonoBehaviour
 	{
 		levelStarted = true;
 		
-		// the start scene holds the game's objects: they are kept through the loads of the game's levels
-		if (Application.loadedLevelName == MyGameMgr.getStartGameSceneName()) {
-			foreach (GameObject o in Resources.FindObjectsOfTypeAll(typeof(GameObject))) {
-				if (o.transform.parent == null) {
-					DontDestroyOnLoad(o);
-				}
-			}
-		}
-		
 		// a debug session (DebugGame) went through the start scene: go on to its scene, started there
 		if (GameConfig.DEBUG_GAME_START_SCENE != null && Application.loadedLevelName != GameConfig.DEBUG_GAME_START_SCENE) {
+			keepStartSceneObjects();
 			levelStarted = false;
 			Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
 			return;
@@ -155,6 +147,20 @@ public class GameMgr : MonoBehaviour
 		}
 		
 		MyGameMgr.globalState = MyGameMgr.GlobalState.PLAY;
+	}
+	
+	//------------------
+	// the start scene holds the game's objects: going on from it to a level, they are kept through the loads
+	public static void keepStartSceneObjects()
+	{
+		if (Application.loadedLevelName != MyGameMgr.getStartGameSceneName()) {
+			return;
+		}
+		foreach (GameObject o in Resources.FindObjectsOfTypeAll(typeof(GameObject))) {
+			if (o.transform.parent == null) {
+				DontDestroyOnLoad(o);
+			}
+		}
 	}
 	
 	//------------------

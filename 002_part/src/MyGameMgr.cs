@@ -872,6 +872,7 @@ public class MyGameMgr : GameMgr
 		unpauseGame();
 		SimpleGUI.instance.hideAllElements();
 		notifyChangeScene();
+		keepStartSceneObjects();
 		// Loads the shared loader scene; the destination comes from currentScene and the link
 		// target set above.
 		Application.LoadLevel("GameLoader");
