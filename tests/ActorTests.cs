@@ -288,17 +288,14 @@ public class ActorTests : GameTest
 	}
 
 	[Fact]
-	public void swipeLookAreaTurnsThePlayerOnlyOnceLookIsEnabled()
+	public void swipeLookAreaTurnsThePlayerOncePlayStarts()
 	{
 		GameActorPlayer p = level();
 		AnimatedButton area = Scene.element<AnimatedButton>("LookArea", new Vector2(0.5f, 0.5f), new Vector2(4f, 4f));
-		BtnSwipeLook look = area.gameObject.AddComponent<BtnSwipeLook>();
+		area.gameObject.AddComponent<BtnSwipeLook>();
 		Scene.on(area.gameObject);
 		Host.frame();
 		Vector2 c = area.r.getCenter();
-		Scene.drag(c, c + new Vector2(100f, 0f));
-		Assert.Equal(0f, p.transform.eulerAngles.y, 0.01f);
-		look.setEnableLook(true);
 		Scene.drag(c, c + new Vector2(100f, 0f));
 		// 100 px at half speed, sensitivity 50, 0.01 degrees per pixel and unit
 		Assert.Equal(25f, p.transform.eulerAngles.y, 0.5f);

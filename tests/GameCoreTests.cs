@@ -382,7 +382,7 @@ public class GameCoreTests : GameTest
 		Scene.on(Scene.make("DoorCellar")).AddComponent<WorldDoorway>().showOnLocalMap = true;
 		Scene.on(Scene.make("DoorHidden")).AddComponent<WorldDoorway>();
 		Scene.on(Scene.make("ExitTower")).AddComponent<ZoneConnection>().showOnLocalMap = true;
-		GameObject.Find("DoorCellar").transform.position = new Vector3(10, 0, 10);
+		GameObject.Find("DoorCellar").transform.position = new Vector3(10, 0, 90);
 		GameObject.Find("ExitTower").transform.position = new Vector3(250, 0, 50);
 		GameActorPlayer player = GameActorPlayer.instance;
 		player.transform.position = new Vector3(-50, 0, -50);
@@ -400,9 +400,10 @@ public class GameCoreTests : GameTest
 		Vector2 onScreen = box.relPos + map.playerElem.relPos;
 		Assert.Equal(0.84f, onScreen.x, 3);
 		Assert.Equal(0.16f, onScreen.y, 3);
+		Assert.True(box.listChildren.Find(e => e.elemData2 == "DoorCellar").relPos.y < map.playerElem.relPos.y);	// north: above
 		Assert.True(map.questMarkerElem.isEnabled);
 		Assert.Equal(0.98f, map.questMarkerElem.relPos.x, 3);	// far off: held at the map's corner
-		Assert.Equal(0.30f, map.questMarkerElem.relPos.y, 3);
+		Assert.Equal(0.02f, map.questMarkerElem.relPos.y, 3);
 		player.transform.position = new Vector3(250, 0, 50);
 		Host.frames(6);
 		Assert.True(box.isEnabled);

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the camera mode and the main camera, and shakes the main camera on request.
+/// Holds the camera mode and the main camera, places the main camera from the player by the mode
+/// (Inventory leaves it to MyGameMgr), and shakes it on request.
 /// </summary>
 public class CameraMgr : MonoBehaviour
 {
@@ -17,6 +18,8 @@ public class CameraMgr : MonoBehaviour
 	
 	public Mode cameraModeId = Mode.Third;
 	public Camera camMain;
+	public Vector3 offsetFirst = new Vector3(0f, 1.7f, 0f);	// the head, in the player's frame
+	public Vector3 offsetThird = new Vector3(0f, 2.5f, -4f);	// behind and above (Third and Ride)
 	
 	protected float shakePower;
 	protected float shakeDuration;
@@ -44,6 +47,11 @@ public class CameraMgr : MonoBehaviour
 		if (shakeOffset != Vector3.zero) {
 			camMain.transform.position -= shakeOffset;
 			shakeOffset = Vector3.zero;
+		}
+		if (cameraModeId != Mode.Inventory) {
+			Transform player = GameActorPlayer.instance.myTransform;
+			camMain.transform.position = player.TransformPoint(cameraModeId == Mode.First ? offsetFirst : offsetThird);
+			camMain.transform.rotation = player.rotation;
 		}
 		if (Time.time < timeShakeEnd) {
 			shakeOffset = Random.insideUnitSphere * shakePower * (timeShakeEnd - Time.time) / shakeDuration;

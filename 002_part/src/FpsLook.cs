@@ -67,7 +67,7 @@ public class FpsLook : SimpleGUIElement {
 		}
 		
 		if (Mathf.Abs(posDelta.y) > 0){
-			if (invertY){
+			if (MyGameMgr.optionInvertY){
 				// Inverted mode flips the sign, so dragging up raises the view.
 				angleUp -= -posDelta.y * Time.deltaTime * this.turnSpeed;
 			}

@@ -89,10 +89,10 @@ public class GameActorPlayer : GameActor
 		this.stick = stick;
 	}
 	
-	// dir: x strafe, y forward (Vector2.up runs straight ahead)
+	// dir: x strafe, y forward (Vector2.up runs straight ahead); only with the Auto Run option on
 	public void processAutoMove(Vector2 dir)
 	{
-		autoMove = true;
+		autoMove = MyGameMgr.optionAutoRun;
 		autoMoveDir = dir;
 	}
 	

@@ -145,6 +145,12 @@ public class GameMgr : MonoBehaviour
 		}
 		
 		MyGameMgr.globalState = MyGameMgr.GlobalState.PLAY;
+		
+		// play starts: the swipe look area turns the player
+		BtnSwipeLook look = (BtnSwipeLook) Object.FindObjectOfType(typeof(BtnSwipeLook));
+		if (look != null) {
+			look.setEnableLook(true);
+		}
 	}
 	
 	//------------------

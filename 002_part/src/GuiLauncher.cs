@@ -52,6 +52,7 @@ public partial class GuiLauncher : MonoBehaviour
 	public static string CONFIG_FULLSCREEN = "ConfigFullscreen";	
 	
 	void Awake() {
+		initSocial();
 	}
 
 	/// <summary>

@@ -278,7 +278,7 @@ public class GuiMapLocalOverlay : SimpleEventHandler, ContainerListener
     public Vector2 calcGuiMapPos(Vector2 relMapPos)
 	{
         // Turns 0..1 map coordinates into screen-relative units scaled by the map mesh size. y is
-        // flipped because map y grows downward. Example: (0.5, 0.25) on a mesh half the screen
+        // flipped because map y grows upward. Example: (0.5, 0.25) on a mesh half the screen
         // wide and tall gives (0.25, 0.375).
         return new Vector2(relMapPos.x * (this.mapElem.r.getWidth() / Screen.width), (1.0f - relMapPos.y) * (this.mapElem.r.getHeight() / Screen.height));
     }

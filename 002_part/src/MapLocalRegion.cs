@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The area a local map shows: world x/z between worldMin and worldMax map to 0..1, x to the
-/// right and y downward (worldMax.z at the top). While the player is inside, this is the current
+/// right and y upward (worldMin.z at 0). While the player is inside, this is the current
 /// region of the local map and playerWorldPos follows the player.
 /// </summary>
 public class MapLocalRegion : MonoBehaviour
@@ -16,7 +16,7 @@ public class MapLocalRegion : MonoBehaviour
 	// false when worldPos lies outside the region; with clamp the map position is kept in 0..1
 	public bool calcMapPos(bool clamp, Vector3 worldPos, out Vector2 mapPos01)
 	{
-		mapPos01 = new Vector2((worldPos.x - worldMin.x) / (worldMax.x - worldMin.x), (worldMax.z - worldPos.z) / (worldMax.z - worldMin.z));
+		mapPos01 = new Vector2((worldPos.x - worldMin.x) / (worldMax.x - worldMin.x), (worldPos.z - worldMin.z) / (worldMax.z - worldMin.z));
 		bool inside = mapPos01.x >= 0 && mapPos01.x <= 1 && mapPos01.y >= 0 && mapPos01.y <= 1;
 		if (clamp) {
 			mapPos01.x = Mathf.Clamp(mapPos01.x, 0, 1);

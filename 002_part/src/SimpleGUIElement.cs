@@ -270,7 +270,7 @@ public class SimpleGUIElement : MonoBehaviour
 	{
 		Vector2 px = guiToScreen(getInheritedPos());
 		Vector3 pos = myCam.ScreenToWorldPoint(new Vector3(px.x, px.y, GUI_DEPTH - guiLayer * LAYER_DEPTH));
-		Vector2 size = getWorldSize();
+		Vector2 size = (this is SimpleGUIContainer) ? Vector2.zero : getWorldSize();	// a container is not shifted by its own size
 		pos.x += anchorOffsetX[(int)anchorPoint] * size.x;
 		pos.y += anchorOffsetY[(int)anchorPoint] * size.y;
 		myTransform.position = pos - getWorldOffsetCenter();
