@@ -10,7 +10,7 @@ public class ActorTests : GameTest
 	class CombatMgr : ActorStateMgr { public StateId pick() { return selectCombatState(); } }
 
 	// A game level with its GUI; the player stands at the origin.
-	static GameActorPlayer level()
+	internal static GameActorPlayer level()
 	{
 		Scene.gui();
 		Scene.game();
@@ -18,7 +18,7 @@ public class ActorTests : GameTest
 	}
 
 	// A HUD push button with handler T (hold: sendActivateEvent, as the scene sets it for hold buttons).
-	static SimplePushButton button<T>(float x, bool hold = false, string tag = null, bool shown = true, Action<T> set = null) where T : SimpleEventHandler
+	internal static SimplePushButton button<T>(float x, bool hold = false, string tag = null, bool shown = true, Action<T> set = null) where T : SimpleEventHandler
 	{
 		SimplePushButton b = Scene.element<SimplePushButton>("Hud" + typeof(T).Name, new Vector2(x, 0.8f), Vector2.one, null, "");
 		b.sendActivateEvent = hold;

@@ -153,12 +153,29 @@ public class GameActor : Actor
 	
 	public List<ItemInstance> getEquippedItems()
 	{
-		return inventory.getAllItems().FindAll(ii => inventory.isEquipped(ii));
+		List<ItemInstance> list = new List<ItemInstance>();
+		foreach (ItemInstance ii in inventory.getAllItems()) {
+			if (inventory.isEquipped(ii)) {
+				list.Add(ii);
+			}
+		}
+		return list;
 	}
 	
 	protected bool hasEquippedType(ItemDef.ItemType type)
 	{
-		return getEquippedItems().Exists(ii => ii.def.type == type);
+		return findOfType(getEquippedItems(), type) != null;
+	}
+	
+	// the first item of that type, or null
+	protected static ItemInstance findOfType(List<ItemInstance> items, ItemDef.ItemType type)
+	{
+		foreach (ItemInstance ii in items) {
+			if (ii.def.type == type) {
+				return ii;
+			}
+		}
+		return null;
 	}
 	
 	public bool hasShieldEquipped()

@@ -75,7 +75,7 @@ public class GameActorNpc : GameActor
 	
 	protected void equipFirstOfType(ItemDef.ItemType type)
 	{
-		ItemInstance ii = inventory.getAllItems().Find(item => item.def.type == type);
+		ItemInstance ii = findOfType(inventory.getAllItems(), type);
 		if (ii != null) {
 			equipItem(ii);
 		}

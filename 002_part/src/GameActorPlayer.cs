@@ -135,7 +135,7 @@ public class GameActorPlayer : GameActor
 	// the spell of the equipped magic weapon, or null
 	public ItemInstance getCurrentSpell()
 	{
-		return getEquippedItems().Find(ii => ii.def.type == ItemDef.ItemType.WEAPON_MAGIC);
+		return findOfType(getEquippedItems(), ItemDef.ItemType.WEAPON_MAGIC);
 	}
 	
 	public bool shouldShowMagicButton()

@@ -28,7 +28,12 @@ public class GuiConfirmDialog : SimpleEventHandler
 	/// modal: while shown only the two buttons receive input. delay: real seconds before the
 	/// buttons answer (keeps the tap that opened the dialog from confirming it).
 	/// </summary>
-	public void showConfirmDialog(SimpleEventHandler handler, bool modal, string text, object data, string cmdConfirm, string cmdCancel, float delay = 0f)
+	public void showConfirmDialog(SimpleEventHandler handler, bool modal, string text, object data, string cmdConfirm, string cmdCancel)
+	{
+		showConfirmDialog(handler, modal, text, data, cmdConfirm, cmdCancel, 0f);
+	}
+	
+	public void showConfirmDialog(SimpleEventHandler handler, bool modal, string text, object data, string cmdConfirm, string cmdCancel, float delay)
 	{
 		this.handler = handler;
 		txtMessage.setText(text);

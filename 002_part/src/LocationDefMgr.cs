@@ -29,12 +29,23 @@ public class LocationDefMgr
 	
 	public static List<LocationDef> getLocationDefsByGroupId(string groupId)
 	{
-		return getAll().FindAll(def => def.groupId == groupId);
+		List<LocationDef> list = new List<LocationDef>();
+		foreach (LocationDef def in getAll()) {
+			if (def.groupId == groupId) {
+				list.Add(def);
+			}
+		}
+		return list;
 	}
 	
 	// null when there is no such location
 	public static LocationDef getLocationDef(string id)
 	{
-		return getAll().Find(def => def.id == id);
+		foreach (LocationDef def in getAll()) {
+			if (def.id == id) {
+				return def;
+			}
+		}
+		return null;
 	}
 }

@@ -230,16 +230,22 @@ public class SimpleGUI : MonoBehaviour
 	/// Shows (or hides, if shown) each selected element, except those whose selected parent shows or
 	/// hides them with itself (its children and its label).
 	/// </summary>
-	protected void setVisible(Predicate<SimpleGUIElement> selected, bool show)
+	protected void setVisible(List<string> tags, bool inTags, bool show)
 	{
 		foreach (SimpleGUIElement el in listElements.ToArray())
 		{
-			if (el == null || !selected(el)) continue;
+			if (el == null || !isSelected(el, tags, inTags)) continue;
 			SimpleGUIElement parent = el.getParent();
-			if (parent != null && selected(parent) && (parent.listChildren.Contains(el) || parent.textLabel == el)) continue;
+			if (parent != null && isSelected(parent, tags, inTags) && (parent.listChildren.Contains(el) || parent.textLabel == el)) continue;
 			if (show) el.show(true);
 			else if (el.isEnabled) el.hide(true);
 		}
+	}
+	
+	// selected: every element when tags is null, else those whose tag is (inTags) or is not in tags
+	protected static bool isSelected(SimpleGUIElement el, List<string> tags, bool inTags)
+	{
+		return tags == null || tags.Contains(getTag(el)) == inTags;
 	}
 	
 	public void showOnlyElementsWithTag(string tag)
@@ -254,23 +260,23 @@ public class SimpleGUI : MonoBehaviour
 	
 	public void showOnlyElementsWithTags(List<string> tags)
 	{
-		setVisible(el => !tags.Contains(getTag(el)), false);
-		setVisible(el => tags.Contains(getTag(el)), true);
+		setVisible(tags, false, false);
+		setVisible(tags, true, true);
 	}
 	
 	public void showElementsWithTag(string tag)
 	{
-		setVisible(el => getTag(el) == tag, true);
+		setVisible(new List<string> { tag }, true, true);
 	}
 	
 	public void hideElementsWithTag(string tag)
 	{
-		setVisible(el => getTag(el) == tag, false);
+		setVisible(new List<string> { tag }, true, false);
 	}
 	
 	public void hideAllElements()
 	{
-		setVisible(el => true, false);
+		setVisible(null, true, false);
 	}
 	#endregion
 	
@@ -283,6 +289,12 @@ public class SimpleGUI : MonoBehaviour
 	protected static int inputRank(SimpleGUIElement el)
 	{
 		return el.guiLayer < 0 ? 10000 - el.guiLayer : el.guiLayer;
+	}
+	
+	// topmost first
+	protected static int compareInputRank(SimpleGUIElement a, SimpleGUIElement b)
+	{
+		return inputRank(b).CompareTo(inputRank(a));
 	}
 	
 	protected bool isCandidate(SimpleGUIElement el)
@@ -298,7 +310,7 @@ public class SimpleGUI : MonoBehaviour
 		{
 			if (isCandidate(listInput[i])) list.Add(listInput[i]);
 		}
-		Util.InsertionSort(list, (a, b) => inputRank(b).CompareTo(inputRank(a)));
+		Util.InsertionSort(list, compareInputRank);
 		return list;
 	}
 	

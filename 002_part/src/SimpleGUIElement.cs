@@ -340,10 +340,10 @@ public class SimpleGUIElement : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// After delay, calls apply with t going 0..1 over duration (real time) and stops early when
+	/// After delay, applies op from..to with t going 0..1 over duration (real time) and stops early when
 	/// the animation id changes.
 	/// </summary>
-	protected IEnumerator tween(int id, float delay, float duration, Action<float> apply)
+	protected IEnumerator tween(int id, float delay, float duration, TweenOp op, Vector4 from, Vector4 to)
 	{
 		while (delay > 0f)
 		{
@@ -355,12 +355,22 @@ public class SimpleGUIElement : MonoBehaviour
 		while (true)
 		{
 			float t = duration > 0f ? Mathf.Clamp(time / duration, 0f, 1f) : 1f;
-			apply(t);
+			applyTween(op, from, to, t);
 			if (t >= 1f) yield break;
 			yield return null;
 			if (id != animId) yield break;
 			time += SimpleGUI.instance.timeDeltaReal;
 		}
+	}
+	
+	// what a tween sets (COLOR: SimpleGUIMesh)
+	protected enum TweenOp { WAIT, POSITION, LOCAL_POSITION, SCALE, COLOR }
+	
+	protected virtual void applyTween(TweenOp op, Vector4 from, Vector4 to, float t)
+	{
+		if (op == TweenOp.POSITION) setPositionGuiRelative(Vector2.Lerp((Vector3)from, (Vector3)to, t));
+		else if (op == TweenOp.LOCAL_POSITION) myTransform.localPosition = Vector3.Lerp(from, to, t);
+		else if (op == TweenOp.SCALE) myTransform.localScale = Vector3.Lerp(from, to, t);
 	}
 	
 	/// <summary> Moves through anim.positions, each reached in the matching anim.animTimes. </summary>
@@ -375,7 +385,7 @@ public class SimpleGUIElement : MonoBehaviour
 		{
 			Vector2 from = relPos;
 			Vector2 to = anim.positions[i];
-			IEnumerator step = tween(id, i == 0 ? anim.startDelay : 0f, anim.animTimes[i], t => setPositionGuiRelative(Vector2.Lerp(from, to, t)));
+			IEnumerator step = tween(id, i == 0 ? anim.startDelay : 0f, anim.animTimes[i], TweenOp.POSITION, from, to);
 			while (step.MoveNext()) yield return step.Current;
 		}
 	}
@@ -384,7 +394,7 @@ public class SimpleGUIElement : MonoBehaviour
 	{
 		if (op == TransformAnimator.TransformOp.Animate)
 		{
-			StartCoroutine(tween(animId, delay, duration, t => myTransform.localPosition = Vector3.Lerp(from, to, t)));
+			StartCoroutine(tween(animId, delay, duration, TweenOp.LOCAL_POSITION, from, to));
 		}
 	}
 	
@@ -392,7 +402,7 @@ public class SimpleGUIElement : MonoBehaviour
 	{
 		if (op == TransformAnimator.TransformOp.Animate)
 		{
-			StartCoroutine(tween(animId, delay, duration, t => myTransform.localScale = Vector3.Lerp(from, to, t)));
+			StartCoroutine(tween(animId, delay, duration, TweenOp.SCALE, from, to));
 		}
 	}
 	
@@ -409,7 +419,7 @@ public class SimpleGUIElement : MonoBehaviour
 	{
 		Quaternion start = myTransform.localRotation;
 		float total = 0f;
-		IEnumerator wait = tween(id, delay, 0f, t => { });
+		IEnumerator wait = tween(id, delay, 0f, TweenOp.WAIT, Vector4.zero, Vector4.zero);
 		while (wait.MoveNext()) yield return wait.Current;
 		while (id == animId && (count < 0 || total < count * 360f))
 		{

@@ -145,6 +145,16 @@ public class SimpleGUIMesh : SimpleGUIElement
 		return size;
 	}
 	
+	protected override void applyTween(TweenOp op, Vector4 from, Vector4 to, float t)
+	{
+		base.applyTween(op, from, to, t);
+		if (op == TweenOp.COLOR)
+		{
+			setColor(Color.Lerp(from, to, t));
+			updateMesh();
+		}
+	}
+	
 	/// <summary> Goes through anim.colors, each reached in the matching anim.animTimes. </summary>
 	public override void animateColors(SimpleGUIElementAnimator anim)
 	{
@@ -157,7 +167,7 @@ public class SimpleGUIMesh : SimpleGUIElement
 		{
 			Color from = color;
 			Color to = anim.colors[i];
-			IEnumerator step = tween(id, i == 0 ? anim.startDelay : 0f, anim.animTimes[i], t => { setColor(Color.Lerp(from, to, t)); updateMesh(); });
+			IEnumerator step = tween(id, i == 0 ? anim.startDelay : 0f, anim.animTimes[i], TweenOp.COLOR, from, to);
 			while (step.MoveNext()) yield return step.Current;
 		}
 	}

@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class OptionsLookTests : GameTest
+{
+	[Fact]
+	public void autoRunButtonMovesThePlayerOnlyWithAutoRunOn()
+	{
+		GameActorPlayer p = ActorTests.level();
+		SimplePushButton run = ActorTests.button<BtnToggleAutoRun>(0.2f), option = ActorTests.button<BtnAutoRunToggle>(0.6f);
+		Host.frame();
+		Scene.click(option.r.getCenter());	// off
+		Scene.click(run.r.getCenter());
+		Host.frames(10);
+		Assert.Equal(0f, p.transform.position.z);
+		Scene.click(option.r.getCenter());	// on
+		Scene.click(run.r.getCenter());
+		Host.frames(10);
+		Assert.True(p.transform.position.z > 0.9f);
+		noErrors();
+	}
+
+	[Fact]
+	public void upwardDragOnTheLookTurnsTheViewTheOtherWayWithInvertY()
+	{
+		ActorTests.level();
+		SimplePushButton invert = ActorTests.button<BtnInvertYToggle>(0.5f);
+		FpsLook look = Scene.element<FpsLook>("Look", Vector2.zero, Vector2.zero);
+		look.target = Scene.on(Scene.make("LookTarget"));
+		look.minRelY = 0.3f;
+		Scene.on(look.gameObject);
+		Host.frame();
+		Transform t = look.target.transform;
+		Scene.drag(new Vector2(600f, 400f), new Vector2(600f, 430f));
+		Host.frames(30);
+		float up = t.eulerAngles.x - 360f;	// pitched up
+		Assert.True(up < -1f);
+		Scene.click(invert.r.getCenter());
+		Scene.drag(new Vector2(600f, 400f), new Vector2(600f, 460f));
+		Host.frames(30);
+		Assert.Equal(-up, t.eulerAngles.x, 1);
+		noErrors();
+	}
+
+	[Fact]
+	public void mainCameraFollowsThePlayerBehindInThirdAndAtTheHeadInFirst()
+	{
+		GameActorPlayer p = ActorTests.level();
+		SimplePushButton run = ActorTests.button<BtnToggleAutoRun>(0.2f), first = ActorTests.button<BtnSetCameraMode>(0.6f, set: h => h.camMode = CameraMgr.Mode.First);
+		Transform cam = Camera.main.transform;
+		Host.frame();
+		Scene.click(run.r.getCenter());
+		Host.frames(10);
+		Assert.True(p.transform.position.z > 0.9f);
+		Assert.True(cam.position == p.transform.position + new Vector3(0f, 2.5f, -4f));
+		Scene.click(first.r.getCenter());
+		Host.frames(10);
+		Assert.True(cam.position == p.transform.position + new Vector3(0f, 1.7f, 0f));
+		noErrors();
+	}
+
+	[Fact]
+	public void launcherStartTriesTheSignInAndGoesOn()
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		Scene.on(Scene.make("Launcher")).AddComponent<GuiLauncher>();
+		Host.frame();
+		Console.SetOut(console);
+		Assert.Contains("Failed to authenticate", log.ToString());
+		noErrors();
+	}
+
+	[Fact]
+	public void upperLeftListWithScrollbarKeepsItsRowsOverLayoutsAndScrollsByTheWheel()
+	{
+		Scene.gui();
+		SimpleGUIContainer c = GuiFrameworkTests.list(12, false, k => { k.scrollable = true; k.anchorPoint = SimpleGUIElement.AnchorPoint.UPPER_LEFT; });
+		SimpleScrollbar bar = Scene.element<SimpleScrollbar>("Bar", new Vector2(0.6f, 0.5f), new Vector2(0.3f, 6f));
+		bar.targetContainer = c;
+		bar.sliderSize = new Vector2(0.3f, 0.3f);
+		Scene.on(bar.gameObject);
+		Host.frame();
+		bar.show(true);
+		c.show(true);
+		Transform row = c.getChildren()[0].transform;
+		float y = row.position.y;
+		c.show(true);
+		c.show(true);
+		Host.frame();
+		Assert.Equal(y, row.position.y, 3);
+		Host.mousePosition = c.r.getCenter();
+		Host.setAxis("Mouse ScrollWheel", -0.05f);
+		Host.frame();
+		Assert.InRange(row.position.y - y, 0.1f, 1f);	// 72 px a unit
+		noErrors();
+	}
+}
