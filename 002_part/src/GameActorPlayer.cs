@@ -91,10 +91,10 @@ public class GameActorPlayer : GameActor
 		this.stick = stick;
 	}
 	
-	// dir: x strafe, y forward (Vector2.up runs straight ahead)
+	// dir: x strafe, y forward (Vector2.up runs straight ahead); only with the Auto Run option on
 	public void processAutoMove(Vector2 dir)
 	{
-		autoMove = true;
+		autoMove = MyGameMgr.optionAutoRun;
 		autoMoveDir = dir;
 	}
 	
@@ -137,7 +137,7 @@ public class GameActorPlayer : GameActor
 	// the spell of the equipped magic weapon, or null
 	public ItemInstance getCurrentSpell()
 	{
-		return getEquippedItems().Find(ii => ii.def.type == ItemDef.ItemType.WEAPON_MAGIC);
+		return findOfType(getEquippedItems(), ItemDef.ItemType.WEAPON_MAGIC);
 	}
 	
 	public bool shouldShowMagicButton()
