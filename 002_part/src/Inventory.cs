@@ -43,11 +43,23 @@ public class Inventory
 	}
 	
 	public List<ItemInstance> getItemsByType(ItemDef.ItemType type) {
-		return listItems.FindAll(ii => ii.def.type == type);
+		List<ItemInstance> list = new List<ItemInstance>();
+		foreach (ItemInstance ii in listItems) {
+			if (ii.def.type == type) {
+				list.Add(ii);
+			}
+		}
+		return list;
 	}
 	
 	public List<ItemInstance> getItemsByCategory(ItemDef.ItemCategory category) {
-		return listItems.FindAll(ii => ii.def.category == category);
+		List<ItemInstance> list = new List<ItemInstance>();
+		foreach (ItemInstance ii in listItems) {
+			if (ii.def.category == category) {
+				list.Add(ii);
+			}
+		}
+		return list;
 	}
 	
 	/// <summary>
@@ -92,7 +104,12 @@ public class Inventory
 	}
 	
 	public ItemInstance findItembyId(string defId) {
-		return listItems.Find(ii => ii.def.id == defId);
+		foreach (ItemInstance ii in listItems) {
+			if (ii.def.id == defId) {
+				return ii;
+			}
+		}
+		return null;
 	}
 	
 	public bool isLootEmpty() {
