@@ -137,29 +137,6 @@ public partial class ItemTests
 	}
 
 	[Fact]
-	public void theMenuOpensTheFilledSpecialShopWhoseBuyGrantsNothing()
-	{
-		level();
-		GuiInventoryTradeSpecial shop = screen<GuiInventoryTradeSpecial>(MyGameMgr.TAG_GUI_TRADE_SPECIAL);
-		SimplePushButton buy = button("Buy", new Vector2(0.6f, 0.62f), shop.gameObject, DialogOption.CMD_BUY);
-		shop.btnBuy = buy;
-		shop.elemTradeValue = readout("TradeValue", new Vector2(0.75f, 0.55f), null);
-		Scene.on(shop.gameObject);
-		GameObject h = Scene.make("ShopTab");
-		h.AddComponent<BtnManageTaggedElements>().tagsToShow = new string[] { "GuiMenuTabs", MyGameMgr.TAG_GUI_TRADE_SPECIAL };
-		SimplePushButton tab = button("Shop", new Vector2(0.1f, 0.02f), Scene.on(h), null, null, "GuiMenuTabs");
-		tab.isEnabled = true;
-		Host.frame();
-		press(tab);
-		Assert.Equal(5, shown(shop).Count);
-		pick(shop, shop.shopInventory.findItembyId("iap_gold2"));
-		press(buy);
-		Assert.Equal(0, bag.getGold());
-		Assert.Empty(bag.getAllItems());
-		noErrors();
-	}
-
-	[Fact]
 	public void aDroppedItemIsTakenBackAfterTheConfirm()
 	{
 		SimplePushButton act = null;

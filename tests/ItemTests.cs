@@ -531,7 +531,7 @@ public partial class ItemTests : GameTest
 	}
 
 	[Fact]
-	public void specialShopBuyOnlyWaitsWhileAConfirmedPurchaseGrantsAndSaves()
+	public void specialShopFromTheMenuBuyOnlyWaitsWhileAConfirmedPurchaseGrantsAndSaves()
 	{
 		level();
 		GuiInventoryTradeSpecial shop = screen<GuiInventoryTradeSpecial>(MyGameMgr.TAG_GUI_TRADE_SPECIAL);
@@ -539,9 +539,13 @@ public partial class ItemTests : GameTest
 		shop.btnBuy = buy;
 		shop.elemTradeValue = readout("TradeValue", new Vector2(0.75f, 0.55f), null);
 		Scene.on(shop.gameObject);
+		GameObject h = Scene.make("ShopTab");
+		h.AddComponent<BtnManageTaggedElements>().tagsToShow = new string[] { "GuiMenuTabs", MyGameMgr.TAG_GUI_TRADE_SPECIAL };
+		SimplePushButton tab = button("Shop", new Vector2(0.1f, 0.02f), Scene.on(h), null, null, "GuiMenuTabs");
+		tab.isEnabled = true;
 		Host.frame();
-		shop.init();
-		open(MyGameMgr.TAG_GUI_TRADE_SPECIAL);
+		press(tab);
+		Assert.Equal(5, shown(shop).Count);
 		pick(shop, shop.shopInventory.findItembyId("iap_gold2"));
 		Assert.Equal("Bag of Gold\nGold +500", shop.txtBasicItemInfo.text);
 		press(buy);
