@@ -63,7 +63,7 @@ public class SaveLoadTests : GameTest
 		Scene.click(GuiFrameworkTests.rr(list, 0).getCenter());
 		Assert.Equal(Color.white, loadColor());
 		Scene.click(load.r.getCenter());
-		Host.frame();
+		Host.frames(20);
 		GameActorPlayer q = GameActorPlayer.instance;
 		Assert.NotSame(p, q);
 		Assert.Equal(MyGameMgr.getStartGameSceneName(), q.currentScene);
@@ -76,6 +76,25 @@ public class SaveLoadTests : GameTest
 		Assert.Equal(1, q.attMgr.attributePointsToSpend);
 		Assert.Equal(3, q.level);
 		Assert.Equal("Bandit", Assert.Single(GameActorNpc.listAllNpc).name);
+		noErrors();
+	}
+
+	// After travel the start scene's game is kept through the loads; a save loads back into it.
+	[Fact]
+	public void aSaveMadeAfterTravelLoadsBackIntoTheKeptGame()
+	{
+		Program.start();
+		Scene.on(Scene.make("FadeMgr")).AddComponent<GuiFadeMgr>();
+		MyGameMgr.getInstance().travelToLocation(LocationDefMgr.getLocationDef("city_gate"), 0.5f);
+		Host.frames(40);
+		GameActorPlayer p = GameActorPlayer.instance;
+		p.myTransform.position = new Vector3(7, 0, 7);
+		GameState.saveGame(0);
+		p.myTransform.position = Vector3.zero;
+		GameState.loadGame(FileMgr.getNewestSaveGameFilename(0));
+		Host.frames(20);
+		Assert.Equal("aven_city_scaled", Application.loadedLevelName);
+		Assert.Equal(new Vector3(7, 0, 7), p.myTransform.position);
 		noErrors();
 	}
 }

@@ -57,7 +57,7 @@ public class GameState
 		fs.close();
 		
 		loadPending = true;
-		Application.LoadLevel(GameActorPlayer.getSavedScene());
+		MyGameMgr.getInstance().loadScene(GameActorPlayer.getSavedScene());
 	}
 	
 	// "save_" + zero-padded ticks, never repeating within a run
