@@ -12,7 +12,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length;
-		public float frameRate = 30f;
 		public WrapMode wrapMode = WrapMode.Default;
 
 		public AnimationClip() { name = ""; }
@@ -26,7 +25,6 @@ namespace UnityEngine
 		public int layer;
 		public float weight;
 		public WrapMode wrapMode = WrapMode.Default;
-		public AnimationBlendMode blendMode = AnimationBlendMode.Blend;
 		bool on;
 		float startTime, spd = 1f, stopped;
 
@@ -42,19 +40,6 @@ namespace UnityEngine
 			set { stopped = value; startTime = Time.time - value / (spd == 0 ? 1 : spd); }
 		}
 
-		public float speed {
-			get { return spd; }
-			set { float t = time; spd = value; time = t; }
-		}
-
-		public float normalizedTime {
-			get { return length > 0 ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-
 		// Still running: enabled and, for a clip that plays once, not past its end.
 		internal bool running(WrapMode animWrap)
 		{
@@ -66,8 +51,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public bool animatePhysics = false;
 		public WrapMode wrapMode = WrapMode.Default;
 		List<AnimationState> states = new List<AnimationState>();
 
@@ -79,27 +62,10 @@ namespace UnityEngine
 		}
 
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(states).GetEnumerator(); }
-		public int GetClipCount() { return states.Count; }
-		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
-
-		public void AddClip(AnimationClip c, string newName)
-		{
-			RemoveClip(newName);
-			AnimationState s = new AnimationState();
-			s.name = newName;
-			s.clip = c;
-			s.wrapMode = c.wrapMode;
-			states.Add(s);
-		}
 
 		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
 
-		public bool isPlaying { get { foreach (AnimationState s in states) if (s.running(wrapMode)) return true; return false; } }
-
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.running(wrapMode); }
-
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
 		public bool Play(string name, PlayMode mode)
 		{
@@ -114,18 +80,9 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Fades are immediate here.
-		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }
-
 		public AnimationState PlayQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
 		public AnimationState PlayQueued(string name, QueueMode queue) { Play(name); return this[name]; }
-		public AnimationState CrossFadeQueued(string name) { return PlayQueued(name); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength) { return PlayQueued(name); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue) { return PlayQueued(name, queue); }
 
-		public void Blend(string name) { Blend(name, 1f); }
 		public void Blend(string name, float targetWeight) { Blend(name, targetWeight, 0.3f); }
 		public void Blend(string name, float targetWeight, float fadeLength)
 		{
@@ -134,12 +91,6 @@ namespace UnityEngine
 			s.weight = targetWeight;
 			s.enabled = true;
 		}
-
-		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
-		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
-		public void Sample() { }
 	}
 
 	public struct Keyframe
@@ -158,9 +109,6 @@ namespace UnityEngine
 	{
 		List<Keyframe> list = new List<Keyframe>();
 
-		public WrapMode preWrapMode = WrapMode.ClampForever;
-		public WrapMode postWrapMode = WrapMode.ClampForever;
-
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
@@ -168,8 +116,6 @@ namespace UnityEngine
 			get { return list.ToArray(); }
 			set { list = new List<Keyframe>(value); list.Sort((a, b) => a.time.CompareTo(b.time)); }
 		}
-		public int length { get { return list.Count; } }
-		public Keyframe this[int i] { get { return list[i]; } }
 
 		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
 		public int AddKey(Keyframe k)
@@ -180,8 +126,6 @@ namespace UnityEngine
 			list.Insert(i, k);
 			return i;
 		}
-
-		public void RemoveKey(int index) { list.RemoveAt(index); }
 
 		public float Evaluate(float t)
 		{

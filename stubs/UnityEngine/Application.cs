@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (the host), which is not rebuilt here.
-using System;
 using System.IO;
 
 namespace UnityEngine
@@ -18,7 +17,6 @@ namespace UnityEngine
 		public static bool isEditor { get; set; }
 		public static RuntimePlatform platform { get; set; }
 		public static string loadedLevelName { get; internal set; }
-		public static bool isPlaying { get { return true; } }
 
 		static Application() { reset(); }
 
@@ -40,8 +38,6 @@ namespace UnityEngine
 			}
 			set { dataPathValue = value; }
 		}
-
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		// The scene is swapped at the end of the frame: Host.onLoadLevel builds the new one.
 		public static void LoadLevel(string name)

@@ -8,7 +8,6 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { c = center; ext = size * 0.5f; }
 
 		public Vector3 center { get { return c; } set { c = value; } }
-		public Vector3 extents { get { return ext; } set { ext = value; } }
 		public Vector3 size { get { return ext * 2f; } set { ext = value * 0.5f; } }
 		public Vector3 min { get { return c - ext; } set { SetMinMax(value, max); } }
 		public Vector3 max { get { return c + ext; } set { SetMinMax(min, value); } }
@@ -16,7 +15,6 @@ namespace UnityEngine
 		public void SetMinMax(Vector3 mn, Vector3 mx) { ext = (mx - mn) * 0.5f; c = mn + ext; }
 
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		public void Expand(float amount) { ext += new Vector3(amount, amount, amount) * 0.5f; }
 
 		public bool Contains(Vector3 p)

@@ -15,9 +15,6 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 		public int cullingMask = -1;
-		public float depth = 0f;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public float[] layerCullDistances = new float[32];
 		public Rect rect = new Rect(0, 0, 1, 1);
 		float fixedAspect = -1f;
@@ -28,8 +25,6 @@ namespace UnityEngine
 		public Rect pixelRect {
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 		}
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 
 		public float aspect {
 			get {
@@ -39,7 +34,6 @@ namespace UnityEngine
 			}
 			set { fixedAspect = value; }
 		}
-		public void ResetAspect() { fixedAspect = -1f; }
 
 		static bool usable(Camera c) { return c != null && c.enabled && c.gameObject.activeInHierarchy; }
 

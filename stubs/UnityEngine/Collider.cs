@@ -62,8 +62,6 @@ namespace UnityEngine
 		public float moveLength;
 
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	// An upright capsule that does not rotate with its transform.
@@ -72,12 +70,8 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float height = 2f;
 		public float radius = 0.5f;
-		public float slopeLimit = 45f;
-		public float stepOffset = 0.3f;
 		public CollisionFlags collisionFlags = CollisionFlags.None;
 		public Vector3 velocity = Vector3.zero;
-
-		public bool isGrounded { get { return (collisionFlags & CollisionFlags.Below) != 0; } }
 
 		public override Bounds bounds {
 			get {

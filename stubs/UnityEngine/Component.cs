@@ -16,30 +16,18 @@ namespace UnityEngine
 		public Transform transform { get { return live.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 
 		public Component GetComponent(Type type) { return live.GetComponent(type); }
 		public T GetComponent<T>() { return live.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return live.GetComponents(type); }
 		public T[] GetComponents<T>() { return live.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return live.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() { return live.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return live.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return live.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return live.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return live.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName) { live.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { live.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { live.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { live.SendMessage(methodName, value, options); }
 
 		// legacy shortcuts
 		public Renderer renderer { get { return live.renderer; } }
 		public Rigidbody rigidbody { get { return live.rigidbody; } }
-		public Animation animation { get { return live.animation; } }
 		public Camera camera { get { return live.camera; } }
-		public Collider collider { get { return live.collider; } }
 		public AudioSource audio { get { return live.audio; } }
 		public GUITexture guiTexture { get { return live.guiTexture; } }
 	}

@@ -8,11 +8,6 @@ namespace UnityEngine
 
 		public EventType type;
 		public Vector2 mousePosition;
-		public KeyCode keyCode;
-		public int button;
-		public char character;
-
-		public void Use() { type = EventType.Used; }
 	}
 
 	public enum EventType

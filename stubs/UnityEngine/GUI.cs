@@ -23,8 +23,6 @@ namespace UnityEngine
 		public GUIContent(Texture image) { this.image = image; }
 		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
 		public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
-
-		public static GUIContent none { get { return new GUIContent(""); } }
 	}
 
 	public class GUIStyleState
@@ -70,14 +68,11 @@ namespace UnityEngine
 			s.name = styleName;
 			return s;
 		}
-
-		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
 
 	public static class GUIUtility
 	{
 		static int nextId = 1;
-		public static int hotControl = 0;
 
 		public static int GetControlID(FocusType focus) { return nextId++; }
 	}
@@ -87,8 +82,6 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static bool enabled = true;
-		public static Color color = Color.white;
-		public static int depth = 0;
 
 		static bool clicked(Rect r)
 		{
@@ -96,23 +89,12 @@ namespace UnityEngine
 			return enabled && e != null && e.type == EventType.MouseUp && r.Contains(e.mousePosition);
 		}
 
-		public static bool Button(Rect r, string text) { return clicked(r); }
 		public static bool Button(Rect r, string text, GUIStyle style) { return clicked(r); }
 		public static bool Button(Rect r, Texture image) { return clicked(r); }
-		public static bool Button(Rect r, Texture image, GUIStyle style) { return clicked(r); }
-		public static bool Button(Rect r, GUIContent content) { return clicked(r); }
 		public static bool Button(Rect r, GUIContent content, GUIStyle style) { return clicked(r); }
 
-		public static void Box(Rect r, string text) { }
 		public static void Box(Rect r, string text, GUIStyle style) { }
-		public static void Box(Rect r, GUIContent content, GUIStyle style) { }
-		public static void Label(Rect r, string text) { }
-		public static void Label(Rect r, string text, GUIStyle style) { }
-		public static void Label(Rect r, GUIContent content, GUIStyle style) { }
 
-		public static int SelectionGrid(Rect r, int selected, string[] texts, int xCount) { return grid(r, selected, texts.Length, xCount); }
-		public static int SelectionGrid(Rect r, int selected, string[] texts, int xCount, GUIStyle style) { return grid(r, selected, texts.Length, xCount); }
-		public static int SelectionGrid(Rect r, int selected, GUIContent[] contents, int xCount) { return grid(r, selected, contents.Length, xCount); }
 		public static int SelectionGrid(Rect r, int selected, GUIContent[] contents, int xCount, GUIStyle style) { return grid(r, selected, contents.Length, xCount); }
 
 		// The cell clicked, else the given index. Cells fill the rect in rows of xCount.

@@ -6,6 +6,5 @@ namespace UnityEngine
 	{
 		public Rect pixelInset;
 		public Texture texture;
-		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return myTransform; } }
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy
@@ -78,8 +77,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		// Awake, then OnEnable, run at once when the object is active in the scene.
 		public Component AddComponent(Type type)

@@ -50,7 +50,6 @@ namespace UnityEngine
 		}
 
 		public static float GetAxis(string axisName) { check(axisName); return axes[axisName]; }
-		public static float GetAxisRaw(string axisName) { check(axisName); return axes[axisName]; }
 		public static bool GetButton(string buttonName) { check(buttonName); return buttonsNow.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { check(buttonName); return buttonsNow.Contains(buttonName) && !buttonsPrev.Contains(buttonName); }
 		public static bool GetButtonUp(string buttonName) { check(buttonName); return !buttonsNow.Contains(buttonName) && buttonsPrev.Contains(buttonName); }
@@ -62,21 +61,9 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
-		public static bool anyKey { get { return keysNow.Count > 0; } }
-		public static bool anyKeyDown
-		{
-			get
-			{
-				foreach (KeyCode k in keysNow) if (!keysPrev.Contains(k)) return true;
-				return false;
-			}
-		}
-
 		public static Vector3 mousePosition { get { return Host.mousePosition; } }
 		public static int touchCount { get { return Host.touches.Count; } }
 		public static Touch GetTouch(int index) { return Host.touches[index]; }
-		public static Touch[] touches { get { return Host.touches.ToArray(); } }
-		public static bool multiTouchEnabled = true;
 		public static string[] GetJoystickNames() { return Host.joystickNames; }
 	}
 
@@ -85,7 +72,6 @@ namespace UnityEngine
 		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
-		public float deltaTime;
 		public int tapCount;
 		public TouchPhase phase;
 	}

@@ -31,8 +31,6 @@ namespace UnityEngine
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		public bool HasProperty(string name)
 		{
@@ -47,7 +45,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float f) { floats[name] = f; }
 		public float GetFloat(string name) { return get(floats, name, 0f); }
 		public void SetVector(string name, Vector4 v) { vectors[name] = v; }
-		public Vector4 GetVector(string name) { return get(vectors, name, Vector4.zero); }
 		public void SetTexture(string name, Texture t) { textures[name] = t; }
 		public Texture GetTexture(string name) { return get(textures, name, null); }
 		public void SetTextureOffset(string name, Vector2 v) { offsets[name] = v; }

@@ -26,12 +26,9 @@ namespace UnityEngine
 		}
 
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); RecalculateBounds(); } }
-		public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = (Vector3[])value.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
-		public Vector2[] uv2 { get { return (Vector2[])uvs2.Clone(); } set { uvs2 = (Vector2[])value.Clone(); } }
 		public Color[] colors { get { return (Color[])cols.Clone(); } set { cols = (Color[])value.Clone(); } }
 		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); RecalculateBounds(); } }
-		public int vertexCount { get { return verts.Length; } }
 
 		public void Clear()
 		{
@@ -46,20 +43,6 @@ namespace UnityEngine
 			foreach (Vector3 v in verts) b.Encapsulate(v);
 			bounds = b;
 		}
-
-		// Face normals summed per vertex.
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[verts.Length];
-			for (int i = 0; i + 2 < tris.Length; i += 3) {
-				Vector3 f = Vector3.Cross(verts[tris[i + 1]] - verts[tris[i]], verts[tris[i + 2]] - verts[tris[i]]);
-				n[tris[i]] += f; n[tris[i + 1]] += f; n[tris[i + 2]] += f;
-			}
-			for (int i = 0; i < n.Length; i++) n[i].Normalize();
-			norms = n;
-		}
-
-		public void MarkDynamic() { }
 	}
 
 	public class MeshFilter : Component

@@ -8,8 +8,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public static void print(object message) { Debug.Log(message); }
 
 		// Runs the routine at once up to its first yield.
@@ -50,16 +48,6 @@ namespace UnityEngine
 			foreach (Coroutine co in Host.routines) if (co.owner == this && co.methodName == methodName) co.done = true;
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in Host.routines) if (co.owner == this && co.stack.Count > 0 && co.stack.ToArray()[co.stack.Count - 1] == routine) co.done = true;
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) routine.done = true;
-		}
-
 		public void StopAllCoroutines() { Host.stopRoutines(this); }
 
 		// Calls the named method (non-public ones too) after time seconds of game time.
@@ -67,15 +55,6 @@ namespace UnityEngine
 		{
 			Host.invokes.Add(new Host.Invocation { owner = this, methodName = methodName, due = Time.time + time, frame = Time.frameCount });
 		}
-
-		public bool IsInvoking(string methodName)
-		{
-			foreach (Host.Invocation inv in Host.invokes) if (inv.owner == this && inv.methodName == methodName) return true;
-			return false;
-		}
-
-		public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.owner == this && i.methodName == methodName); }
 	}
 
 	public class YieldInstruction
@@ -153,7 +132,5 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation = true;
-		public int priority;
 	}
 }

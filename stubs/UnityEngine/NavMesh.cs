@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		public Vector3[] corners = new Vector3[0];
 		public NavMeshPathStatus status = NavMeshPathStatus.PathInvalid;
-
-		public void ClearCorners() { corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
 	}
 
 	// No navigation mesh here: every path is the straight line between the two points.

@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return myName; } set { myName = value; } }
 
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		// A destroyed object compares equal to null, like the engine's objects.
@@ -28,7 +27,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 
 		public static Object Instantiate(Object original)
 		{
@@ -47,8 +45,6 @@ namespace UnityEngine
 			if (obj == null) return;
 			Host.pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
-
-		public static void DestroyImmediate(Object obj) { Host.destroyNow(obj, false); }
 
 		public static void DontDestroyOnLoad(Object obj)
 		{

@@ -11,15 +11,12 @@ namespace UnityEngine
 		public float size;
 		public Color color;
 		public float angularVelocity; // degrees per second
-		public float rotation;
-		public float energy;
 		public float startEnergy;
 	}
 
 	// Legacy emitter: holds the particle list (filled by the host or tests); nothing is simulated.
 	public class ParticleEmitter : Component
 	{
-		public bool enabled = true;
 		public bool emit = true;
 		public List<Particle> list = new List<Particle>();
 
@@ -41,6 +38,5 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
 	}
 }

@@ -40,8 +40,6 @@ namespace UnityEngine
 		internal static void drop() { prefs = null; }
 
 		public static bool HasKey(string key) { return data.ContainsKey(key); }
-		public static void DeleteKey(string key) { data.Remove(key); }
-		public static void DeleteAll() { data.Clear(); }
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return data.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }

@@ -18,13 +18,6 @@ namespace UnityEngine
 		public float yMin { get { return my; } set { float ym = yMax; my = value; mh = ym - my; } }
 		public float xMax { get { return mx + mw; } set { mw = value - mx; } }
 		public float yMax { get { return my + mh; } set { mh = value - my; } }
-		public Vector2 center { get { return new Vector2(mx + mw / 2f, my + mh / 2f); } set { mx = value.x - mw / 2f; my = value.y - mh / 2f; } }
-		public Vector2 position { get { return new Vector2(mx, my); } set { mx = value.x; my = value.y; } }
-		public Vector2 size { get { return new Vector2(mw, mh); } set { mw = value.x; mh = value.y; } }
-
-		public void Set(float x, float y, float width, float height) { mx = x; my = y; mw = width; mh = height; }
-
-		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
 
 		// Half-open like the engine's: min edges inside, max edges outside; handles negative sizes.
 		public bool Contains(Vector2 p)
@@ -32,12 +25,6 @@ namespace UnityEngine
 			float x0 = System.Math.Min(mx, mx + mw), x1 = System.Math.Max(mx, mx + mw);
 			float y0 = System.Math.Min(my, my + mh), y1 = System.Math.Max(my, my + mh);
 			return p.x >= x0 && p.x < x1 && p.y >= y0 && p.y < y1;
-		}
-		public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
-
-		public bool Overlaps(Rect o)
-		{
-			return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
 		}
 
 		public static bool operator ==(Rect a, Rect b) { return a.mx == b.mx && a.my == b.my && a.mw == b.mw && a.mh == b.mh; }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static Color fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 		public static float fogStartDistance = 0f;
 		public static float fogEndDistance = 300f;
-		public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
 	}
 
 	public static class QualitySettings
@@ -45,7 +44,5 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public Color color = Color.white;
-		public float intensity = 1f;
 	}
 }

@@ -7,10 +7,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool receiveShadows = true;
 		public bool castShadows = true;
-		public int lightmapIndex = -1;
 		Material[] mats = new Material[0]; // replaced, never changed in place
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial {
 			get { return mats.Length > 0 ? mats[0] : null; }
@@ -89,7 +86,5 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5f;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
 	}
 }

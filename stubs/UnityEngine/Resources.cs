@@ -24,22 +24,8 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static Object Load(string path, Type type)
-		{
-			Object o = Load(path);
-			return o != null && type.IsInstanceOfType(o) ? o : null;
-		}
-
 		// Every scene object of the type (inactive ones and those kept through loads too) and its components.
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Object.find(type, false); }
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.progress = 1f;
-			op.isDone = true;
-			return op;
-		}
 
 		static Object read(string path)
 		{

@@ -30,6 +30,5 @@ namespace UnityEngine
 		}
 
 		public void Sleep() { asleep = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { asleep = false; stillSince = -1f; }
 	}
 }

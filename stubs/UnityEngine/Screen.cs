@@ -7,7 +7,6 @@ namespace UnityEngine
 		public static int height { get; internal set; }
 		public static bool fullScreen;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static float dpi { get { return 96f; } }
 
 		static Screen() { reset(); }
 

@@ -8,7 +8,6 @@ namespace UnityEngine
 		static Dictionary<string, Shader> cache = new Dictionary<string, Shader>();
 
 		public int maximumLOD = -1;
-		public static int globalMaximumLOD = -1;
 
 		// Any name gives the one cached shader of that name.
 		public static Shader Find(string name)

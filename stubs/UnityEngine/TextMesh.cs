@@ -17,7 +17,6 @@ namespace UnityEngine
 		public float characterSize = 1f;
 		public float lineSpacing = 1f;
 		public float offsetZ = 0f;
-		public Color color = Color.white;
 
 		// Rough size: each character 0.1 x 0.2 units times characterSize (fontSize 16 as the unit),
 		// placed around the origin by the anchor.
