@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	// Projection through the camera's Transform; screen origin bottom-left, in pixels of
 	// Screen.width x Screen.height (scaled by rect). View depth is along the camera's forward.
 	public class Camera : Behaviour

@@ -5,9 +5,7 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		Vector3[] verts = new Vector3[0];
-		Vector3[] norms = new Vector3[0];
 		Vector2[] uvs = new Vector2[0];
-		Vector2[] uvs2 = new Vector2[0];
 		Color[] cols = new Color[0];
 		int[] tris = new int[0];
 		internal Object owner; // the MeshFilter that made this instance copy
@@ -20,7 +18,7 @@ namespace UnityEngine
 		{
 			Mesh m = new Mesh();
 			m.name = name + " Instance";
-			m.verts = verts; m.norms = norms; m.uvs = uvs; m.uvs2 = uvs2; m.cols = cols; m.tris = tris;
+			m.verts = verts; m.uvs = uvs; m.cols = cols; m.tris = tris;
 			m.bounds = bounds;
 			return m;
 		}
@@ -32,7 +30,7 @@ namespace UnityEngine
 
 		public void Clear()
 		{
-			verts = new Vector3[0]; norms = new Vector3[0]; uvs = new Vector2[0]; uvs2 = new Vector2[0];
+			verts = new Vector3[0]; uvs = new Vector2[0];
 			cols = new Color[0]; tris = new int[0]; bounds = new Bounds();
 		}
 
