@@ -75,6 +75,7 @@ public static class Scene
 		player.AddComponent<CharacterController>();
 		GameActorPlayer p = player.AddComponent<GameActorPlayer>();
 		p.gameModelThird = p.gameModelEquip = on(make("Model", player.transform)).AddComponent<GameModel>();
+		cam.transform.parent = on(make("LookTarget", player.transform)).transform;	// FpsLook's target, the camera under it
 		on(player);
 		on(make("CameraMgr")).AddComponent<CameraMgr>().camMain = cam.camera;
 		on(make("WarmupCam")).AddComponent<Camera>().gameObject.AddComponent<WarmupCam>();

@@ -31,6 +31,21 @@ public class CombatTests : GameTest
 		noErrors();
 	}
 
+	// two bandits from the prefab keep their own attack timers: both strike within the same second
+	[Fact]
+	public void twoPrefabBanditsStrikeOnTheirOwnTimers()
+	{
+		GameActorPlayer p = ActorTests.level();
+		Random.seed = 1;
+		ActorTests.equip(bandit(new Vector3(-1, 0, 6)), "sword_iron");
+		ActorTests.equip(bandit(new Vector3(1, 0, 6)), "sword_iron");
+		int f = 0;
+		while (p.health == 100f && f++ < 1000) Host.frame();
+		Host.frames(49);
+		Assert.InRange(p.health, 76f, 84f);	// two strikes of 10 ± 20%
+		noErrors();
+	}
+
 	// a friendly bandit of level 5 with 30 health, in reach: the spell (12 ± 25%) and the sword
 	// (10 ± 20%) kill it; kill XP 50 * 2 (4 levels above) makes level 2 with a point to spend
 	[Fact]
@@ -52,6 +67,12 @@ public class CombatTests : GameTest
 		ActorTests.release();
 		Assert.InRange(n.health, 15f, 21f);
 		ActorTests.equip(p, "sword_iron");
+		float life = n.health;
+		p.health = 0;	// dead: the click strikes nothing
+		Host.frames(50);
+		Scene.click(attack.r.getCenter());
+		Assert.Equal(life, n.health);
+		p.health = 100;
 		int strikes = 0;
 		while (!n.isDead() && strikes++ < 5)
 		{

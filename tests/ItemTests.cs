@@ -510,6 +510,8 @@ public partial class ItemTests : GameTest
 	{
 		GameActorNpc merchant = tradeScreen(false);
 		ItemInstance sword = bag.addItemInstance(def("sword_iron"));
+		GameActorPlayer.instance.equipItem(sword);	// worn, in hand on the model
+		Transform model = GameActorPlayer.instance.getGameModel().transform;
 		ItemInstance shield = bag.addItemInstance(def("shield_wood"));
 		shield.isStolen = true;
 		GuiInventoryTrade.instance.initTrade(merchant);
@@ -522,6 +524,7 @@ public partial class ItemTests : GameTest
 		press(dialog.btnConfirm);
 		Assert.Equal(6, bag.getGold());
 		Assert.False(bag.containsItemInstance(sword));
+		Assert.Equal(0, model.childCount);
 		pick(trade, shield);
 		press(btnSell);
 		Assert.Equal("Sorry, I do not buy stolen goods.", message);

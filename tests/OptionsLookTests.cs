@@ -28,15 +28,15 @@ public class OptionsLookTests : GameTest
 		ActorTests.level();
 		SimplePushButton invert = ActorTests.button<BtnInvertYToggle>(0.5f);
 		FpsLook look = Scene.element<FpsLook>("Look", Vector2.zero, Vector2.zero);
-		look.target = Scene.on(Scene.make("LookTarget"));
+		look.target = Camera.main.transform.parent.gameObject;
 		look.minRelY = 0.3f;
 		Scene.on(look.gameObject);
 		Host.frame();
-		Transform t = look.target.transform;
+		Transform t = Camera.main.transform;	// the view
 		Scene.drag(new Vector2(600f, 400f), new Vector2(600f, 430f));
 		Host.frames(30);
 		float up = t.eulerAngles.x - 360f;	// pitched up
-		Assert.True(up < -1f);
+		Assert.InRange(up, -30f, -1f);
 		Scene.click(invert.r.getCenter());
 		Scene.drag(new Vector2(600f, 400f), new Vector2(600f, 460f));
 		Host.frames(30);

@@ -8,7 +8,7 @@ public class BtnAttack : AnimatedButtonHandler
 {
 	public override void processButtonActivated(AnimatedButton btn, Vector2 pos, int fingerId)
 	{
-		if (GameActorPlayer.instance.timerAttack.isReady()) {
+		if (GameActorPlayer.instance.timerAttack.isReady() && !GameActorPlayer.instance.isDead()) {
 			GameActorPlayer.instance.onAttack();
 		}
 	}

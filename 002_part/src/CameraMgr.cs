@@ -50,8 +50,13 @@ public class CameraMgr : MonoBehaviour
 		}
 		if (cameraModeId != Mode.Inventory) {
 			Transform player = GameActorPlayer.instance.myTransform;
-			camMain.transform.position = player.TransformPoint(cameraModeId == Mode.First ? offsetFirst : offsetThird);
-			camMain.transform.rotation = player.rotation;
+			if (cameraModeId == Mode.First) {
+				camMain.transform.position = player.TransformPoint(offsetFirst);
+			} else {
+				camMain.transform.position = player.TransformPoint(offsetThird);
+			}
+			// the player's heading, pitched as FpsLook turns its target (the camera's parent)
+			camMain.transform.rotation = player.rotation * Quaternion.Euler(camMain.transform.parent.eulerAngles.x, 0f, 0f);
 		}
 		if (Time.time < timeShakeEnd) {
 			shakeOffset = Random.insideUnitSphere * shakePower * (timeShakeEnd - Time.time) / shakeDuration;

@@ -126,6 +126,7 @@ public class GuiInventoryTrade : GuiInventory {
 		
 		// Gold credited here uses the sell factor without the quest-item zero shown in the list.
 		GameActorPlayer.instance.inventory.modifyGold(item.getGoldValue(GOLD_FACTOR_SELL));
+		GameActorPlayer.instance.unequipItem(item);
 		GameActorPlayer.instance.inventory.removeItemInstance(item);
 		refreshContents();
 		

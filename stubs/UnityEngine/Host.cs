@@ -404,9 +404,12 @@ namespace UnityEngine
 				return c;
 			}
 			// a [Serializable] script class is copied, not shared
-			if (isPlain(v) && type.IsSerializable && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			if (isPlain(v) && type.IsSerializable)
 			{
-				object c = Activator.CreateInstance(type, true);
+				// made by its parameterless constructor, or without one when it has none
+				object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+				if (ctor != null) ctor.Invoke(c, null);
 				copyFields(v, c, typeof(object), map);
 				return c;
 			}
