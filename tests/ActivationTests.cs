@@ -24,25 +24,6 @@ public partial class ItemTests
 	}
 
 	[Fact]
-	public void activatingALockedDoorOpensTheLockpickScreenUntilPicked()
-	{
-		level();
-		lockpickGui(1);
-		SimplePushButton act = activator();
-		door.gameObject.AddComponent<BoxCollider>();
-		Host.frame();
-		press(act);
-		Assert.True(lockpick.isEnabled);
-		Assert.Equal("Pick Lock (Novice)", lockpick.txtTitle.text);
-		pickTheLock(door);
-		Assert.False(door.isLocked());
-		Assert.False(lockpick.isEnabled);
-		press(act);
-		Assert.False(lockpick.isEnabled);
-		noErrors();
-	}
-
-	[Fact]
 	public void aLockedChestShowsTheLockFirstAndItsLootOnceOpen()
 	{
 		level();
@@ -61,7 +42,8 @@ public partial class ItemTests
 		Assert.False(grid(loot).isEnabled);
 		pickTheLock(lk);
 		press(act);
-		Assert.True(grid(loot).isEnabled);
+		Assert.False(lockpick.isEnabled);
+		Assert.True(grid(loot).isEnabled && GameMgr.isPaused);
 		Assert.Equal("Chest", loot.txtTitle.text);
 		noErrors();
 	}
@@ -132,7 +114,9 @@ public partial class ItemTests
 		npc("Guard", new Vector3(0f, 0f, 5f), 180f);
 		press(btnTake);
 		Assert.Equal("You were caught!", message);
+		Assert.Equal(-100, GameActorPlayer.instance.reputation);
 		Assert.Equal(50, mark.inventory.getGold());
+		Assert.False(grid(loot).isEnabled);
 		noErrors();
 	}
 

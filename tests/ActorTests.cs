@@ -140,7 +140,6 @@ public class ActorTests : GameTest
 		press(b);
 		Assert.Equal(GameActor.CombatState.MAGIC_READY, p.combatState);
 		release();
-		Assert.Same(staff.def, p.lastSpellCast);
 		Assert.Equal(GameActor.CombatState.MELEE_IDLE, p.combatState);
 		Assert.True(b.isEnabled);
 		p.inventory.unequipItem(staff);

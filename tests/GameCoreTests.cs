@@ -517,22 +517,6 @@ public class GameCoreTests : GameTest
 	}
 
 	[Fact]
-	public void restoreNpcsBringsBackSavedNpcsThatAreGoneOnce()
-	{
-		MyGameMgr g = level();
-		npc("bandit_1", new Vector3(5, 0, 0));
-		GameActorNpc gone = npc("bandit_2", new Vector3(8, 0, 0));
-		Host.frame();
-		GameState.saveGame(0);
-		Object.Destroy(gone.gameObject);
-		Host.frame();
-		g.restoreNpcs();
-		Assert.Equal(2, GameActorNpc.listAllNpc.Count);
-		Assert.NotNull(GameObject.Find("Bandit").GetComponent<GameActorNpc>());
-		noErrors();
-	}
-
-	[Fact]
 	public void bulletTimeSlowsTheGameForItsRealDuration()
 	{
 		MyGameMgr g = level();

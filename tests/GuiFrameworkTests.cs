@@ -300,6 +300,9 @@ public class GuiFrameworkTests : GameTest
 		c.GetComponentsInChildren<SimpleQuad>()[1].size = v(1f, 1f);
 		Host.frame();
 		c.show(true);
+		float y = c.transform.position.y;
+		c.show(true);	// a second layout does not shift the list by its own size
+		Assert.Equal(y, c.transform.position.y, 3);
 		c.setContainerListener(l);
 		Host.frames(15);
 		SimpleQuad hi = c.transform.Find("ContainerHilight").GetComponent<SimpleQuad>();

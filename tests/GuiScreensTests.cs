@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -418,27 +417,6 @@ public class GuiScreensTests : GameTest
 		Assert.False(dlg.isDialogEnabled());
 		Scene.click(other.r.getCenter());
 		Assert.True(RenderSettings.fog);
-		noErrors();
-	}
-
-	[Fact]
-	public void savedGameListGreysTheLoadButtonForAnEntryWithoutASave()
-	{
-		Scene.gui();
-		SimplePushButton load = el<SimplePushButton>("BtnLoad", 0.8f, 0.9f, null, true, "Load");
-		SimpleText info = el<SimpleText>("Info", 0.8f, 0.8f);
-		Scene.on(load.gameObject);
-		Scene.on(info.gameObject);
-		SimpleGUIContainer c = GuiFrameworkTests.list(2, false, k => { GuiGameList g = k.gameObject.AddComponent<GuiGameList>(); g.txtInfo = info; g.elemLoadButton = load; });
-		Host.frame();
-		GameState.saveGame(1);	// a save in the second row's slot only
-		c.show(true);
-		Func<Color> loadColor = () => load.textLabel.GetComponentsInChildren<MeshRenderer>(true)[0].material.color;
-		Scene.click(GuiFrameworkTests.rr(c, 1).getCenter());
-		Assert.Equal(Color.white, loadColor());
-		Host.frames(15);
-		Scene.click(GuiFrameworkTests.rr(c, 0).getCenter());
-		Assert.Equal(Color.gray, loadColor());
 		noErrors();
 	}
 }

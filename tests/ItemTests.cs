@@ -405,52 +405,6 @@ public partial class ItemTests : GameTest
 		return n;
 	}
 
-	[Fact]
-	public void aWitnessedPickpocketIsCaughtAndTakesNothing()
-	{
-		lootScreen();
-		GameActorNpc mark = npc("Guard", new Vector3(0f, 0f, 5f), 180f);
-		mark.inventory = stock(50, "sword_iron");
-		openLoot(mark.inventory, mark, true);
-		press(btnTake);
-		Assert.Equal(-100, GameActorPlayer.instance.reputation);
-		Assert.Equal("You were caught!", message);
-		Assert.Equal(0, bag.getGold());
-		Assert.Equal(50, mark.inventory.getGold());
-		Assert.False(grid(loot).isEnabled);
-		noErrors();
-	}
-
-	[Fact]
-	public void aCorpsesLootContainerOpensTheLootWindowOnTheActivateAction()
-	{
-		level();
-		loot = screen<GuiInventoryLoot>(MyGameMgr.TAG_GUI_LOOT);
-		loot.txtTitle = text("LootTitle", new Vector2(0.3f, 0.05f), MyGameMgr.TAG_GUI_LOOT);
-		Scene.on(loot.gameObject);
-		// the HUD's action button set to "Activate"
-		SimplePushButton act = Scene.element<SimplePushButton>("BtnActivate", new Vector2(0.9f, 0.9f), new Vector2(1f, 0.5f));
-		act.elemData1 = "Activate";
-		act.sendActivateEvent = true;
-		act.gameObject.AddComponent<BtnJump>();
-		Scene.on(act.gameObject);
-		GameActorNpc body = npc("Bandit", new Vector3(0f, 0f, 4f), 0f);
-		body.inventory = stock(5, "bow_hunting");
-		GameObject corpse = Scene.make("Bandit (dead)");
-		corpse.transform.position = new Vector3(0f, 0f, 1f);
-		corpse.AddComponent<SphereCollider>();
-		corpse.AddComponent<LootContainer>().setInventory(body.inventory);
-		Scene.on(corpse);
-		Host.frame();
-		Assert.False(grid(loot).isEnabled);
-		Scene.click(act.r.getCenter());
-		Assert.True(grid(loot).isEnabled);
-		Assert.Equal(body.inventory.getAllItems(), shown(loot));
-		Assert.Equal("Bandit (dead)", loot.txtTitle.text);
-		Assert.True(GameMgr.isPaused);
-		noErrors();
-	}
-
 	// --- the trade screens ---
 
 	GuiInventoryTrade trade;

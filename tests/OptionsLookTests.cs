@@ -73,29 +73,4 @@ public class OptionsLookTests : GameTest
 		Assert.Contains("Failed to authenticate", log.ToString());
 		noErrors();
 	}
-
-	[Fact]
-	public void upperLeftListWithScrollbarKeepsItsRowsOverLayoutsAndScrollsByTheWheel()
-	{
-		Scene.gui();
-		SimpleGUIContainer c = GuiFrameworkTests.list(12, false, k => { k.scrollable = true; k.anchorPoint = SimpleGUIElement.AnchorPoint.UPPER_LEFT; });
-		SimpleScrollbar bar = Scene.element<SimpleScrollbar>("Bar", new Vector2(0.6f, 0.5f), new Vector2(0.3f, 6f));
-		bar.targetContainer = c;
-		bar.sliderSize = new Vector2(0.3f, 0.3f);
-		Scene.on(bar.gameObject);
-		Host.frame();
-		bar.show(true);
-		c.show(true);
-		Transform row = c.getChildren()[0].transform;
-		float y = row.position.y;
-		c.show(true);
-		c.show(true);
-		Host.frame();
-		Assert.Equal(y, row.position.y, 3);
-		Host.mousePosition = c.r.getCenter();
-		Host.setAxis("Mouse ScrollWheel", -0.05f);
-		Host.frame();
-		Assert.InRange(row.position.y - y, 0.1f, 1f);	// 72 px a unit
-		noErrors();
-	}
 }

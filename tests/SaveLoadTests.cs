@@ -76,6 +76,8 @@ public class SaveLoadTests : GameTest
 		Assert.Equal(1, q.attMgr.attributePointsToSpend);
 		Assert.Equal(3, q.level);
 		Assert.Equal("Bandit", Assert.Single(GameActorNpc.listAllNpc).name);
+		MyGameMgr.getInstance().restoreNpcs();	// once: an NPC already back is not made again
+		Assert.Single(GameActorNpc.listAllNpc);
 		noErrors();
 	}
 

@@ -58,14 +58,8 @@ public class Attribute
 		{ AttributeId.DEFEND_BONUS, new AttInfo("Defend Bonus", "Percent added to your defense.") }
 	};
 	
-	public AttributeId id;
 	public int baseValue = 0;
 	public int xp = 0;	// skill practice towards the next point
-	
-	public Attribute(AttributeId id)
-	{
-		this.id = id;
-	}
 	
 	public static AttributeId convertAttributeId(string name)
 	{

@@ -14,7 +14,7 @@ public class AttributeMgr
 	{
 		Attribute att;
 		if (!dictAttributes.TryGetValue(attId, out att)) {
-			att = new Attribute(attId);
+			att = new Attribute();
 			dictAttributes[attId] = att;
 		}
 		return att;

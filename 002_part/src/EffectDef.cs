@@ -7,12 +7,10 @@ public class EffectDef
 {
 	public enum EffectKind { GOLD, ATTRIBUTE_POINTS }
 	
-	public string id;
 	public string name;
 	public EffectKind kind;
 	
-	public EffectDef(string id, string name, EffectKind kind) {
-		this.id = id;
+	public EffectDef(string name, EffectKind kind) {
 		this.name = name;
 		this.kind = kind;
 	}

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 public class EffectDefMgr
 {
 	protected static Dictionary<string, EffectDef> mapEffectDefs = new Dictionary<string, EffectDef>() {
-		{ "gold", new EffectDef("gold", "Gold", EffectDef.EffectKind.GOLD) },
-		{ "talent", new EffectDef("talent", "Attribute points", EffectDef.EffectKind.ATTRIBUTE_POINTS) },
+		{ "gold", new EffectDef("Gold", EffectDef.EffectKind.GOLD) },
+		{ "talent", new EffectDef("Attribute points", EffectDef.EffectKind.ATTRIBUTE_POINTS) },
 	};
 	
 	// null when unknown

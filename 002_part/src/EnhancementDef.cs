@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class EnhancementDef
 {
-	public string id;
 	public string name;
 	public string desc;
 	public float damage;	// added to each hit of the enhanced weapon

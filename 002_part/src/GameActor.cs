@@ -131,7 +131,12 @@ public class GameActor : Actor
 		if (weapon == null) {
 			return;
 		}
-		GameActor target = (stateMgr == null) ? findNpcInFront(maxAttackRange) : stateMgr.targetEnemy;
+		GameActor target;
+		if (stateMgr == null) {
+			target = findNpcInFront(maxAttackRange);
+		} else {
+			target = stateMgr.targetEnemy;
+		}
 		if (target != null && !target.isDead() && isInRangePosition(target.myTransform.position, maxAttackRange)) {
 			hit(target, weapon);
 		}
@@ -261,11 +266,18 @@ public class GameActor : Actor
 		GameModel model = getGameModel();
 		foreach (Inventory.EquipSlot slot in System.Enum.GetValues(typeof(Inventory.EquipSlot))) {
 			ItemInstance ii = inventory.getEquippedItem(slot);
-			GameObject prefab = (ii == null) ? null : Resources.Load(ItemDefMgr.RESOURCE_WORLD_BASE + ii.def.guiPrefabName) as GameObject;
+			GameObject prefab = null;
+			if (ii != null) {
+				prefab = Resources.Load(ItemDefMgr.RESOURCE_WORLD_BASE + ii.def.guiPrefabName) as GameObject;
+			}
 			if (prefab != null) {
 				GameObject obj = (GameObject)Instantiate(prefab);
 				Transform mount = model.getMountPointByName(slot.ToString());
-				obj.transform.parent = (mount != null) ? mount : model.transform;
+				if (mount != null) {
+					obj.transform.parent = mount;
+				} else {
+					obj.transform.parent = model.transform;
+				}
 				obj.transform.localPosition = Vector3.zero;
 				GameUtil.setLayerRecursively(obj, model.gameObject.layer);
 				listEquipObjects.Add(obj);

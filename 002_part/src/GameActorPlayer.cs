@@ -29,7 +29,6 @@ public class GameActorPlayer : GameActor
 	public QuestMgr questMgr = new QuestMgr();
 	public GameModel gameModelThird;
 	public GameModel gameModelEquip;
-	public ItemDef lastSpellCast;
 	public float xp = 0f;	// kill XP towards the next level
 	
 	protected VirtualStick stick;
@@ -56,7 +55,11 @@ public class GameActorPlayer : GameActor
 		} else if (stick != null) {
 			dir = stick.stickDir;
 		}
-		float speed = (isSneaking ? walkSpeed : runSpeed) * moveSpeedScale;
+		float speed = runSpeed;
+		if (isSneaking) {
+			speed = walkSpeed;
+		}
+		speed *= moveSpeedScale;
 		Vector3 motion = (myTransform.right * dir.x + myTransform.forward * dir.y) * speed * Time.deltaTime;
 		
 		if (jumpTime >= 0f) {
@@ -64,7 +67,11 @@ public class GameActorPlayer : GameActor
 			float jumpEnd = 2f * jumpSpeed / gravity;
 			float t = Mathf.Min(jumpTime + Time.deltaTime, jumpEnd);
 			motion += jumpDir * (t - jumpTime) + Vector3.up * (getJumpHeight(t) - getJumpHeight(jumpTime));
-			jumpTime = (t >= jumpEnd) ? -1f : t;
+			if (t >= jumpEnd) {
+				jumpTime = -1f;
+			} else {
+				jumpTime = t;
+			}
 		}
 		
 		if (motion != Vector3.zero) {
@@ -159,7 +166,6 @@ public class GameActorPlayer : GameActor
 			return;
 		}
 		if (state == SimpleButton.ButtonState.BTN_RELEASED && combatState == CombatState.MAGIC_READY && spell != null && timerAttack.isReady()) {
-			lastSpellCast = spell.def;
 			timerAttack.reset();
 			GameActor foe = findNpcInFront(viewRange);
 			if (foe != null) {
@@ -246,11 +252,18 @@ public class GameActorPlayer : GameActor
 			return;
 		}
 		foreach (SimpleGUIElement slot in actionPanel.targetContainer.getChildren()) {
-			ItemInstance ii = (slot.elemData2 == null) ? null : inventory.findItembyId(slot.elemData2);
+			ItemInstance ii = null;
+			if (slot.elemData2 != null) {
+				ii = inventory.findItembyId(slot.elemData2);
+			}
 			if (ii == null && clearMissing) {
 				slot.elemData2 = null;
 			}
-			slot.setLabelText((ii == null) ? "" : ii.def.name);
+			if (ii == null) {
+				slot.setLabelText("");
+			} else {
+				slot.setLabelText(ii.def.name);
+			}
 		}
 	}
 	

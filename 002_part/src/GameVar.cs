@@ -47,7 +47,7 @@ public class GameVar
 	public GameVar(bool b)
 	{
 		varType = GameVarType.BOOL;
-		nVal = b ? 1 : 0;
+		if (b) nVal = 1;
 	}
 	
 	public GameVar(string[] desc, int[] values, int index)

@@ -85,7 +85,10 @@ public partial class GuiLauncher
 		selectedQuality = PlayerPrefs.GetInt(CONFIG_QUALITY, 2);
 		
 		comboBoxContentWindow = new GUIContent[] { new GUIContent("Window"), new GUIContent("Full Screen") };
-		selectedWindow = Screen.fullScreen ? 1 : 0;
+		selectedWindow = 0;
+		if (Screen.fullScreen) {
+			selectedWindow = 1;
+		}
 		
 		comboBoxScreenRez = makeComboBox(comboBoxContentRez, selectedRez);
 		comboBoxQuality = makeComboBox(comboBoxContentQuality, selectedQuality);

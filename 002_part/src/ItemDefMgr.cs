@@ -72,7 +72,6 @@ public class ItemDefMgr
 			def.desc = opt(c[14]);
 			if (c[15] != "-") {
 				def.enhancement = new EnhancementDef();
-				def.enhancement.id = def.id;
 				def.enhancement.name = def.name;
 				def.enhancement.desc = def.desc;
 				def.enhancement.damage = parseFloat(c[15]);
@@ -82,7 +81,8 @@ public class ItemDefMgr
 	}
 	
 	static string opt(string s) {
-		return s == "-" ? null : s;
+		if (s == "-") return null;
+		return s;
 	}
 	
 	static float parseFloat(string s) {

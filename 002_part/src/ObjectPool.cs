@@ -4,7 +4,6 @@ using System.Collections.Generic;
 /// <summary> Copies of one prefab, kept inactive while free. </summary>
 public class ObjectPool
 {
-	public string name;
 	public GameObject prefab;
 	public bool autoExpand;
 	public List<ObjectPoolEntry> list = new List<ObjectPoolEntry>();

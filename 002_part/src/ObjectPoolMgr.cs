@@ -38,7 +38,6 @@ public class ObjectPoolMgr : MonoBehaviour
 			return pool;
 		}
 		pool = new ObjectPool();
-		pool.name = name;
 		pool.prefab = prefab;
 		pools[name] = pool;
 		for (int i = 0; i < initialCount; i++)

@@ -67,7 +67,8 @@ public class SimpleGUI : MonoBehaviour
 		instance = this;
 		
 		Camera[] cams = GetComponentsInChildren<Camera>(true);
-		guiCamera = cams.Length > 0 ? cams[0] : gameObject.AddComponent<Camera>();
+		if (cams.Length > 0) guiCamera = cams[0];
+		else guiCamera = gameObject.AddComponent<Camera>();
 		guiCamera.orthographic = true;
 		guiCamera.orthographicSize = ORTHO_SIZE;
 		
@@ -288,7 +289,8 @@ public class SimpleGUI : MonoBehaviour
 	/// </summary>
 	protected static int inputRank(SimpleGUIElement el)
 	{
-		return el.guiLayer < 0 ? 10000 - el.guiLayer : el.guiLayer;
+		if (el.guiLayer < 0) return 10000 - el.guiLayer;
+		return el.guiLayer;
 	}
 	
 	// topmost first

@@ -270,7 +270,8 @@ public class SimpleGUIElement : MonoBehaviour
 	{
 		Vector2 px = guiToScreen(getInheritedPos());
 		Vector3 pos = myCam.ScreenToWorldPoint(new Vector3(px.x, px.y, GUI_DEPTH - guiLayer * LAYER_DEPTH));
-		Vector2 size = (this is SimpleGUIContainer) ? Vector2.zero : getWorldSize();	// a container is not shifted by its own size
+		Vector2 size = Vector2.zero;	// a container is not shifted by its own size
+		if (!(this is SimpleGUIContainer)) size = getWorldSize();
 		pos.x += anchorOffsetX[(int)anchorPoint] * size.x;
 		pos.y += anchorOffsetY[(int)anchorPoint] * size.y;
 		myTransform.position = pos - getWorldOffsetCenter();
@@ -288,7 +289,8 @@ public class SimpleGUIElement : MonoBehaviour
 	{
 		Vector2 gui = new Vector2(px.x / Screen.width, 1f - px.y / Screen.height);
 		SimpleGUIElement p = getParent();
-		relPos = (p == null) ? gui : gui - p.getInheritedPos();
+		if (p == null) relPos = gui;
+		else relPos = gui - p.getInheritedPos();
 		updatePosition();
 	}
 	
@@ -354,7 +356,8 @@ public class SimpleGUIElement : MonoBehaviour
 		float time = 0f;
 		while (true)
 		{
-			float t = duration > 0f ? Mathf.Clamp(time / duration, 0f, 1f) : 1f;
+			float t = 1f;
+			if (duration > 0f) t = Mathf.Clamp(time / duration, 0f, 1f);
 			applyTween(op, from, to, t);
 			if (t >= 1f) yield break;
 			yield return null;
@@ -385,7 +388,9 @@ public class SimpleGUIElement : MonoBehaviour
 		{
 			Vector2 from = relPos;
 			Vector2 to = anim.positions[i];
-			IEnumerator step = tween(id, i == 0 ? anim.startDelay : 0f, anim.animTimes[i], TweenOp.POSITION, from, to);
+			float delay = 0f;
+			if (i == 0) delay = anim.startDelay;
+			IEnumerator step = tween(id, delay, anim.animTimes[i], TweenOp.POSITION, from, to);
 			while (step.MoveNext()) yield return step.Current;
 		}
 	}
@@ -424,7 +429,8 @@ public class SimpleGUIElement : MonoBehaviour
 		while (id == animId && (count < 0 || total < count * 360f))
 		{
 			float step = Mathf.Abs(speed) * SimpleGUI.instance.timeDeltaReal;
-			myTransform.Rotate(axis, speed < 0f ? -step : step);
+			if (speed < 0f) myTransform.Rotate(axis, -step);
+			else myTransform.Rotate(axis, step);
 			total += step;
 			yield return null;
 		}

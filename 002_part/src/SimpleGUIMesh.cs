@@ -167,7 +167,12 @@ public class SimpleGUIMesh : SimpleGUIElement
 		{
 			Color from = color;
 			Color to = anim.colors[i];
-			IEnumerator step = tween(id, i == 0 ? anim.startDelay : 0f, anim.animTimes[i], TweenOp.COLOR, from, to);
+			float delay = 0f;
+			if (i == 0)
+			{
+				delay = anim.startDelay;
+			}
+			IEnumerator step = tween(id, delay, anim.animTimes[i], TweenOp.COLOR, from, to);
 			while (step.MoveNext()) yield return step.Current;
 		}
 	}

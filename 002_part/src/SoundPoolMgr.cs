@@ -33,7 +33,10 @@ public class SoundPoolMgr : MonoBehaviour
 		}
 		
 		GameObject obj = GameObject.Find(poolId);
-		source = obj != null ? obj.GetComponent<SoundPoolCombatSource>() : null;
+		source = null;
+		if (obj != null) {
+			source = obj.GetComponent<SoundPoolCombatSource>();
+		}
 		if (source == null) {
 			source = new GameObject(poolId).AddComponent<SoundPoolCombatSource>();
 		}

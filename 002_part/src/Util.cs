@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-public static class Util
+public class Util
 {
 	/// <summary> Stable in-place sort: equal items keep their order. </summary>
 	public static void InsertionSort<T>(List<T> list, Comparison<T> comparison)
