@@ -54,7 +54,7 @@ public static class Scene
 		return e;
 	}
 
-	// The game level's managers: the cameras and anchors MyGameMgr looks up, the player, the music and MyGameMgr.
+	// The game level's managers: the cameras and anchors MyGameMgr looks up, the fade, the player, the music and MyGameMgr.
 	public static MyGameMgr game()
 	{
 		GameObject cam = make("MainCamera");
@@ -69,8 +69,9 @@ public static class Scene
 		on(icons);
 		SimpleQuad fade = element<SimpleQuad>("BackgroundFade", new Vector2(0.5f, 0.5f), new Vector2(20f, 12f));
 		fade.isEnabled = false;
-		fade.gameObject.AddComponent<GuiFader>();
+		GuiFader fader = fade.gameObject.AddComponent<GuiFader>();
 		on(fade.gameObject);
+		on(make("FadeMgr")).AddComponent<GuiFadeMgr>().fader = fader;	// the fade out of travel
 		GameObject player = make("Player");
 		player.AddComponent<CharacterController>();
 		GameActorPlayer p = player.AddComponent<GameActorPlayer>();

@@ -242,40 +242,6 @@ public class GameCoreTests : GameTest
 	}
 
 	[Fact]
-	public void travelFadesOutSavesAndGoesThroughTheLoaderToTheLinkTarget()
-	{
-		MyGameMgr g = level();
-		Scene.on(Scene.make("FadeMgr")).AddComponent<GuiFadeMgr>();
-		Host.frame();
-		GameActorPlayer player = GameActorPlayer.instance;
-		player.currentScene = "forest_level3";
-		player.isSneaking = true;
-		string loaded = null;
-		Host.onLoadLevel = delegate(string l)
-		{
-			loaded = l;
-			Scene.gui();
-			Scene.game();
-			Scene.on(Scene.make("LinkCityGate")).transform.position = new Vector3(3, 0, 4);
-		};
-		g.travelToLocation(LocationDefMgr.getLocationDef("city_gate"), 0.5f);
-		Host.frames(20);
-		Assert.Null(loaded);
-		for (int i = 0; loaded == null && i < 10; i++) Host.frame();
-		Assert.Equal("GameLoader", loaded);
-		Assert.True(FileMgr.hasGameFiles(0));
-		Assert.Equal("aven_city_scaled", player.currentScene);
-		Assert.False(player.isSneaking);
-		Assert.Equal("LinkCityGate", GameConfig.getLinkTarget());
-		Assert.Equal(MyGameMgr.GlobalState.LOADING, MyGameMgr.globalState);
-		Host.frame();
-		Assert.Equal(new Vector3(3, 0, 4), GameActorPlayer.instance.transform.position);
-		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
-		Assert.Null(GameConfig.getLinkTarget());
-		noErrors();
-	}
-
-	[Fact]
 	public void loadSceneFreezesTimeWhileTheBarFillsAndTakesTheLowLevelOnGen1()
 	{
 		MyGameMgr g = level();
@@ -346,7 +312,7 @@ public class GameCoreTests : GameTest
 		return c.listChildren.OfType<SimplePushButton>().Where(b => b.isEnabled).Select(b => b.textLabel.text).OrderBy(s => s).ToList();
 	}
 
-	static MapLocalRegion region(string name, Vector3 min, Vector3 max)
+	internal static MapLocalRegion region(string name, Vector3 min, Vector3 max)
 	{
 		MapLocalRegion r = Scene.make(name).AddComponent<MapLocalRegion>();
 		r.worldMin = min;
@@ -355,28 +321,39 @@ public class GameCoreTests : GameTest
 		return r;
 	}
 
-	[Fact]
-	public void localMapListsTheGroupAndDoorsOfTheRegionAroundThePlayer()
+	// The local map of the HUD, hidden, for a location group: its place labels are pooled buttons sending their
+	// clicks to it.
+	internal static GuiMapLocalOverlay localMap(string groupId)
 	{
-		level();
 		SimplePushButton label = Scene.element<SimplePushButton>("MapLabel", Vector2.zero, new Vector2(1f, 0.3f), null, "");
 		label.useAutoLayout = false;
 		label.transform.parent = null;	// the pool's prefab
 		SimpleGUIContainer box = Scene.element<SimpleGUIContainer>("MapLocal", new Vector2(0.5f, 0.5f), Vector2.zero);
 		box.isEnabled = false;
+		box.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
 		box.prefabPoolGuiElement = label.gameObject;
+		label.objHandler = box.gameObject;
 		GuiMapLocalOverlay map = box.gameObject.AddComponent<GuiMapLocalOverlay>();
-		map.groupId = "forest_level3";
+		map.groupId = groupId;
 		map.mapElem = Scene.element<SimpleQuad>("MapImage", Vector2.zero, new Vector2(8f, 8f), box.transform);
 		map.playerElem = Scene.element<SimpleQuad>("MapPlayer", Vector2.zero, new Vector2(0.3f, 0.3f), box.transform);
 		map.questMarkerElem = Scene.element<SimpleQuad>("MapQuest", Vector2.zero, new Vector2(0.3f, 0.3f));
-		SimpleText title = Scene.element<SimpleText>("MapTitle", new Vector2(0.5f, 0.05f), Vector2.zero);
-		map.elemTitle = title;
+		map.elemTitle = Scene.element<SimpleText>("MapTitle", new Vector2(0.5f, 0.05f), Vector2.zero);
 		foreach (SimpleGUIElement e in new SimpleGUIElement[] { map.mapElem, map.playerElem, map.questMarkerElem, map.elemTitle, box })
 		{
 			e.useAutoLayout = false;
 			Scene.on(e.gameObject);
 		}
+		return map;
+	}
+
+	[Fact]
+	public void localMapListsTheGroupAndDoorsOfTheRegionAroundThePlayer()
+	{
+		level();
+		GuiMapLocalOverlay map = localMap("forest_level3");
+		SimpleGUIContainer box = map.GetComponent<SimpleGUIContainer>();
+		SimpleText title = (SimpleText)map.elemTitle;
 		region("Cellar", new Vector3(0, 0, 0), new Vector3(100, 0, 100));
 		region("Tower", new Vector3(200, 0, 0), new Vector3(300, 0, 100));
 		Scene.on(Scene.make("DoorCellar")).AddComponent<WorldDoorway>().showOnLocalMap = true;

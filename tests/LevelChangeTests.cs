@@ -1,24 +1,49 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class LevelChangeTests : GameTest
 {
+	// A click on a place label of the HUD's local map travels: the fade, travel's save, the loader, the place's
+	// level with the player at its target and the HUD back; travel's save then loads into one game.
 	[Fact]
-	public void travelFromTheStartGoesThroughTheLoaderIntoTheLocationsLevelAtItsTarget()
+	public void aClickOnAMapPlaceTravelsThroughTheLoaderToItsTargetWithTheHudAndItsSaveLoadsIntoOneGame()
 	{
-		Program.start();
-		Scene.on(Scene.make("FadeMgr")).AddComponent<GuiFadeMgr>();
+		List<string> loads = new List<string>();
+		GuiMapLocalOverlay map = null;
 		Host.onLoadLevel = delegate(string l)
 		{
+			loads.Add(l);
 			Program.buildLevel(l);
-			if (l == "aven_city_scaled") Scene.on(Scene.make("LinkCityGate")).transform.position = new Vector3(3, 0, 4);
+			if (l == MyGameMgr.getStartGameSceneName())
+			{
+				map = GameCoreTests.localMap("aven_city_scaled");
+				GameCoreTests.region("Start", new Vector3(-50, 0, -50), new Vector3(50, 0, 50));
+			}
+			if (l == "aven_city_scaled") Scene.on(Scene.make("LinkCityMarket")).transform.position = new Vector3(3, 0, 4);
 		};
-		MyGameMgr.getInstance().travelToLocation(LocationDefMgr.getLocationDef("city_gate"), 0.5f);
-		Host.frames(40);
-		Assert.Equal("aven_city_scaled", Application.loadedLevelName);
-		Assert.Equal(new Vector3(3, 0, 4), GameActorPlayer.instance.transform.position);
+		Scene.boot();
+		Host.frames(8);
+		GameActorPlayer player = GameActorPlayer.instance;
+		player.isSneaking = true;
+		map.mapContainer.show(true);
+		Host.frame();
+		Scene.click(map.mapContainer.listChildren.Find(e => e.elemData2 == "city_market").r.getCenter());
+		Host.frames(20);
+		Assert.Single(loads);	// the fade out takes its second
+		Host.frames(60);
+		Assert.Equal(new List<string> { "StartGame_desktop", "GameLoader", "aven_city_scaled" }, loads);
+		Assert.Equal(new Vector3(3, 0, 4), player.transform.position);
+		Assert.False(player.isSneaking);
+		Assert.Null(GameConfig.getLinkTarget());
 		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
 		Assert.Equal(1f, Time.timeScale);
+		Assert.True(map.mapContainer.isEnabled);
+		GameState.loadGame(FileMgr.getNewestSaveGameFilename(0));	// travel's save names the start level
+		Host.frames(20);
+		Assert.Equal(MyGameMgr.getStartGameSceneName(), Application.loadedLevelName);
+		SaveLoadTests.oneGame();
+		Assert.True(MyGameMgr.gameIconMgr != null);	// the new game's own, not the old one's
 		noErrors();
 	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +7,7 @@ public class SaveLoadTests : GameTest
 	static SimplePushButton save, open, load;
 	static SimpleGUIContainer list;
 
-	// The start level as the example builds it, with a save button and a menu button opening the saved-game
+	// The start level as the example builds it, with the HUD's save button and menu button opening the saved-game
 	// list (a row per slot) and its Load button.
 	static void build(string level)
 	{
@@ -18,9 +19,11 @@ public class SaveLoadTests : GameTest
 		load.objHandler = list.gameObject;
 		Scene.on(load.gameObject);
 		save = Scene.element<SimplePushButton>("BtnSave", new Vector2(0.6f, 0.9f), new Vector2(1f, 0.5f));
+		save.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
 		save.gameObject.AddComponent<BtnSaveGame>().txtGameSaved = Scene.on(Scene.make("Saved", gui)).AddComponent<SimpleText>();
 		Scene.on(save.gameObject);
 		open = Scene.element<SimplePushButton>("BtnSavedGames", new Vector2(0.75f, 0.9f), new Vector2(1f, 0.5f));
+		open.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
 		BtnManageElements m = open.gameObject.AddComponent<BtnManageElements>();
 		m.elementsToShow = new SimpleGUIElement[] { list, load };
 		m.elementsToHide = new SimpleGUIElement[0];
@@ -28,6 +31,14 @@ public class SaveLoadTests : GameTest
 	}
 
 	static Color loadColor() { return load.textLabel.GetComponentsInChildren<MeshRenderer>(true)[0].material.color; }
+
+	// One game: a player, a MyGameMgr and a GUI root.
+	internal static void oneGame()
+	{
+		Assert.Single(Object.FindObjectsOfType(typeof(GameActorPlayer)));
+		Assert.Single(Object.FindObjectsOfType(typeof(MyGameMgr)));
+		Assert.Single(Object.FindObjectsOfType(typeof(SimpleGUI)));
+	}
 
 	[Fact]
 	public void loadOnTheSavedSlotBringsBackTheSavedLevelPlayerAndNpcs()
@@ -37,7 +48,8 @@ public class SaveLoadTests : GameTest
 		Scene.boot();
 		Host.frames(8);
 		GameActorPlayer p = GameActorPlayer.instance;
-		GameObject bandit = (GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "Bandit"));
+		foreach (string id in new string[] { "bandit_1", "bandit_2" })	// two NPCs of one prefab, with their ids
+			((GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "Bandit"))).GetComponent<GameActorNpc>().ID = id;
 		p.myTransform.position = new Vector3(4, 0, 7);
 		p.myTransform.rotation = Quaternion.Euler(0, 90, 0);
 		ItemInstance sword = p.inventory.addItemInstance(ItemDefMgr.getItemDef("sword_iron"));
@@ -48,12 +60,11 @@ public class SaveLoadTests : GameTest
 		p.attMgr.attributePointsToSpend = 1;
 		p.level = 3;
 		Scene.click(save.r.getCenter());
-		// then: walk off, drop the sword, spend the point, the bandit is gone
+		// then: walk off, drop the sword, spend the point
 		p.myTransform.position = Vector3.zero;
 		p.inventory.removeItemInstance(sword);
 		p.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).modifyBase(1);
 		p.attMgr.attributePointsToSpend--;
-		Object.Destroy(bandit);
 		Scene.click(open.r.getCenter());
 		Scene.click(GuiFrameworkTests.rr(list, 1).getCenter());	// slot 2: empty
 		Assert.Equal(Color.gray, loadColor());
@@ -64,6 +75,8 @@ public class SaveLoadTests : GameTest
 		Assert.Equal(Color.white, loadColor());
 		Scene.click(load.r.getCenter());
 		Host.frames(20);
+		oneGame();
+		Assert.True(save.isEnabled && !list.isEnabled);	// the HUD, not the list
 		GameActorPlayer q = GameActorPlayer.instance;
 		Assert.NotSame(p, q);
 		Assert.Equal(MyGameMgr.getStartGameSceneName(), q.currentScene);
@@ -75,28 +88,35 @@ public class SaveLoadTests : GameTest
 		Assert.Equal(2, q.attMgr.getAttributeValueInt(Attribute.AttributeId.STRENGTH));
 		Assert.Equal(1, q.attMgr.attributePointsToSpend);
 		Assert.Equal(3, q.level);
-		Assert.Equal("Bandit", Assert.Single(GameActorNpc.listAllNpc).name);
+		Assert.Equal(new string[] { "bandit_1", "bandit_2" }, GameActorNpc.listAllNpc.Select(n => n.ID));
 		MyGameMgr.getInstance().restoreNpcs();	// once: an NPC already back is not made again
-		Assert.Single(GameActorNpc.listAllNpc);
+		Assert.Equal(2, GameActorNpc.listAllNpc.Count);
+		Scene.click(save.r.getCenter());	// the NPCs restored from records saved again, then loaded again
+		Scene.click(open.r.getCenter());
+		Scene.click(GuiFrameworkTests.rr(list, 0).getCenter());
+		Scene.click(load.r.getCenter());
+		Host.frames(20);
+		Assert.Equal(new string[] { "bandit_1", "bandit_2" }, GameActorNpc.listAllNpc.Select(n => n.ID));
 		noErrors();
 	}
 
-	// After travel the start scene's game is kept through the loads; a save loads back into it.
+	// A save made after travel names the place's level: loaded in a new run, the game goes on from the start level
+	// to it.
 	[Fact]
-	public void aSaveMadeAfterTravelLoadsBackIntoTheKeptGame()
+	public void aSaveMadeAfterTravelLoadsInANewRunIntoItsLevelWithTheGame()
 	{
 		Program.start();
-		Scene.on(Scene.make("FadeMgr")).AddComponent<GuiFadeMgr>();
 		MyGameMgr.getInstance().travelToLocation(LocationDefMgr.getLocationDef("city_gate"), 0.5f);
 		Host.frames(40);
-		GameActorPlayer p = GameActorPlayer.instance;
-		p.myTransform.position = new Vector3(7, 0, 7);
+		GameActorPlayer.instance.myTransform.position = new Vector3(7, 0, 7);
 		GameState.saveGame(0);
-		p.myTransform.position = Vector3.zero;
+		Host.reset();
+		Program.start();
 		GameState.loadGame(FileMgr.getNewestSaveGameFilename(0));
 		Host.frames(20);
 		Assert.Equal("aven_city_scaled", Application.loadedLevelName);
-		Assert.Equal(new Vector3(7, 0, 7), p.myTransform.position);
+		Assert.Equal(new Vector3(7, 0, 7), GameActorPlayer.instance.myTransform.position);
+		oneGame();
 		noErrors();
 	}
 }

@@ -130,14 +130,20 @@ public class GameMgr : MonoBehaviour
 	{
 		levelStarted = true;
 		
-		// a debug session (DebugGame) went through the start scene: go on to its scene, started there
-		if (GameConfig.DEBUG_GAME_START_SCENE != null && Application.loadedLevelName != GameConfig.DEBUG_GAME_START_SCENE) {
+		// a debug session (DebugGame) or a saved game went through the start scene: go on to its scene, started there
+		string sceneGoOn = GameConfig.DEBUG_GAME_START_SCENE;
+		if (GameState.loadPending) {
+			sceneGoOn = GameActorPlayer.getSavedScene();
+		}
+		if (sceneGoOn != null && Application.loadedLevelName != sceneGoOn) {
 			keepStartSceneObjects();
 			levelStarted = false;
-			Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
+			Application.LoadLevel(sceneGoOn);
 			return;
 		}
 		
+		// play starts after travel (which hid every element) or a Load: the game's HUD is shown
+		bool showHud = GameState.loadPending || GameConfig.getLinkTarget() != null;
 		placePlayer();
 		
 		foreach (Registration r in listRegistered.ToArray()) {
@@ -154,6 +160,9 @@ public class GameMgr : MonoBehaviour
 		}
 		
 		MyGameMgr.globalState = MyGameMgr.GlobalState.PLAY;
+		if (showHud) {
+			SimpleGUI.instance.showOnlyElementsWithTag(MyGameMgr.TAG_GUI_GAME);
+		}
 		
 		// play starts: the swipe look area turns the player
 		BtnSwipeLook look = (BtnSwipeLook) Object.FindObjectOfType(typeof(BtnSwipeLook));

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 /// Writes the save game: the persistent DataTables of GameDataMgr.dataMgr as
 /// int count, then per table its id (string) and its Hashtable (property table),
 /// in a new file of the slot folder. File names sort oldest to newest.
-/// loadGame reads such a file back into the tables and loads the saved level, whose
-/// start hands the records to the game (onGameLoad).
+/// loadGame reads such a file back into the tables and starts the game again at the start level, which goes on
+/// to the saved level, whose start hands the records to the game (onGameLoad).
 /// </summary>
 public class GameState
 {
@@ -57,7 +57,15 @@ public class GameState
 		fs.close();
 		
 		loadPending = true;
-		MyGameMgr.getInstance().loadScene(GameActorPlayer.getSavedScene());
+		// the game starts again at the start scene, which goes on to the saved one (GameMgr.startLevel):
+		// what was kept through the loads goes (switched off at once, so the start scene finds its own objects)
+		foreach (GameObject o in Resources.FindObjectsOfTypeAll(typeof(GameObject))) {
+			if (o.transform.parent == null) {
+				o.SetActive(false);
+				GameObject.Destroy(o);
+			}
+		}
+		Application.LoadLevel(MyGameMgr.getStartGameSceneName());
 	}
 	
 	// "save_" + zero-padded ticks, never repeating within a run

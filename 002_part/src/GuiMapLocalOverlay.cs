@@ -312,6 +312,7 @@ public class GuiMapLocalOverlay : SimpleEventHandler, ContainerListener
 
         if (locDef != null)
 		{
+			MyGameMgr.getInstance().travelToLocation(locDef);
 		}
 	}
 }

@@ -501,6 +501,7 @@ public class MyGameMgr : GameMgr
 				loadedObjectInstance = Instantiate(loadedObject) as GameObject;
 				// The instance is named after the prefab, which drops Unity's "(Clone)" suffix.
 				loadedObjectInstance.name = prefabName;
+				loadedObjectInstance.GetComponent<GameActorNpc>().ID = id;
 			}
 			
 		}
