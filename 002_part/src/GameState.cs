@@ -59,12 +59,13 @@ public class GameState
 		loadPending = true;
 		// the game starts again at the start scene, which goes on to the saved one (GameMgr.startLevel):
 		// what was kept through the loads goes (switched off at once, so the start scene finds its own objects)
-		foreach (GameObject o in Resources.FindObjectsOfTypeAll(typeof(GameObject))) {
+		foreach (GameObject o in GameObject.FindObjectsOfType(typeof(GameObject))) {
 			if (o.transform.parent == null) {
 				o.SetActive(false);
 				GameObject.Destroy(o);
 			}
 		}
+		Time.timeScale = 1;	// a Load from the paused menu: the game starts again unpaused
 		Application.LoadLevel(MyGameMgr.getStartGameSceneName());
 	}
 	
