@@ -8,6 +8,8 @@ public static class Program
 {
 	public static SimplePushButton toggle;
 	public static SimpleSlider slider;
+	public static SimplePushButton save, savedGames, load;
+	public static SimpleGUIContainer savedGameList;
 
 	public static void buildLevel(string level)
 	{
@@ -16,6 +18,7 @@ public static class Program
 			Scene.gui();
 			Scene.game();
 			Scene.options(out toggle, out slider);
+			Scene.hud(out save, out savedGames, out savedGameList, out load);
 		}
 		if (level == "GameLoader") Scene.on(Scene.make("GameLoader")).AddComponent<GameLoader>();
 	}

@@ -105,6 +105,77 @@ public static class Scene
 		on(slider.gameObject);
 	}
 
+	// The game's HUD (tagged MyGameMgr.TAG_GUI_GAME): the save button; the saved-games button, which pauses the game and
+	// shows the saved-game list (a row per slot) with its Load button; the local map of the city's places, with a
+	// region around the start. The list and the map are hidden.
+	public static void hud(out SimplePushButton save, out SimplePushButton savedGames, out SimpleGUIContainer list, out SimplePushButton load)
+	{
+		Transform gui = SimpleGUI.instance.transform;
+		save = element<SimplePushButton>("BtnSave", new Vector2(0.6f, 0.9f), new Vector2(1f, 0.5f), null, "Save");
+		save.gameObject.AddComponent<BtnSaveGame>().txtGameSaved = on(make("Saved", gui)).AddComponent<SimpleText>();
+		savedGames = element<SimplePushButton>("BtnSavedGames", new Vector2(0.75f, 0.9f), new Vector2(1f, 0.5f), null, "Saved Games");
+		list = element<SimpleGUIContainer>("SavedGameList", new Vector2(0.1f, 0.1f), Vector2.zero);
+		list.relSize = new Vector2(0.4f, 0.8f);
+		list.enableSelection = true;
+		list.isEnabled = false;
+		for (int i = 0; i < 2; i++)
+		{
+			SimpleQuad row = element<SimpleQuad>("Slot" + i, Vector2.zero, new Vector2(2f, 0.5f), list.transform);
+			row.anchorPoint = SimpleGUIElement.AnchorPoint.UPPER_LEFT;
+			row.containerOrder = i;
+			on(row.gameObject);
+		}
+		load = element<SimplePushButton>("BtnLoad", new Vector2(0.9f, 0.8f), new Vector2(1f, 0.5f), null, "Load");
+		load.isEnabled = false;
+		load.objHandler = list.gameObject;
+		GuiGameList g = list.gameObject.AddComponent<GuiGameList>();
+		g.txtInfo = on(make("Info", gui)).AddComponent<SimpleText>();
+		g.elemLoadButton = load;
+		BtnManageElements m = savedGames.gameObject.AddComponent<BtnManageElements>();
+		m.elementsToShow = new SimpleGUIElement[] { list, load };
+		m.elementsToHide = new SimpleGUIElement[0];
+		m.setPauseState = m.pauseState = true;
+		save.gameObject.tag = savedGames.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
+		foreach (SimpleGUIElement e in new SimpleGUIElement[] { save, savedGames, list, load }) on(e.gameObject);
+		localMap("aven_city_scaled");
+		region("Start", new Vector3(-50, 0, -50), new Vector3(50, 0, 50));
+	}
+
+	// A region of the local map: the world's x/z from min to max.
+	public static void region(string name, Vector3 min, Vector3 max)
+	{
+		MapLocalRegion r = make(name).AddComponent<MapLocalRegion>();
+		r.worldMin = min;
+		r.worldMax = max;
+		on(r.gameObject);
+	}
+
+	// The local map of the HUD, hidden, for a location group: its place labels are pooled buttons sending their
+	// clicks to it.
+	public static GuiMapLocalOverlay localMap(string groupId)
+	{
+		SimplePushButton label = element<SimplePushButton>("MapLabel", Vector2.zero, new Vector2(1f, 0.3f), null, "");
+		label.useAutoLayout = false;
+		label.transform.parent = null;	// the pool's prefab
+		SimpleGUIContainer box = element<SimpleGUIContainer>("MapLocal", new Vector2(0.5f, 0.5f), Vector2.zero);
+		box.isEnabled = false;
+		box.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
+		box.prefabPoolGuiElement = label.gameObject;
+		label.objHandler = box.gameObject;
+		GuiMapLocalOverlay map = box.gameObject.AddComponent<GuiMapLocalOverlay>();
+		map.groupId = groupId;
+		map.mapElem = element<SimpleQuad>("MapImage", Vector2.zero, new Vector2(8f, 8f), box.transform);
+		map.playerElem = element<SimpleQuad>("MapPlayer", Vector2.zero, new Vector2(0.3f, 0.3f), box.transform);
+		map.questMarkerElem = element<SimpleQuad>("MapQuest", Vector2.zero, new Vector2(0.3f, 0.3f));
+		map.elemTitle = element<SimpleText>("MapTitle", new Vector2(0.5f, 0.05f), Vector2.zero);
+		foreach (SimpleGUIElement e in new SimpleGUIElement[] { map.mapElem, map.playerElem, map.questMarkerElem, map.elemTitle, box })
+		{
+			e.useAutoLayout = false;
+			on(e.gameObject);
+		}
+		return map;
+	}
+
 	// The boot level: the object holding LogoInit.
 	public static void boot() { on(make("Logo")).AddComponent<LogoInit>(); }
 

@@ -312,50 +312,15 @@ public class GameCoreTests : GameTest
 		return c.listChildren.OfType<SimplePushButton>().Where(b => b.isEnabled).Select(b => b.textLabel.text).OrderBy(s => s).ToList();
 	}
 
-	internal static MapLocalRegion region(string name, Vector3 min, Vector3 max)
-	{
-		MapLocalRegion r = Scene.make(name).AddComponent<MapLocalRegion>();
-		r.worldMin = min;
-		r.worldMax = max;
-		Scene.on(r.gameObject);
-		return r;
-	}
-
-	// The local map of the HUD, hidden, for a location group: its place labels are pooled buttons sending their
-	// clicks to it.
-	internal static GuiMapLocalOverlay localMap(string groupId)
-	{
-		SimplePushButton label = Scene.element<SimplePushButton>("MapLabel", Vector2.zero, new Vector2(1f, 0.3f), null, "");
-		label.useAutoLayout = false;
-		label.transform.parent = null;	// the pool's prefab
-		SimpleGUIContainer box = Scene.element<SimpleGUIContainer>("MapLocal", new Vector2(0.5f, 0.5f), Vector2.zero);
-		box.isEnabled = false;
-		box.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
-		box.prefabPoolGuiElement = label.gameObject;
-		label.objHandler = box.gameObject;
-		GuiMapLocalOverlay map = box.gameObject.AddComponent<GuiMapLocalOverlay>();
-		map.groupId = groupId;
-		map.mapElem = Scene.element<SimpleQuad>("MapImage", Vector2.zero, new Vector2(8f, 8f), box.transform);
-		map.playerElem = Scene.element<SimpleQuad>("MapPlayer", Vector2.zero, new Vector2(0.3f, 0.3f), box.transform);
-		map.questMarkerElem = Scene.element<SimpleQuad>("MapQuest", Vector2.zero, new Vector2(0.3f, 0.3f));
-		map.elemTitle = Scene.element<SimpleText>("MapTitle", new Vector2(0.5f, 0.05f), Vector2.zero);
-		foreach (SimpleGUIElement e in new SimpleGUIElement[] { map.mapElem, map.playerElem, map.questMarkerElem, map.elemTitle, box })
-		{
-			e.useAutoLayout = false;
-			Scene.on(e.gameObject);
-		}
-		return map;
-	}
-
 	[Fact]
 	public void localMapListsTheGroupAndDoorsOfTheRegionAroundThePlayer()
 	{
 		level();
-		GuiMapLocalOverlay map = localMap("forest_level3");
+		GuiMapLocalOverlay map = Scene.localMap("forest_level3");
 		SimpleGUIContainer box = map.GetComponent<SimpleGUIContainer>();
 		SimpleText title = (SimpleText)map.elemTitle;
-		region("Cellar", new Vector3(0, 0, 0), new Vector3(100, 0, 100));
-		region("Tower", new Vector3(200, 0, 0), new Vector3(300, 0, 100));
+		Scene.region("Cellar", new Vector3(0, 0, 0), new Vector3(100, 0, 100));
+		Scene.region("Tower", new Vector3(200, 0, 0), new Vector3(300, 0, 100));
 		Scene.on(Scene.make("DoorCellar")).AddComponent<WorldDoorway>().showOnLocalMap = true;
 		Scene.on(Scene.make("DoorHidden")).AddComponent<WorldDoorway>();
 		Scene.on(Scene.make("ExitTower")).AddComponent<ZoneConnection>().showOnLocalMap = true;

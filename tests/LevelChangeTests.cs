@@ -10,21 +10,16 @@ public class LevelChangeTests : GameTest
 	public void aClickOnAMapPlaceTravelsThroughTheLoaderToItsTargetWithTheHudAndItsSaveLoadsIntoOneGame()
 	{
 		List<string> loads = new List<string>();
-		GuiMapLocalOverlay map = null;
 		Host.onLoadLevel = delegate(string l)
 		{
 			loads.Add(l);
 			Program.buildLevel(l);
-			if (l == MyGameMgr.getStartGameSceneName())
-			{
-				map = GameCoreTests.localMap("aven_city_scaled");
-				GameCoreTests.region("Start", new Vector3(-50, 0, -50), new Vector3(50, 0, 50));
-			}
 			if (l == "aven_city_scaled") Scene.on(Scene.make("LinkCityMarket")).transform.position = new Vector3(3, 0, 4);
 		};
 		Scene.boot();
 		Host.frames(8);
 		GameActorPlayer player = GameActorPlayer.instance;
+		GuiMapLocalOverlay map = GuiMapLocalOverlay.instance;
 		player.isSneaking = true;
 		map.mapContainer.show(true);
 		Host.frame();

@@ -4,33 +4,7 @@ using Xunit;
 
 public class SaveLoadTests : GameTest
 {
-	static SimplePushButton save, open, load;
-	static SimpleGUIContainer list;
-
-	// The start level as the example builds it, with the HUD's save button and menu button opening the saved-game
-	// list (a row per slot) and its Load button.
-	static void build(string level)
-	{
-		Program.buildLevel(level);
-		Transform gui = SimpleGUI.instance.transform;
-		load = Scene.element<SimplePushButton>("BtnLoad", new Vector2(0.9f, 0.8f), new Vector2(1f, 0.5f), null, "Load");
-		load.isEnabled = false;
-		list = GuiFrameworkTests.list(2, false, c => { c.isEnabled = false; GuiGameList g = c.gameObject.AddComponent<GuiGameList>(); g.txtInfo = Scene.on(Scene.make("Info", gui)).AddComponent<SimpleText>(); g.elemLoadButton = load; });
-		load.objHandler = list.gameObject;
-		Scene.on(load.gameObject);
-		save = Scene.element<SimplePushButton>("BtnSave", new Vector2(0.6f, 0.9f), new Vector2(1f, 0.5f));
-		save.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
-		save.gameObject.AddComponent<BtnSaveGame>().txtGameSaved = Scene.on(Scene.make("Saved", gui)).AddComponent<SimpleText>();
-		Scene.on(save.gameObject);
-		open = Scene.element<SimplePushButton>("BtnSavedGames", new Vector2(0.75f, 0.9f), new Vector2(1f, 0.5f));
-		open.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
-		BtnManageElements m = open.gameObject.AddComponent<BtnManageElements>();
-		m.elementsToShow = new SimpleGUIElement[] { list, load };
-		m.elementsToHide = new SimpleGUIElement[0];
-		Scene.on(open.gameObject);
-	}
-
-	static Color loadColor() { return load.textLabel.GetComponentsInChildren<MeshRenderer>(true)[0].material.color; }
+	static Color loadColor() { return Program.load.textLabel.GetComponentsInChildren<MeshRenderer>(true)[0].material.color; }
 
 	// One game: a player, a MyGameMgr and a GUI root.
 	internal static void oneGame()
@@ -44,9 +18,8 @@ public class SaveLoadTests : GameTest
 	public void loadOnTheSavedSlotBringsBackTheSavedLevelPlayerAndNpcs()
 	{
 		GameConfig.activeSlotIndex = 0;	// slot 1
-		Host.onLoadLevel = build;
-		Scene.boot();
-		Host.frames(8);
+		GameMgr.isPaused = false;	// a new run's
+		Program.start();
 		GameActorPlayer p = GameActorPlayer.instance;
 		foreach (string id in new string[] { "bandit_1", "bandit_2" })	// two NPCs of one prefab, with their ids
 			((GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "Bandit"))).GetComponent<GameActorNpc>().ID = id;
@@ -59,24 +32,25 @@ public class SaveLoadTests : GameTest
 		p.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).modifyBase(2);
 		p.attMgr.attributePointsToSpend = 1;
 		p.level = 3;
-		Scene.click(save.r.getCenter());
+		Scene.click(Program.save.r.getCenter());
 		// then: walk off, drop the sword, spend the point
 		p.myTransform.position = Vector3.zero;
 		p.inventory.removeItemInstance(sword);
 		p.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).modifyBase(1);
 		p.attMgr.attributePointsToSpend--;
-		Scene.click(open.r.getCenter());
-		Scene.click(GuiFrameworkTests.rr(list, 1).getCenter());	// slot 2: empty
+		Scene.click(Program.savedGames.r.getCenter());
+		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, 1).getCenter());	// slot 2: empty
 		Assert.Equal(Color.gray, loadColor());
-		Scene.click(load.r.getCenter());
+		Scene.click(Program.load.r.getCenter());
 		Host.frames(2);
 		Assert.Same(p, GameActorPlayer.instance);
-		Scene.click(GuiFrameworkTests.rr(list, 0).getCenter());
+		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, 0).getCenter());
 		Assert.Equal(Color.white, loadColor());
-		Scene.click(load.r.getCenter());
+		Scene.click(Program.load.r.getCenter());
 		Host.frames(20);
 		oneGame();
-		Assert.True(save.isEnabled && !list.isEnabled);	// the HUD, not the list
+		Assert.Equal(1f, Time.timeScale);	// the list paused the game
+		Assert.True(Program.save.isEnabled && !Program.savedGameList.isEnabled);	// the HUD, not the list
 		GameActorPlayer q = GameActorPlayer.instance;
 		Assert.NotSame(p, q);
 		Assert.Equal(MyGameMgr.getStartGameSceneName(), q.currentScene);
@@ -91,10 +65,10 @@ public class SaveLoadTests : GameTest
 		Assert.Equal(new string[] { "bandit_1", "bandit_2" }, GameActorNpc.listAllNpc.Select(n => n.ID));
 		MyGameMgr.getInstance().restoreNpcs();	// once: an NPC already back is not made again
 		Assert.Equal(2, GameActorNpc.listAllNpc.Count);
-		Scene.click(save.r.getCenter());	// the NPCs restored from records saved again, then loaded again
-		Scene.click(open.r.getCenter());
-		Scene.click(GuiFrameworkTests.rr(list, 0).getCenter());
-		Scene.click(load.r.getCenter());
+		Scene.click(Program.save.r.getCenter());	// the NPCs restored from records saved again, then loaded again
+		Scene.click(Program.savedGames.r.getCenter());
+		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, 0).getCenter());
+		Scene.click(Program.load.r.getCenter());
 		Host.frames(20);
 		Assert.Equal(new string[] { "bandit_1", "bandit_2" }, GameActorNpc.listAllNpc.Select(n => n.ID));
 		noErrors();
