@@ -50,6 +50,7 @@ public class SaveLoadTests : GameTest
 		Host.frames(20);
 		oneGame();
 		Assert.Equal(1f, Time.timeScale);	// the list paused the game
+		Assert.False(GameMgr.isPaused);
 		Assert.True(Program.save.isEnabled && !Program.savedGameList.isEnabled);	// the HUD, not the list
 		GameActorPlayer q = GameActorPlayer.instance;
 		Assert.NotSame(p, q);

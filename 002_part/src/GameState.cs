@@ -65,7 +65,9 @@ public class GameState
 				GameObject.Destroy(o);
 			}
 		}
-		Time.timeScale = 1;	// a Load from the paused menu: the game starts again unpaused
+		// a Load from the paused menu: the game starts again unpaused
+		Time.timeScale = 1;
+		GameMgr.isPaused = false;
 		Application.LoadLevel(MyGameMgr.getStartGameSceneName());
 	}
 	
