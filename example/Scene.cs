@@ -137,7 +137,12 @@ public static class Scene
 		m.setPauseState = m.pauseState = true;
 		save.gameObject.tag = savedGames.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
 		foreach (SimpleGUIElement e in new SimpleGUIElement[] { save, savedGames, list, load }) on(e.gameObject);
-		localMap("aven_city_scaled");
+		SimplePushButton btnMap = element<SimplePushButton>("BtnMap", new Vector2(0.9f, 0.9f), new Vector2(1f, 0.5f), null, "Map");
+		BtnManageElements mapShow = btnMap.gameObject.AddComponent<BtnManageElements>();
+		mapShow.elementsToShow = new SimpleGUIElement[] { localMap("aven_city_scaled").GetComponent<SimpleGUIContainer>() };
+		mapShow.elementsToHide = new SimpleGUIElement[0];
+		btnMap.gameObject.tag = MyGameMgr.TAG_GUI_GAME;
+		on(btnMap.gameObject);
 		region("Start", new Vector3(-50, 0, -50), new Vector3(50, 0, 50));
 	}
 

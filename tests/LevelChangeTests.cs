@@ -21,8 +21,8 @@ public class LevelChangeTests : GameTest
 		GameActorPlayer player = GameActorPlayer.instance;
 		GuiMapLocalOverlay map = GuiMapLocalOverlay.instance;
 		player.isSneaking = true;
-		map.mapContainer.show(true);
-		Host.frame();
+		Scene.click(GameObject.Find("BtnMap").GetComponent<SimplePushButton>().r.getCenter());
+		Host.frames(10);
 		Scene.click(map.mapContainer.listChildren.Find(e => e.elemData2 == "city_market").r.getCenter());
 		Host.frames(20);
 		Assert.Single(loads);	// the fade out takes its second
@@ -34,7 +34,10 @@ public class LevelChangeTests : GameTest
 		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(map.mapContainer.isEnabled);
-		GameState.loadGame(FileMgr.getNewestSaveGameFilename(0));	// travel's save names the start level
+		Assert.False(GameObject.Find("BackgroundFade").GetComponent<SimpleQuad>().isEnabled);	// not left dark
+		Scene.click(Program.savedGames.r.getCenter());	// travel's save names the start level
+		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, 0).getCenter());
+		Scene.click(Program.load.r.getCenter());
 		Host.frames(20);
 		Assert.Equal(MyGameMgr.getStartGameSceneName(), Application.loadedLevelName);
 		SaveLoadTests.oneGame();
