@@ -84,10 +84,12 @@ public class SaveLoadTests : GameTest
 		MyGameMgr.getInstance().travelToLocation(LocationDefMgr.getLocationDef("city_gate"), 0.5f);
 		Host.frames(40);
 		GameActorPlayer.instance.myTransform.position = new Vector3(7, 0, 7);
-		GameState.saveGame(0);
+		Scene.click(Program.save.r.getCenter());
 		Host.reset();
 		Program.start();
-		GameState.loadGame(FileMgr.getNewestSaveGameFilename(0));
+		Scene.click(Program.savedGames.r.getCenter());
+		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, GameConfig.activeSlotIndex).getCenter());
+		Scene.click(Program.load.r.getCenter());
 		Host.frames(20);
 		Assert.Equal("aven_city_scaled", Application.loadedLevelName);
 		Assert.Equal(new Vector3(7, 0, 7), GameActorPlayer.instance.myTransform.position);
