@@ -40,7 +40,8 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
-		Application.persistentDataPath = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "rpg-example");
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "rpg-example");
+		if (args.Length > 0) Application.persistentDataPath = args[0];
 		Console.WriteLine("Settings kept in " + Application.persistentDataPath);
 		start();
 		Console.WriteLine("Loaded level: " + Application.loadedLevelName);

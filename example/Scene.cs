@@ -7,7 +7,9 @@ public static class Scene
 {
 	public static Material blankMaterial() { return new Material(Shader.Find("Unlit/Texture")) { mainTexture = new Texture2D(64, 64) }; }
 
-	public static GameObject make(string name, Transform parent = null)
+	public static GameObject make(string name) { return make(name, null); }
+
+	public static GameObject make(string name, Transform parent)
 	{
 		GameObject o = new GameObject(name);
 		o.SetActive(false);
@@ -35,7 +37,11 @@ public static class Scene
 	}
 
 	// A GUI element of type T under the GUI root (or a parent element), with a label when asked.
-	public static T element<T>(string name, Vector2 relPos, Vector2 size, Transform parent = null, string label = null) where T : SimpleGUIElement
+	public static T element<T>(string name, Vector2 relPos, Vector2 size) where T : SimpleGUIElement { return element<T>(name, relPos, size, null, null); }
+
+	public static T element<T>(string name, Vector2 relPos, Vector2 size, Transform parent) where T : SimpleGUIElement { return element<T>(name, relPos, size, parent, null); }
+
+	public static T element<T>(string name, Vector2 relPos, Vector2 size, Transform parent, string label) where T : SimpleGUIElement
 	{
 		if (parent == null && SimpleGUI.instance != null) parent = SimpleGUI.instance.transform;
 		GameObject o = make(name, parent);
@@ -195,8 +201,9 @@ public static class Scene
 	}
 
 	// A mouse drag from one screen point to another.
-	public static void drag(Vector2 from, Vector2 to, int steps = 5)
+	public static void drag(Vector2 from, Vector2 to)
 	{
+		int steps = 5;
 		Host.mousePosition = from;
 		Host.setMouseButton(0, true);
 		Host.frame();
