@@ -113,7 +113,7 @@ public class DataTests : GameTest
 		hero.position = new Vector3(1, 2, 3);
 		hero.rotation = Quaternion.Euler(0, 45, 0);
 		Quaternion q = Quaternion.Euler(10, 20, 30);
-		Hashtable props = new Hashtable { { "s", "txt" }, { "i", 4 }, { "f", 0.5f }, { "v", new Vector3(1, 2, 3) }, { "l", new DataStringList { "x", "y" } }, { "n", null } };
+		Hashtable props = new Hashtable { { "s", "txt" }, { "i", 4 }, { "f", 0.5f }, { "v", new Vector3(1, 2, 3) }, { "l", new DataStringList { "x", "y" } }, { "n", null }, { "b", true } };
 		FileWriteStream w = FileMgr.getSaveGameStream();
 		w.writeByte(200); w.writeInt(-5); w.writeFloat(1.25f); w.writeBool(true); w.writeBool(false);
 		w.writeString("héllo"); w.writeString(null);
@@ -156,10 +156,10 @@ public class DataTests : GameTest
 		Assert.Equal(new[] { "d" }, r.readDataStringList());
 		Assert.Equal("v", r.readStringTable()["k"]);
 		Hashtable h = r.readPropertyTable();
-		Assert.Equal(6, h.Count);
+		Assert.Equal(7, h.Count);
 		foreach (string k in new[] { "s", "i", "f", "v" }) Assert.Equal(props[k], h[k]);
 		Assert.Equal(new[] { "x", "y" }, (DataStringList)h["l"]);
-		Assert.True(h.ContainsKey("n") && h["n"] == null);
+		foreach (string k in new[] { "n", "b" }) Assert.True(h.ContainsKey(k) && h[k] == null);	// a type it has no byte for reads back as null
 		Assert.Equal(40, r.getBytesRemaining());	// writeTransform: pose and scale
 		r.close();
 	}
@@ -167,6 +167,7 @@ public class DataTests : GameTest
 	[Fact]
 	public void fileMgrListsNewestSavesTrimsOldOnesAndMapsTempFiles()
 	{
+		FileMgr.trimDirectoryFiles(0, 2);	// no folder yet: nothing to trim
 		FileMgr.initDirectories();
 		Assert.Null(FileMgr.getNewestSaveGameFilename(0));
 		Assert.Null(FileMgr.getSaveGameFilenameAll(0));

@@ -106,6 +106,12 @@ public class InputTests : GameTest
 			"Horizontal Vertical Axis4 Axis5 Axis7 Axis8 Axis3 Axis6 Button6 Button7 Button4 Button0 Button3 Button1 Button10 Button11 Button13 Button14");
 		check(RuntimePlatform.Android, "NVIDIA_Joypad", InputHandler.InputControllerType.ProjectShield,
 			"Horizontal Vertical Axis3 Axis4 Axis5 Axis6 Axis7 Axis8 Button6 Button7 Button4 Button0 Button3 Button1 Unknown Button11 Button13 Button14");
+		// an unknown pad, or none at all: each input keeps its own name
+		Assert.Equal("BtnStart", pad(RuntimePlatform.Android, "Moga")[CI.BtnStart].inputName);
+		Assert.Equal(InputHandler.InputControllerType.None, InputHandler.controllerType);
+		InputTests.controller("");
+		Host.joystickNames = new string[0];
+		Assert.Equal("LStickX", new InputHandler().mapControllerInput[CI.LStickX].inputName);
 	}
 
 	// Each pad input gets its Input Manager name (the extra buttons "Unknown"); the first eight are axes.

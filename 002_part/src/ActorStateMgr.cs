@@ -467,7 +467,7 @@ public class ActorStateMgr : GameBehaviour {
 		}
 
 		//none of our ideas produced any valid positions, so pick position behind target
-		return getPosFromTarget(targetEnemy, 2f);
+		return getPosFromTarget(targetActor, 2f);
 	}
 
 	public void clearTargets()

@@ -18,8 +18,7 @@ public class BtnLoadLevel : SimpleEventHandler {
 		if (hasFired){
 			return;
 		}
-		// hasFired is never set to true here, so each event starts another delay coroutine and a
-		// later load.
+		hasFired = true;
 		StartCoroutine(waitForGuiTime(delayTime));
 	}
 	

@@ -149,8 +149,8 @@ public class DataTable {
         {
             string k = e.Key.ToString();
             retVal += k + "=";
-            // Throws on a null value, which setString with null can store.
-            retVal += (e.Value.ToString());
+            // A null value, which setString with null can store, shows as empty.
+            retVal += e.Value;
             retVal += "\n";
         }
         return retVal;

@@ -116,8 +116,12 @@ public partial class FileMgr
 	/// </summary>
 	public static void trimDirectoryFiles(int slotIndex, int maxFiles)
 	{
-		// Unlike the other listers, a null result here throws.
+		// A missing directory has nothing to trim.
 		string[] files = JCloudDocument.DirectoryGetFiles(getDirName(slotIndex));
+		if (files == null)
+		{
+			return;
+		}
 		SortedList<string, string> sortedList = new SortedList<string, string>();
 		for (int i=0; i<files.Length; i++)
 		{

@@ -245,8 +245,8 @@ public class FileWriteStream
 			}
 			else
 			{
-				// An unsupported value gets no type byte or data, while the count above still
-				// includes it, so the reader falls out of step.
+				// An unsupported value is written as null, so the reader stays in step with the count.
+				writeByte(DataTable.TYPE_DATA_STRING_NULL);
 				MonoBehaviour.print (key + " key - FileWriteStream Unknown (************************Type is: " + enumerator.Value.GetType());
 			}
 		}

@@ -24,9 +24,7 @@ public class GuiFpsCounter : GameBehaviour {
 	public override void onUpdate() {
 		if (!txt.isEnabled) return;
 		txt.setText("FPS: " + frameCount);
-		// The count restarts at 1 rather than 0, so each reading comes out one higher than the
-		// frames counted.
-		frameCount = 1;
+		frameCount = 0;
 	}
 	
 }

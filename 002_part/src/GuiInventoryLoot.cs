@@ -159,9 +159,8 @@ public class GuiInventoryLoot : GuiInventory {
 							iiCopy.addEnhancement(new ItemEnhancement(e.defSrc, e.currentCharges), out errorCode);
 						}
 					}
+					inventoryToDisplay.removeItemInstance(ii);
 				}
-				
-				inventoryToDisplay.removeItemInstance(ii);
 			}
 			currentSelection = null;
 			refreshContents();

@@ -63,8 +63,8 @@ public class InfoPanel : SimpleEventHandler {
 		//do the flash
 		if (flash){
 			print ("*********running coroutine do Flash");
-			// Started by name, so each flash request adds another coroutine running alongside the
-			// others.
+			// Started by name, so a new flash request replaces the running one.
+			StopCoroutine("doFlash");
 			StartCoroutine("doFlash");
 		}
 	}

@@ -137,11 +137,11 @@ public class InputHandler {
 			detectControllerType();
 			mapControllerInput = new Dictionary<ControllerInput, ControllerInputInfo>();
 			
-			// Starts at LStickX, so None never gets an entry. Every value up to Touchpanel must
-			// have a class for the detected type, otherwise the initialize call below dereferences
-			// a missing entry.
+			// Starts at LStickX, so None never gets an entry. A type with no class of its own (None,
+			// MogaPocket) keeps the plain ControllerInputInfo, named after the input.
 			for (ControllerInput id = ControllerInput.LStickX; id<=ControllerInput.Touchpanel; id++)
 			{
+				mapControllerInput[id] = new ControllerInputInfo();
 				if (controllerType == InputControllerType.WindowsXBox)
 				{
 					mapControllerInput[id] = new ControllerInputWindowsXBox();
@@ -178,7 +178,7 @@ public class InputHandler {
 		string[] names = Input.GetJoystickNames();
 		
 		// Editor and Windows player are assumed to be an Xbox pad without checking names.
-		// Elsewhere names[0] is read, so at least one joystick must be reported.
+		// Elsewhere the first joystick's name decides, when one is reported.
 		if (Application.isEditor)
 		{
 			controllerType = InputControllerType.WindowsXBox;
@@ -189,12 +189,12 @@ public class InputHandler {
 			controllerType = InputControllerType.WindowsXBox;
 			ControllerInputWindowsXBox.initializeInput();
 		}
-		else if (names[0].ToString().ToUpper().Contains("GENERIC X-BOX"))
+		else if (names.Length > 0 && names[0].ToString().ToUpper().Contains("GENERIC X-BOX"))
 		{
 			controllerType = InputControllerType.AndroidXBox;
 			ControllerInputAndroidXBox.initializeInput();
 		}
-		else if (names[0].ToString().ToUpper().Contains("NVIDIA_JOYPAD"))
+		else if (names.Length > 0 && names[0].ToString().ToUpper().Contains("NVIDIA_JOYPAD"))
 		{
 			controllerType = InputControllerType.ProjectShield;
 			ControllerInputProjectShield.initializeInput();	
