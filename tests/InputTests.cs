@@ -109,8 +109,7 @@ public class InputTests : GameTest
 		// an unknown pad, or none at all: each input keeps its own name
 		Assert.Equal("BtnStart", pad(RuntimePlatform.Android, "Moga")[CI.BtnStart].inputName);
 		Assert.Equal(InputHandler.InputControllerType.None, InputHandler.controllerType);
-		InputTests.controller("");
-		Host.joystickNames = new string[0];
+		Host.joystickNames = new string[0];	// still controller mode on Android
 		Assert.Equal("LStickX", new InputHandler().mapControllerInput[CI.LStickX].inputName);
 	}
 
