@@ -79,20 +79,20 @@ public class AudioAnimator : MonoBehaviour
 		AnimationCurve animCurve = new AnimationCurve();
 		
 		for (int i=0;i<listRMSNormalized.Count;i++) {
-			float val = listRMSNormalized[i];
-			if (val > clampRms) val = clampRms;
+			float loudness = listRMSNormalized[i];
+			if (loudness > clampRms) loudness = clampRms;
 			
-			float val2 = baseVal;
+			float keyValue = baseVal;
 			if (factor != 0) {
 				if (isOffset == true) {
-					val2 = baseVal + factor*val;					
+					keyValue = baseVal + factor*loudness;					
 				}
 				else {
-					val2 = baseVal + baseVal*factor*-val;
+					keyValue = baseVal + baseVal*factor*-loudness;
 				}
 			}
 			
-			animCurve.AddKey(t, val2);
+			animCurve.AddKey(t, keyValue);
 			t = t+scanInterval;
 		}
 		// extra key to bring it back down at end of clip	
