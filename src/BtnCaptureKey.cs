@@ -76,15 +76,15 @@ public class BtnCaptureKey : SimpleEventHandler
 		if (len < 24)
 			padcount = 24 - len;
 		
-		string desc2 = desc;
+		string keyDesc = desc;
 		for (int i = 0; i < padcount; i++)
 		{
-			desc2 += " ";
+			keyDesc += " ";
 		}
 		
-		desc2 += btnKeyMap[0].inputKey.ToString();
+		keyDesc += btnKeyMap[0].inputKey.ToString();
 		
-		return desc2;
+		return keyDesc;
 	}
 	
 	

@@ -89,39 +89,39 @@ public class BtnCaptureKeyVirtualStick : BtnCaptureKey
 	/// </summary>
 	public override string getKeyDesc()
 	{
-		string str = string.Empty;
+		string keyName = string.Empty;
 		
 		if (dir == STICK_DIR.Forward)
 		{
-			str = virtualStick.keyForward.ToString();
+			keyName = virtualStick.keyForward.ToString();
 		}
 		else if (dir == STICK_DIR.Backward)
 		{
-			str = virtualStick.keyBackward.ToString();
+			keyName = virtualStick.keyBackward.ToString();
 		}
 		else if (dir == STICK_DIR.Left)
 		{
-			str = virtualStick.keyLeft.ToString();
+			keyName = virtualStick.keyLeft.ToString();
 		}
 		else if (dir == STICK_DIR.Right)
 		{
-			str = virtualStick.keyRight.ToString();
+			keyName = virtualStick.keyRight.ToString();
 		}
 		
-		int len = dir.ToString().Length + str.Length;
+		int len = dir.ToString().Length + keyName.Length;
 		int padcount = 0;
 		
 		if (len < 24)
 			padcount = 24 - len;
 		
-		string str2 = dir.ToString();
+		string keyDesc = dir.ToString();
 		for (int i = 0; i < padcount; i++)
 		{
-			str2 += " ";
+			keyDesc += " ";
 		}
 		
-		str2 += str;
+		keyDesc += keyName;
 		
-		return str2;
+		return keyDesc;
 	}
 }
