@@ -83,7 +83,7 @@ public class ConfigureFog : MonoBehaviour
 		// zone.
 		if (Application.isEditor)
 		{
-			configureShaders(3);
+			configureShaders(DEFAULT_MIN_DEVICE_GEN_FOG);
 		}
 	}
 
