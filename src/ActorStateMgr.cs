@@ -1092,8 +1092,8 @@ public class ActorStateMgr : GameBehaviour {
 		bool done = false;
 		float totalTime = 1f;
 		m_actor.getGameModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1);
-		((Renderer)m_actor.getGameModel().getSkinnedMeshRenderer()).receiveShadows = false;
-		((Renderer)m_actor.getGameModel().getSkinnedMeshRenderer()).castShadows = false;
+		m_actor.getGameModel().getSkinnedMeshRenderer().receiveShadows = false;
+		m_actor.getGameModel().getSkinnedMeshRenderer().castShadows = false;
 
 		// t is capped at 1.1, so dissolve power ends at -0.1 after about 1.1 seconds and goes
 		// slightly past zero.
