@@ -739,13 +739,13 @@ public class ActorStateMgr : GameBehaviour {
 				Vector3 nextPos = patrol.getNextPatrolPosition(m_actor.myTransform.position, out isAtEnd);
 
 				//stay at current position for some seconds
-				int randomWait = 0;
+				int waitSeconds = 0;
 				if (isAtEnd) {
-					randomWait = (int)patrol.delayAtEnd;
+					waitSeconds = (int)patrol.delayAtEnd;
 				} else {
-					randomWait = (int)patrol.delayAtPoints;
+					waitSeconds = (int)patrol.delayAtPoints;
 				}
-				for (int i = 0; i < randomWait; i++) {
+				for (int i = 0; i < waitSeconds; i++) {
 					if (isEnemyNearby()) {
 						i = 9999;
 					}
