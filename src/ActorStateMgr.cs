@@ -299,7 +299,7 @@ public class ActorStateMgr : GameBehaviour {
 	void OnControllerColliderHit(ControllerColliderHit hit)
 	{
 		//sides have collided
-		if ((((int)cc.collisionFlags) & 1) != 0) {
+		if ((((int)cc.collisionFlags) & (int)CollisionFlags.Sides) != 0) {
 			if (dictStateRoutine[currentStateId] != null) {
 				dictStateRoutine[currentStateId].onMovementCollide(this, hit);
 			}
@@ -308,7 +308,7 @@ public class ActorStateMgr : GameBehaviour {
 				m_actor.clearAnimMove();
 			}
 		}
-		else if ((((int)cc.collisionFlags) & 4) != 0 && hit.gameObject.layer == MyGameMgr.LAYER_PLAYER) { //ignoring collisions with player in bottommost part of capsule means we can walk onto CC via triggered blockers, without stutter
+		else if ((((int)cc.collisionFlags) & (int)CollisionFlags.Below) != 0 && hit.gameObject.layer == MyGameMgr.LAYER_PLAYER) { //ignoring collisions with player in bottommost part of capsule means we can walk onto CC via triggered blockers, without stutter
 			if (dictStateRoutine[currentStateId] != null) {
 				dictStateRoutine[currentStateId].onMovementCollide(this, hit);
 			}
@@ -910,7 +910,7 @@ public class ActorStateMgr : GameBehaviour {
 		m_actor.moveStateBase = Actor.MoveState.MOVE_BACK;
 		
 		//for a short period we wait waiting to block again.
-		float timeDone = Time.time + GameUtil.getRandomVariance(3f, 0.25f);
+		float timeDone = Time.time + GameUtil.getRandomVariance(3f, DEFAULT_VARIANCE);
 		while (Time.time < timeDone)
 		{
 			if (actorController.isAtSeekPos() && m_actor.hasShieldEquipped()) {
