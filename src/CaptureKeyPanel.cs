@@ -54,7 +54,7 @@ public class CaptureKeyPanel : SimpleEventHandler {
 			}
 		}
 		// The panel closes on any event, whether or not a key was caught.
-		hideInfoMessage();
+		hideCaptureKeyPanel();
 	}
 		
 
@@ -70,7 +70,7 @@ public class CaptureKeyPanel : SimpleEventHandler {
 		SimpleGUI.instance.setModalElements(modalElements);
 	}
 	
-	public void hideInfoMessage(){
+	public void hideCaptureKeyPanel(){
 		SimpleGUI.instance.clearModal();
 		SimpleGUI.instance.hideElementsWithTag("GuiAssignKey");
 	}
