@@ -137,12 +137,12 @@ public class ConfigureFog : MonoBehaviour
 			}
 		}
 		
-		List<int> regObjs = new List<int>();
+		List<int> matchingSlots = new List<int>();
 		MeshRenderer[] renderers = FindObjectsOfType(typeof(MeshRenderer)) as MeshRenderer[];
 
 		for (int i = 0; i < renderers.Length; i++)
 		{
-			regObjs.Clear();
+			matchingSlots.Clear();
 			// Matching uses sharedMaterials, since the materials property returns this renderer's
 			// copies, which would never equal the listed assets.
 			Material[] sharedMats = renderers[i].sharedMaterials;
@@ -151,16 +151,16 @@ public class ConfigureFog : MonoBehaviour
 			{
 				if (registeredMats.Contains(sharedMats[j]))
 				{
-					regObjs.Add(j);
+					matchingSlots.Add(j);
 				}
 			}
 			
-			if (regObjs.Count > 0)
+			if (matchingSlots.Count > 0)
 			{
 				// Only the matching slots are edited, on this renderer's own copies, which are
 				// then written back. The listed material assets stay unchanged.
 				Material[] localMats = renderers[i].materials;
-				foreach (int idxMat in regObjs)
+				foreach (int idxMat in matchingSlots)
 				{
 					configureMaterial(localMats[idxMat]);
 				}
