@@ -240,9 +240,9 @@ public class FileReadStream
 	{
 		Color c;
 		// Each channel is one byte scaled to 0..1; alpha is not stored and always comes back as 1.
-		c.r = (float)(readByte()/255.0f);
-		c.g = (float)(readByte()/255.0f);
-		c.b = (float)(readByte()/255.0f);
+		c.r = readByte()/255.0f;
+		c.g = readByte()/255.0f;
+		c.b = readByte()/255.0f;
 		c.a = 1.0f;
 		return c;
 	}
