@@ -227,15 +227,15 @@ public class FileWriteStream
 			}
 			else if (enumerator.Value is int)
 			{
-				int n2 = (int)enumerator.Value;
+				int intVal = (int)enumerator.Value;
 				writeByte(DataTable.TYPE_INT);
-				writeInt(n2);
+				writeInt(intVal);
 			}
 			else if (enumerator.Value is float)
 			{
-				float n2 = (float)enumerator.Value;
+				float floatVal = (float)enumerator.Value;
 				writeByte(DataTable.TYPE_FLOAT);
-				writeFloat(n2);
+				writeFloat(floatVal);
 			}
 			else if (enumerator.Value is DataStringList)
 			{
