@@ -183,8 +183,7 @@ public partial class FileMgr
 		
 		MemoryStream ms = new MemoryStream(ba);
 		BinaryReader br = new BinaryReader(ms);
-		FileReadStream fr = new FileReadStream(br);
-		return fr;
+		return new FileReadStream(br);
 	}
 	
 	public static FileReadStream getTempFileReadStream(string filename)
@@ -203,8 +202,7 @@ public partial class FileMgr
 		
 		MemoryStream ms = new MemoryStream(ba);
 		BinaryReader br = new BinaryReader(ms);
-		FileReadStream fr = new FileReadStream(br);
-		return fr;
+		return new FileReadStream(br);
 	}
 	
 	public static FileWriteStream getSaveGameStream()
@@ -213,8 +211,7 @@ public partial class FileMgr
 		BinaryWriter bw = new BinaryWriter(ms);
 		// The MemoryStream is kept so the caller can get the bytes with ms.ToArray() after
 		// writing.
-		FileWriteStream fs = new FileWriteStream(bw, ms);		
-		return fs;
+		return new FileWriteStream(bw, ms);
 	}
 
 	public static void saveMemoryStreamToTemp(System.IO.MemoryStream ms, string filename)
@@ -233,8 +230,7 @@ public partial class FileMgr
 		TextAsset myTextAsset = Resources.Load("Data/coreData") as TextAsset;
 		MemoryStream ms = new MemoryStream(myTextAsset.bytes);
 		BinaryReader br = new BinaryReader(ms);
-		FileReadStream fr = new FileReadStream(br);
-		return fr;
+		return new FileReadStream(br);
 	}
 	
 	public static string getResourceDataString(string name)
