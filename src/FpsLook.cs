@@ -35,7 +35,7 @@ public class FpsLook : SimpleGUIElement {
 	protected Vector2 targetAngles;
 	protected Vector2 currentAngleUp;
 	protected Quaternion qTarget;
-	protected float tmp;
+	protected float yawDelta;
 	
 	
 	//initialize this GUI element
@@ -60,9 +60,9 @@ public class FpsLook : SimpleGUIElement {
 		// Horizontal drag yaws around world Y; its speed scales with frame time.
 		if (Mathf.Abs(posDelta.x) > 0){
 			//do turn around global Y axis
-			tmp = posDelta.x * turnSpeed * Time.deltaTime;
-			lastTurnSpeed = tmp;
-			angleY += tmp;
+			yawDelta = posDelta.x * turnSpeed * Time.deltaTime;
+			lastTurnSpeed = yawDelta;
+			angleY += yawDelta;
 	
 		}
 		
