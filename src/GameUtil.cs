@@ -15,10 +15,10 @@ public class GameUtil
 			return null;
 		}
         // Passing true includes inactive children; the base itself is checked too.
-        Component[] playerObjects = baseObj.GetComponentsInChildren(typeof(Transform), true);
-        for (int i = 0; i < playerObjects.Length; i++)
+        Component[] transforms = baseObj.GetComponentsInChildren(typeof(Transform), true);
+        for (int i = 0; i < transforms.Length; i++)
         {
-            GameObject obj = playerObjects[i].gameObject;
+            GameObject obj = transforms[i].gameObject;
             if (obj.name == objName)
             {
 				
@@ -34,10 +34,10 @@ public class GameUtil
 		{
 			return null;
 		}
-        Component[] playerObjects = baseObj.GetComponentsInChildren(typeof(Transform), true);
-        for (int i = 0; i < playerObjects.Length; i++)
+        Component[] transforms = baseObj.GetComponentsInChildren(typeof(Transform), true);
+        for (int i = 0; i < transforms.Length; i++)
         {
-            GameObject obj = playerObjects[i].gameObject;
+            GameObject obj = transforms[i].gameObject;
             if (obj.name == objName)
             {
 				
@@ -51,10 +51,10 @@ public class GameUtil
 	public static GameObject FindFromBaseWildcard(GameObject baseObj, string objName)
     {
         // Throws on a null base, unlike FindFromBase.
-        Component[] playerObjects = baseObj.GetComponentsInChildren(typeof(Transform), true);
-        for (int i = 0; i < playerObjects.Length; i++)
+        Component[] transforms = baseObj.GetComponentsInChildren(typeof(Transform), true);
+        for (int i = 0; i < transforms.Length; i++)
         {
-            GameObject obj = playerObjects[i].gameObject;
+            GameObject obj = transforms[i].gameObject;
             if (obj.name.Contains(objName))
             {
                 return obj;
@@ -66,10 +66,10 @@ public class GameUtil
 	// looks for objName + something in the name
 	public static Transform FindTFromBaseWildcard(GameObject baseObj, string objName)
     {
-        Component[] playerObjects = baseObj.GetComponentsInChildren(typeof(Transform), true);
-        for (int i = 0; i < playerObjects.Length; i++)
+        Component[] transforms = baseObj.GetComponentsInChildren(typeof(Transform), true);
+        for (int i = 0; i < transforms.Length; i++)
         {
-            GameObject obj = playerObjects[i].gameObject;
+            GameObject obj = transforms[i].gameObject;
             if (obj.name.Contains(objName))
             {
                 return obj.transform;
