@@ -8,13 +8,13 @@ public class LogoInit : MonoBehaviour
     {
         this.configureQualitySettings();
         GameMgr.detectDeviceGen();
-        ConfigureFog.configureShaders(3);
+        ConfigureFog.configureShaders(ConfigureFog.DEFAULT_MIN_DEVICE_GEN_FOG);
         FileMgr.initDirectories();
     }
 
     private void Update()
     {
-        this.frameCount = this.frameCount + 1;
+        this.frameCount++;
         // The start scene loads only on the fifth frame; every other frame does nothing.
         if (this.frameCount != 1)
         {
@@ -28,31 +28,31 @@ public class LogoInit : MonoBehaviour
 
     private void configureQualitySettings()
     {
-        int num1;
+        int qualityIndex;
         // Saved setting 2, 1 or 0 maps to quality index 5, 4 or 3, and any other value keeps 5, so
         // the project needs at least six quality levels.
-        num1 = 5;
+        qualityIndex = 5;
         MyGameMgr.shadowMode = MyGameMgr.ShadowMode.REAL_TIME;
-        int num2 = PlayerPrefs.GetInt(GuiLauncher.CONFIG_QUALITY, 2);
-        if (num2 == 2)
+        int qualitySetting = PlayerPrefs.GetInt(GuiLauncher.CONFIG_QUALITY, 2);
+        if (qualitySetting == 2)
         {
-            num1 = 5;
+            qualityIndex = 5;
         }
         else
         {
-            if (num2 == 1)
+            if (qualitySetting == 1)
             {
-                num1 = 4;
+                qualityIndex = 4;
             }
             else
             {
-                if (num2 == 0)
+                if (qualitySetting == 0)
                 {
-                    num1 = 3;
+                    qualityIndex = 3;
                 }
             }
         }
-        MonoBehaviour.print(string.Concat(new object[]{"Setting quality level to index: ", num1, ", ", QualitySettings.names[num1]}));
-        QualitySettings.SetQualityLevel(num1, true);
+        MonoBehaviour.print("Setting quality level to index: " + qualityIndex + ", " + QualitySettings.names[qualityIndex]);
+        QualitySettings.SetQualityLevel(qualityIndex, true);
     }
 }
