@@ -275,10 +275,10 @@ public class MyGameMgr : GameMgr
 		tPostGuiCamWorldMap.gameObject.SetActive(false); // deactivate rt off the bat
 
 		
-		GameObject gameIconMgrObj = GameObject.Find ("GameIconMgr") as GameObject;
+		GameObject gameIconMgrObj = GameObject.Find ("GameIconMgr");
 		gameIconMgr = gameIconMgrObj.GetComponent<IconConfigMgr> ();
 		
-		GameObject fadeObj = GameObject.Find ("BackgroundFade") as GameObject;
+		GameObject fadeObj = GameObject.Find ("BackgroundFade");
 		fader = fadeObj.GetComponent<GuiFader> ();
 		
 		progress.gameObject.SetActive(false);
@@ -339,7 +339,7 @@ public class MyGameMgr : GameMgr
 				
 				// use inventory panel to invoke pause and player gui manipulation:
 				if (!GameActorPlayer.instance.isDead() && !GameMgr.isPaused) {
-					GameObject obj = GameObject.Find ("BtnInventory") as GameObject;
+					GameObject obj = GameObject.Find ("BtnInventory");
 					if (obj != null) {
 						SimplePushButton btn = obj.GetComponent <SimplePushButton> ();
 						btn.simulatePress();
@@ -999,7 +999,7 @@ public class MyGameMgr : GameMgr
 		print("applying Options");
 			
 			// sensitivity
-			SwipeLook swipeLook = (GameObject.Find ("SwipeLook") as GameObject).GetComponent<SwipeLook> ();
+			SwipeLook swipeLook = GameObject.Find ("SwipeLook").GetComponent<SwipeLook> ();
 			float optionSensPref = PlayerPrefs.GetFloat (OPTION_SENSITIVITY, 0.3f);
 			print("***Pref Sensitivity: "+optionSensPref);
 			// Maps the 0..1 preference to a look sensitivity of 20..120; the default 0.3 gives 50.
@@ -1068,10 +1068,10 @@ public class MyGameMgr : GameMgr
 		float yy;
 		
 		// attack button
-		GameObject attackBtnObj = GameObject.Find ("BtnAttack") as GameObject;
+		GameObject attackBtnObj = GameObject.Find ("BtnAttack");
 		if (attackBtnObj != null) {
 			
-			AnimatedButton btnAttack = (GameObject.Find ("BtnAttack") as GameObject).GetComponent<AnimatedButton> ();
+			AnimatedButton btnAttack = GameObject.Find ("BtnAttack").GetComponent<AnimatedButton> ();
 			
 			// When no preference is stored, the button's current position is the default, and it
 			// is written back so that later reads see it.
@@ -1084,9 +1084,9 @@ public class MyGameMgr : GameMgr
 		}
 		
 		// jump button
-		GameObject jumpBtnObj = GameObject.Find ("BtnJump") as GameObject;
+		GameObject jumpBtnObj = GameObject.Find ("BtnJump");
 		if (jumpBtnObj != null) {
-			SimpleButton btnJump = (GameObject.Find ("BtnJump") as GameObject).GetComponent<SimpleButton> ();
+			SimpleButton btnJump = GameObject.Find ("BtnJump").GetComponent<SimpleButton> ();
 			xx = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_X, btnJump.relPos.x);
 			yy = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_Y, btnJump.relPos.y);
 			PlayerPrefs.SetFloat (OPTION_BTN_JUMP_X, xx);
@@ -1095,9 +1095,9 @@ public class MyGameMgr : GameMgr
 		}
 		
 		// magic button
-		GameObject magicBtnObj = GameObject.Find ("BtnMagic") as GameObject;
+		GameObject magicBtnObj = GameObject.Find ("BtnMagic");
 		if (magicBtnObj != null) {
-			AnimatedButton btnMagic = (GameObject.Find ("BtnMagic") as GameObject).GetComponent<AnimatedButton> ();
+			AnimatedButton btnMagic = GameObject.Find ("BtnMagic").GetComponent<AnimatedButton> ();
 			xx = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_X, btnMagic.relPos.x);
 			yy = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_Y, btnMagic.relPos.y);
 			PlayerPrefs.SetFloat (OPTION_BTN_MAGIC_X, xx);
@@ -1106,9 +1106,9 @@ public class MyGameMgr : GameMgr
 		}
 		
 		// activate button
-		GameObject activateBtnObj = GameObject.Find ("BtnActivate") as GameObject;
+		GameObject activateBtnObj = GameObject.Find ("BtnActivate");
 		if (activateBtnObj != null) {
-			SimpleButton btnActivate = (GameObject.Find ("BtnActivate") as GameObject).GetComponent<SimpleButton> ();
+			SimpleButton btnActivate = GameObject.Find ("BtnActivate").GetComponent<SimpleButton> ();
 			xx = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_X, btnActivate.relPos.x);
 			yy = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_Y, btnActivate.relPos.y);
 			PlayerPrefs.SetFloat (OPTION_BTN_ACTIVATE_X, xx);
