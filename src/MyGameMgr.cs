@@ -1064,8 +1064,8 @@ public class MyGameMgr : GameMgr
 			return;
 		}
 		// these elements don't exist until after gui is initialized
-		float xx;
-		float yy;
+		float relX;
+		float relY;
 		
 		// attack button
 		GameObject attackBtnObj = GameObject.Find ("BtnAttack");
@@ -1075,45 +1075,45 @@ public class MyGameMgr : GameMgr
 			
 			// When no preference is stored, the button's current position is the default, and it
 			// is written back so that later reads see it.
-			xx = PlayerPrefs.GetFloat (OPTION_BTN_ATTACK_X, btnAttack.relPos.x);
-			yy = PlayerPrefs.GetFloat (OPTION_BTN_ATTACK_Y, btnAttack.relPos.y);
-			PlayerPrefs.SetFloat (OPTION_BTN_ATTACK_X, xx);
-			PlayerPrefs.SetFloat (OPTION_BTN_ATTACK_Y, yy);
+			relX = PlayerPrefs.GetFloat (OPTION_BTN_ATTACK_X, btnAttack.relPos.x);
+			relY = PlayerPrefs.GetFloat (OPTION_BTN_ATTACK_Y, btnAttack.relPos.y);
+			PlayerPrefs.SetFloat (OPTION_BTN_ATTACK_X, relX);
+			PlayerPrefs.SetFloat (OPTION_BTN_ATTACK_Y, relY);
 			
-			btnAttack.setNewGuiPos (new Vector2 (xx, yy));
+			btnAttack.setNewGuiPos (new Vector2 (relX, relY));
 		}
 		
 		// jump button
 		GameObject jumpBtnObj = GameObject.Find ("BtnJump");
 		if (jumpBtnObj != null) {
 			SimpleButton btnJump = GameObject.Find ("BtnJump").GetComponent<SimpleButton> ();
-			xx = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_X, btnJump.relPos.x);
-			yy = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_Y, btnJump.relPos.y);
-			PlayerPrefs.SetFloat (OPTION_BTN_JUMP_X, xx);
-			PlayerPrefs.SetFloat (OPTION_BTN_JUMP_Y, yy);
-			btnJump.setPositionGuiRelative (new Vector2 (xx, yy));
+			relX = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_X, btnJump.relPos.x);
+			relY = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_Y, btnJump.relPos.y);
+			PlayerPrefs.SetFloat (OPTION_BTN_JUMP_X, relX);
+			PlayerPrefs.SetFloat (OPTION_BTN_JUMP_Y, relY);
+			btnJump.setPositionGuiRelative (new Vector2 (relX, relY));
 		}
 		
 		// magic button
 		GameObject magicBtnObj = GameObject.Find ("BtnMagic");
 		if (magicBtnObj != null) {
 			AnimatedButton btnMagic = GameObject.Find ("BtnMagic").GetComponent<AnimatedButton> ();
-			xx = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_X, btnMagic.relPos.x);
-			yy = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_Y, btnMagic.relPos.y);
-			PlayerPrefs.SetFloat (OPTION_BTN_MAGIC_X, xx);
-			PlayerPrefs.SetFloat (OPTION_BTN_MAGIC_Y, yy);
-			btnMagic.setNewGuiPos (new Vector2 (xx, yy));
+			relX = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_X, btnMagic.relPos.x);
+			relY = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_Y, btnMagic.relPos.y);
+			PlayerPrefs.SetFloat (OPTION_BTN_MAGIC_X, relX);
+			PlayerPrefs.SetFloat (OPTION_BTN_MAGIC_Y, relY);
+			btnMagic.setNewGuiPos (new Vector2 (relX, relY));
 		}
 		
 		// activate button
 		GameObject activateBtnObj = GameObject.Find ("BtnActivate");
 		if (activateBtnObj != null) {
 			SimpleButton btnActivate = GameObject.Find ("BtnActivate").GetComponent<SimpleButton> ();
-			xx = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_X, btnActivate.relPos.x);
-			yy = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_Y, btnActivate.relPos.y);
-			PlayerPrefs.SetFloat (OPTION_BTN_ACTIVATE_X, xx);
-			PlayerPrefs.SetFloat (OPTION_BTN_ACTIVATE_Y, yy);
-			btnActivate.setPositionGuiRelative (new Vector2 (xx, yy));
+			relX = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_X, btnActivate.relPos.x);
+			relY = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_Y, btnActivate.relPos.y);
+			PlayerPrefs.SetFloat (OPTION_BTN_ACTIVATE_X, relX);
+			PlayerPrefs.SetFloat (OPTION_BTN_ACTIVATE_Y, relY);
+			btnActivate.setPositionGuiRelative (new Vector2 (relX, relY));
 		}
 		
 	}
