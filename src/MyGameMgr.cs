@@ -1215,19 +1215,19 @@ public class MyGameMgr : GameMgr
 				// slip through the ground. Example: size 0.1 at scale 0.5 has world size 0.05, so
 				// the local size becomes 0.2/0.5 = 0.4. Zero-scale axes are skipped to avoid
 				// dividing by zero.
-				float minXZWorldSize = 0.2f;
+				float minWorldSize = 0.2f;
 				Vector3 worldSize = box.size;
 				Vector3 worldScale = obj.transform.localScale;
 				worldSize.Scale(worldScale);
 				Vector3 col = box.size;
-				if (worldSize.x < minXZWorldSize && worldScale.x != 0) {
-					col.x = minXZWorldSize/worldScale.x;
+				if (worldSize.x < minWorldSize && worldScale.x != 0) {
+					col.x = minWorldSize/worldScale.x;
 				}
-				if (worldSize.y < minXZWorldSize && worldScale.y != 0) {
-					col.y = minXZWorldSize/worldScale.y;
+				if (worldSize.y < minWorldSize && worldScale.y != 0) {
+					col.y = minWorldSize/worldScale.y;
 				}
-				if (worldSize.z < minXZWorldSize && worldScale.z != 0) {
-					col.z = minXZWorldSize/worldScale.z;
+				if (worldSize.z < minWorldSize && worldScale.z != 0) {
+					col.z = minWorldSize/worldScale.z;
 				}
 				
 				
