@@ -554,9 +554,7 @@ public class MyGameMgr : GameMgr
 	
 	//-------------------
 	public static int getMaxSkillLevel(int actorLevel) {
-		float raw = actorLevel * 5;
-		
-		return (int)raw;
+		return actorLevel * 5;
 	}
 	
 	//-------------------
@@ -1003,8 +1001,7 @@ public class MyGameMgr : GameMgr
 			float optionSensPref = PlayerPrefs.GetFloat (OPTION_SENSITIVITY, 0.3f);
 			print("***Pref Sensitivity: "+optionSensPref);
 			// Maps the 0..1 preference to a look sensitivity of 20..120; the default 0.3 gives 50.
-			float sense = 20 + optionSensPref * 100;
-			swipeLook.sensitivity = sense;
+			swipeLook.sensitivity = 20 + optionSensPref * 100;
 			
 			// view distance
 			float optionViewDistPref = PlayerPrefs.GetFloat (OPTION_VIEW_DISTANCE, getViewDistanceDefault());
