@@ -248,7 +248,7 @@ public class MyGameMgr : GameMgr
 		layerMaskNpc = 1 << MyGameMgr.LAYER_ENEMY;
 		layerMaskNpc |= 1 << MyGameMgr.LAYER_FRIENDLY;
 		layerMaskWorldPhysics = 1 << LAYER_WORLD_PHYSICS;
-		layerMaskCancelAutoMove = 1; // default
+		layerMaskCancelAutoMove = 1 << MyGameMgr.LAYER_DEFAULT; // default
 		layerMaskCancelAutoMove |= 1 << MyGameMgr.LAYER_WORLD; // terrain and world
 		layerMaskCancelAutoMove |= 1 << MyGameMgr.LAYER_WORLD_OBJECT;
 		layerMaskCancelAutoMove |= 1 << MyGameMgr.LAYER_ENEMY; // hostile
