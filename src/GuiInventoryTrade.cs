@@ -120,7 +120,7 @@ public class GuiInventoryTrade : GuiInventory {
 	/// item is removed; if the index no longer exists, selection is cleared.
 	/// </summary>
 	public void onSellConfirm(ItemInstance item) {
-		int ii = myContainer.getSelectionIndex();
+		int selectionIndex = myContainer.getSelectionIndex();
 		
 		Vector3 myPos = myContainer.transform.position;
 		
@@ -133,9 +133,9 @@ public class GuiInventoryTrade : GuiInventory {
 		refreshGold();
 		refreshPlayerWeight();
 		
-		if(myContainer.hasSelectionIndex(ii)) {
+		if(myContainer.hasSelectionIndex(selectionIndex)) {
 			myContainer.setSelection(-1);
-			myContainer.setSelection(ii);
+			myContainer.setSelection(selectionIndex);
 			myContainer.destPos = myPos;
 			myContainer.transform.position = myPos;
 			

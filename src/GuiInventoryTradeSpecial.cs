@@ -86,8 +86,8 @@ public class GuiInventoryTradeSpecial : GuiInventory {
 	/// Looks up the shown entry with the given item id; unmatched ids do nothing.
 	/// </summary>
 	public void onBuyConfirm(string itemId) {
-		List<SimpleGUIElement> myPool = myContainer.getChildren();
-		foreach(SimpleGUIElement elem in myPool) {
+		List<SimpleGUIElement> children = myContainer.getChildren();
+		foreach(SimpleGUIElement elem in children) {
 			if(elem is SimpleObject) { 
 				ItemInstance ii = (ItemInstance)elem.getDataObject();
 				if(ii.def.id == itemId) {
@@ -99,7 +99,7 @@ public class GuiInventoryTradeSpecial : GuiInventory {
 	}
 	
 	protected void onBuyConfirm(ItemInstance item) {
-		int ii = myContainer.getSelectionIndex();
+		int selectionIndex = myContainer.getSelectionIndex();
 			
 		if(item.def.hasUseEffects()) {
 			foreach(UseEffect ue in item.def.useEffects) {
@@ -127,7 +127,7 @@ public class GuiInventoryTradeSpecial : GuiInventory {
 		
 		MyGameMgr.getInstance().showMessage(buyText, 3f);
 		
-		myContainer.setSelection(ii);
+		myContainer.setSelection(selectionIndex);
 		refreshGold();
 		refreshPlayerWeight();
 		btnBuy.show(true);
