@@ -36,8 +36,8 @@ public class MoveableButton : SimpleButton {
 		
 		// Handlers from objHandler come first, then those on this object; both receive every event
 		// in that order.
-		SimpleEventHandler[] handlers2 = gameObject.GetComponents<SimpleEventHandler>();
-		foreach (SimpleEventHandler handler in handlers2)
+		SimpleEventHandler[] ownHandlers = gameObject.GetComponents<SimpleEventHandler>();
+		foreach (SimpleEventHandler handler in ownHandlers)
 		{
 			btnHandlers.Add(handler);
 		}
