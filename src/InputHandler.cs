@@ -164,9 +164,9 @@ public class InputHandler {
 			
 			// Relies on enum order: LStickX through RTrigger are the eight axes. Reordering the
 			// enum changes which inputs count as axes.
-			for (ControllerInput id2 = ControllerInput.LStickX; id2<=ControllerInput.RTrigger; id2++)
+			for (ControllerInput axisId = ControllerInput.LStickX; axisId<=ControllerInput.RTrigger; axisId++)
 			{
-				mapControllerInput[id2].isAxis = true;
+				mapControllerInput[axisId].isAxis = true;
 			}
 		}
 	}
@@ -189,12 +189,12 @@ public class InputHandler {
 			controllerType = InputControllerType.WindowsXBox;
 			ControllerInputWindowsXBox.initializeInput();
 		}
-		else if (names.Length > 0 && names[0].ToString().ToUpper().Contains("GENERIC X-BOX"))
+		else if (names.Length > 0 && names[0].ToUpper().Contains("GENERIC X-BOX"))
 		{
 			controllerType = InputControllerType.AndroidXBox;
 			ControllerInputAndroidXBox.initializeInput();
 		}
-		else if (names.Length > 0 && names[0].ToString().ToUpper().Contains("NVIDIA_JOYPAD"))
+		else if (names.Length > 0 && names[0].ToUpper().Contains("NVIDIA_JOYPAD"))
 		{
 			controllerType = InputControllerType.ProjectShield;
 			ControllerInputProjectShield.initializeInput();	
