@@ -69,13 +69,13 @@ public class ItemInstance
 	}
 	
 	/// <summary>
-	/// Enhancements, use effects and the description, one entry per line joined by sep; sep2
+	/// Enhancements, use effects and the description, one entry per line joined by sep; nameSep
 	/// parts an enhancement's name from its description.
 	/// </summary>
-	public string getOtherItemInfo(string sep, string sep2) {
+	public string getOtherItemInfo(string sep, string nameSep) {
 		List<string> lines = new List<string>();
 		foreach (ItemEnhancement e in listEnhancements) {
-			lines.Add(e.defSrc.name + sep2 + e.defSrc.desc + " (" + e.currentCharges + ")");
+			lines.Add(e.defSrc.name + nameSep + e.defSrc.desc + " (" + e.currentCharges + ")");
 		}
 		foreach (UseEffect ue in def.useEffects) {
 			lines.Add(ue.getDesc());
