@@ -248,7 +248,7 @@ public class MyGameMgr : GameMgr
 		layerMaskNpc = 1 << MyGameMgr.LAYER_ENEMY;
 		layerMaskNpc |= 1 << MyGameMgr.LAYER_FRIENDLY;
 		layerMaskWorldPhysics = 1 << LAYER_WORLD_PHYSICS;
-		layerMaskCancelAutoMove = 1; // default
+		layerMaskCancelAutoMove = 1 << MyGameMgr.LAYER_DEFAULT; // default
 		layerMaskCancelAutoMove |= 1 << MyGameMgr.LAYER_WORLD; // terrain and world
 		layerMaskCancelAutoMove |= 1 << MyGameMgr.LAYER_WORLD_OBJECT;
 		layerMaskCancelAutoMove |= 1 << MyGameMgr.LAYER_ENEMY; // hostile
@@ -275,10 +275,10 @@ public class MyGameMgr : GameMgr
 		tPostGuiCamWorldMap.gameObject.SetActive(false); // deactivate rt off the bat
 
 		
-		GameObject gameIconMgrObj = GameObject.Find ("GameIconMgr") as GameObject;
+		GameObject gameIconMgrObj = GameObject.Find ("GameIconMgr");
 		gameIconMgr = gameIconMgrObj.GetComponent<IconConfigMgr> ();
 		
-		GameObject fadeObj = GameObject.Find ("BackgroundFade") as GameObject;
+		GameObject fadeObj = GameObject.Find ("BackgroundFade");
 		fader = fadeObj.GetComponent<GuiFader> ();
 		
 		progress.gameObject.SetActive(false);
@@ -339,7 +339,7 @@ public class MyGameMgr : GameMgr
 				
 				// use inventory panel to invoke pause and player gui manipulation:
 				if (!GameActorPlayer.instance.isDead() && !GameMgr.isPaused) {
-					GameObject obj = GameObject.Find ("BtnInventory") as GameObject;
+					GameObject obj = GameObject.Find ("BtnInventory");
 					if (obj != null) {
 						SimplePushButton btn = obj.GetComponent <SimplePushButton> ();
 						btn.simulatePress();
@@ -554,9 +554,7 @@ public class MyGameMgr : GameMgr
 	
 	//-------------------
 	public static int getMaxSkillLevel(int actorLevel) {
-		float raw = actorLevel * 5;
-		
-		return (int)raw;
+		return actorLevel * 5;
 	}
 	
 	//-------------------
@@ -999,12 +997,11 @@ public class MyGameMgr : GameMgr
 		print("applying Options");
 			
 			// sensitivity
-			SwipeLook swipeLook = (GameObject.Find ("SwipeLook") as GameObject).GetComponent<SwipeLook> ();
+			SwipeLook swipeLook = GameObject.Find ("SwipeLook").GetComponent<SwipeLook> ();
 			float optionSensPref = PlayerPrefs.GetFloat (OPTION_SENSITIVITY, 0.3f);
 			print("***Pref Sensitivity: "+optionSensPref);
 			// Maps the 0..1 preference to a look sensitivity of 20..120; the default 0.3 gives 50.
-			float sense = 20 + optionSensPref * 100;
-			swipeLook.sensitivity = sense;
+			swipeLook.sensitivity = 20 + optionSensPref * 100;
 			
 			// view distance
 			float optionViewDistPref = PlayerPrefs.GetFloat (OPTION_VIEW_DISTANCE, getViewDistanceDefault());
@@ -1064,56 +1061,56 @@ public class MyGameMgr : GameMgr
 			return;
 		}
 		// these elements don't exist until after gui is initialized
-		float xx;
-		float yy;
+		float relX;
+		float relY;
 		
 		// attack button
-		GameObject attackBtnObj = GameObject.Find ("BtnAttack") as GameObject;
+		GameObject attackBtnObj = GameObject.Find ("BtnAttack");
 		if (attackBtnObj != null) {
 			
-			AnimatedButton btnAttack = (GameObject.Find ("BtnAttack") as GameObject).GetComponent<AnimatedButton> ();
+			AnimatedButton btnAttack = GameObject.Find ("BtnAttack").GetComponent<AnimatedButton> ();
 			
 			// When no preference is stored, the button's current position is the default, and it
 			// is written back so that later reads see it.
-			xx = PlayerPrefs.GetFloat (OPTION_BTN_ATTACK_X, btnAttack.relPos.x);
-			yy = PlayerPrefs.GetFloat (OPTION_BTN_ATTACK_Y, btnAttack.relPos.y);
-			PlayerPrefs.SetFloat (OPTION_BTN_ATTACK_X, xx);
-			PlayerPrefs.SetFloat (OPTION_BTN_ATTACK_Y, yy);
+			relX = PlayerPrefs.GetFloat (OPTION_BTN_ATTACK_X, btnAttack.relPos.x);
+			relY = PlayerPrefs.GetFloat (OPTION_BTN_ATTACK_Y, btnAttack.relPos.y);
+			PlayerPrefs.SetFloat (OPTION_BTN_ATTACK_X, relX);
+			PlayerPrefs.SetFloat (OPTION_BTN_ATTACK_Y, relY);
 			
-			btnAttack.setNewGuiPos (new Vector2 (xx, yy));
+			btnAttack.setNewGuiPos (new Vector2 (relX, relY));
 		}
 		
 		// jump button
-		GameObject jumpBtnObj = GameObject.Find ("BtnJump") as GameObject;
+		GameObject jumpBtnObj = GameObject.Find ("BtnJump");
 		if (jumpBtnObj != null) {
-			SimpleButton btnJump = (GameObject.Find ("BtnJump") as GameObject).GetComponent<SimpleButton> ();
-			xx = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_X, btnJump.relPos.x);
-			yy = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_Y, btnJump.relPos.y);
-			PlayerPrefs.SetFloat (OPTION_BTN_JUMP_X, xx);
-			PlayerPrefs.SetFloat (OPTION_BTN_JUMP_Y, yy);
-			btnJump.setPositionGuiRelative (new Vector2 (xx, yy));
+			SimpleButton btnJump = GameObject.Find ("BtnJump").GetComponent<SimpleButton> ();
+			relX = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_X, btnJump.relPos.x);
+			relY = PlayerPrefs.GetFloat (OPTION_BTN_JUMP_Y, btnJump.relPos.y);
+			PlayerPrefs.SetFloat (OPTION_BTN_JUMP_X, relX);
+			PlayerPrefs.SetFloat (OPTION_BTN_JUMP_Y, relY);
+			btnJump.setPositionGuiRelative (new Vector2 (relX, relY));
 		}
 		
 		// magic button
-		GameObject magicBtnObj = GameObject.Find ("BtnMagic") as GameObject;
+		GameObject magicBtnObj = GameObject.Find ("BtnMagic");
 		if (magicBtnObj != null) {
-			AnimatedButton btnMagic = (GameObject.Find ("BtnMagic") as GameObject).GetComponent<AnimatedButton> ();
-			xx = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_X, btnMagic.relPos.x);
-			yy = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_Y, btnMagic.relPos.y);
-			PlayerPrefs.SetFloat (OPTION_BTN_MAGIC_X, xx);
-			PlayerPrefs.SetFloat (OPTION_BTN_MAGIC_Y, yy);
-			btnMagic.setNewGuiPos (new Vector2 (xx, yy));
+			AnimatedButton btnMagic = GameObject.Find ("BtnMagic").GetComponent<AnimatedButton> ();
+			relX = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_X, btnMagic.relPos.x);
+			relY = PlayerPrefs.GetFloat (OPTION_BTN_MAGIC_Y, btnMagic.relPos.y);
+			PlayerPrefs.SetFloat (OPTION_BTN_MAGIC_X, relX);
+			PlayerPrefs.SetFloat (OPTION_BTN_MAGIC_Y, relY);
+			btnMagic.setNewGuiPos (new Vector2 (relX, relY));
 		}
 		
 		// activate button
-		GameObject activateBtnObj = GameObject.Find ("BtnActivate") as GameObject;
+		GameObject activateBtnObj = GameObject.Find ("BtnActivate");
 		if (activateBtnObj != null) {
-			SimpleButton btnActivate = (GameObject.Find ("BtnActivate") as GameObject).GetComponent<SimpleButton> ();
-			xx = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_X, btnActivate.relPos.x);
-			yy = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_Y, btnActivate.relPos.y);
-			PlayerPrefs.SetFloat (OPTION_BTN_ACTIVATE_X, xx);
-			PlayerPrefs.SetFloat (OPTION_BTN_ACTIVATE_Y, yy);
-			btnActivate.setPositionGuiRelative (new Vector2 (xx, yy));
+			SimpleButton btnActivate = GameObject.Find ("BtnActivate").GetComponent<SimpleButton> ();
+			relX = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_X, btnActivate.relPos.x);
+			relY = PlayerPrefs.GetFloat (OPTION_BTN_ACTIVATE_Y, btnActivate.relPos.y);
+			PlayerPrefs.SetFloat (OPTION_BTN_ACTIVATE_X, relX);
+			PlayerPrefs.SetFloat (OPTION_BTN_ACTIVATE_Y, relY);
+			btnActivate.setPositionGuiRelative (new Vector2 (relX, relY));
 		}
 		
 	}
@@ -1215,19 +1212,19 @@ public class MyGameMgr : GameMgr
 				// slip through the ground. Example: size 0.1 at scale 0.5 has world size 0.05, so
 				// the local size becomes 0.2/0.5 = 0.4. Zero-scale axes are skipped to avoid
 				// dividing by zero.
-				float minXZWorldSize = 0.2f;
+				float minWorldSize = 0.2f;
 				Vector3 worldSize = box.size;
 				Vector3 worldScale = obj.transform.localScale;
 				worldSize.Scale(worldScale);
 				Vector3 col = box.size;
-				if (worldSize.x < minXZWorldSize && worldScale.x != 0) {
-					col.x = minXZWorldSize/worldScale.x;
+				if (worldSize.x < minWorldSize && worldScale.x != 0) {
+					col.x = minWorldSize/worldScale.x;
 				}
-				if (worldSize.y < minXZWorldSize && worldScale.y != 0) {
-					col.y = minXZWorldSize/worldScale.y;
+				if (worldSize.y < minWorldSize && worldScale.y != 0) {
+					col.y = minWorldSize/worldScale.y;
 				}
-				if (worldSize.z < minXZWorldSize && worldScale.z != 0) {
-					col.z = minXZWorldSize/worldScale.z;
+				if (worldSize.z < minWorldSize && worldScale.z != 0) {
+					col.z = minWorldSize/worldScale.z;
 				}
 				
 				
