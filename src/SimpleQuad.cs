@@ -79,9 +79,9 @@ public class SimpleQuad : SimpleGUIMesh
 		allocateQuads(1);
 		// The quad is centred on the transform, so the anchor is the quad's middle.
 		Vector2 lowLeft = new Vector2(-0.5f*size.x,-0.5f*size.y);
-		Vector2 highLeft = new Vector2(0.5f*size.x,0.5f*size.y);
+		Vector2 highRight = new Vector2(0.5f*size.x,0.5f*size.y);
 		
-		addQuad(uvLL, uvLL+uvSize, lowLeft, highLeft);
+		addQuad(uvLL, uvLL+uvSize, lowLeft, highRight);
 		
 		updateMesh();
 	}
@@ -128,9 +128,9 @@ public class SimpleQuad : SimpleGUIMesh
 		allocateQuads(1);
 		Vector2 lowLeft = new Vector2(-0.5f*size.x,-0.5f*size.y);
 		Vector2 highRight = lowLeft + new Vector2(size.x * currentScale.x, size.y * currentScale.y);
-		Vector2 uvSize2 = new Vector2(uvSize.x * currentScale.x, uvSize.y * currentScale.y);
+		Vector2 uvSizeScaled = new Vector2(uvSize.x * currentScale.x, uvSize.y * currentScale.y);
 		
-		addQuad(uvLL, uvLL+uvSize2, lowLeft, highRight);
+		addQuad(uvLL, uvLL+uvSizeScaled, lowLeft, highRight);
 		
 		// distort uvs too
 		
@@ -145,12 +145,12 @@ public class SimpleQuad : SimpleGUIMesh
 	public void meshScaleParametricLeftToRight(Vector2 currentScale)
 	{
 		allocateQuads(1);
-		Vector2 highLeft = new Vector2(0.5f*size.x,0.5f*size.y);
-		Vector3 lowLeft2 =  highLeft - new Vector2(size.x * currentScale.x, size.y * currentScale.y);
+		Vector2 highRight = new Vector2(0.5f*size.x,0.5f*size.y);
+		Vector2 lowLeft =  highRight - new Vector2(size.x * currentScale.x, size.y * currentScale.y);
 		
-		Vector2 uvSize2 = new Vector2(uvSize.x * currentScale.x, uvSize.y * currentScale.y);
+		Vector2 uvSizeScaled = new Vector2(uvSize.x * currentScale.x, uvSize.y * currentScale.y);
 		
-		addQuad(uvLL+uvSize-uvSize2, uvLL+uvSize, lowLeft2, highLeft);
+		addQuad(uvLL+uvSize-uvSizeScaled, uvLL+uvSize, lowLeft, highRight);
 		
 		updateMesh();
 		calcScreenRect(); // recalculate screen real for input
