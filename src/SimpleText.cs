@@ -87,15 +87,15 @@ public class SimpleText : SimpleGUIElement
 	{
 		// The text object is a prefab copy for the chosen style and sits at the element's origin
 		// on the same layer.
-		GameObject t= (GameObject)GameObject.Instantiate( SimpleGUI.instance.getTextPrefab(textStyle) );
-		SimpleGUI.instance.notifyGuiObject(t);
-		t.transform.parent = myTransform;
-		t.transform.localPosition = Vector3.zero;
-		t.layer = gameObject.layer;
+		GameObject objText= (GameObject)GameObject.Instantiate( SimpleGUI.instance.getTextPrefab(textStyle) );
+		SimpleGUI.instance.notifyGuiObject(objText);
+		objText.transform.parent = myTransform;
+		objText.transform.localPosition = Vector3.zero;
+		objText.layer = gameObject.layer;
 		
-		meshRenderer = (MeshRenderer)t.GetComponent(typeof(MeshRenderer));
+		meshRenderer = (MeshRenderer)objText.GetComponent(typeof(MeshRenderer));
 		
-		textMesh = (TextMesh)t.GetComponent(typeof(TextMesh));
+		textMesh = (TextMesh)objText.GetComponent(typeof(TextMesh));
 		
 		// On first-generation devices the shared material is changed, which affects every user of
 		// that material; on others a per-renderer material copy is made.
@@ -106,16 +106,16 @@ public class SimpleText : SimpleGUIElement
 		
 		if (createShadow)
 		{
-			GameObject t2= (GameObject)GameObject.Instantiate( SimpleGUI.instance.getTextPrefab(textStyle) );
-			SimpleGUI.instance.notifyGuiObject(t2);
-			t2.transform.parent = myTransform;
+			GameObject objShadow= (GameObject)GameObject.Instantiate( SimpleGUI.instance.getTextPrefab(textStyle) );
+			SimpleGUI.instance.notifyGuiObject(objShadow);
+			objShadow.transform.parent = myTransform;
 			// Fixed world offset of the shadow down and to the right, sized for the fonts in use.
-			t2.transform.localPosition = new Vector3(0.03f,-0.03f,0); // hardcoded (got to work w/ font size used)
-			t2.layer = gameObject.layer;
+			objShadow.transform.localPosition = new Vector3(0.03f,-0.03f,0); // hardcoded (got to work w/ font size used)
+			objShadow.layer = gameObject.layer;
 			
-			meshRendererShadow = (MeshRenderer)t2.GetComponent(typeof(MeshRenderer));
+			meshRendererShadow = (MeshRenderer)objShadow.GetComponent(typeof(MeshRenderer));
 			
-			textMeshShadow = (TextMesh)t2.GetComponent(typeof(TextMesh));
+			textMeshShadow = (TextMesh)objShadow.GetComponent(typeof(TextMesh));
 			
 			meshRendererShadow.material.renderQueue = meshRendererShadow.material.renderQueue+2;
 			// The shadow is always black; setTextAlpha keeps it black and only changes the alpha.
@@ -406,8 +406,7 @@ public class SimpleText : SimpleGUIElement
 		// kept.
 		foreach ( string sl in text.Split("\n".ToCharArray()))
 		{
-			int linesAdded = parseLine(charsPerTextLine, sl, sb);
-			numLines += linesAdded;
+			numLines += parseLine(charsPerTextLine, sl, sb);
 		}
         return sb.ToString();
     }
