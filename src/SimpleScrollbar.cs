@@ -42,14 +42,14 @@ public class SimpleScrollbar : SimpleQuad
 		
 		if (objHandler != null)
 		{
-			SimpleEventHandler[] h = objHandler.GetComponents < SimpleEventHandler > ();
-			foreach(SimpleEventHandler ev in h) {
+			SimpleEventHandler[] objHandlers = objHandler.GetComponents < SimpleEventHandler > ();
+			foreach(SimpleEventHandler ev in objHandlers) {
 				btnHandlers.Add(ev);
 			}
 		}
 		
-		SimpleEventHandler[] h2 = gameObject.GetComponents < SimpleEventHandler > ();
-		foreach(SimpleEventHandler ev in h2) {
+		SimpleEventHandler[] ownHandlers = gameObject.GetComponents < SimpleEventHandler > ();
+		foreach(SimpleEventHandler ev in ownHandlers) {
 			btnHandlers.Add(ev);
 		}
 		
@@ -210,8 +210,7 @@ public class SimpleScrollbar : SimpleQuad
 	
 	public override bool processActiveContinued(Vector2 pos, Vector2 posDelta, int fingerId)
 	{
-		Vector2 screenSliderPos = pos;
-		updateFromScreenPos( screenSliderPos );
+		updateFromScreenPos( pos );
 		foreach(SimpleEventHandler ev in btnHandlers) {
 			ev.onEvent(this);
 		}
@@ -220,8 +219,7 @@ public class SimpleScrollbar : SimpleQuad
 	
 	public override bool processReleased(Vector2 pos, int fingerId)
 	{
-		Vector2 screenSliderPos = pos;
-		updateFromScreenPos( screenSliderPos );
+		updateFromScreenPos( pos );
 		foreach(SimpleEventHandler ev in btnHandlers) {
 			ev.onEvent(this);
 		}

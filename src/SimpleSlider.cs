@@ -47,14 +47,14 @@ public class SimpleSlider : SimpleQuad
 		}
 		if (objHandler != null)
 		{
-			SimpleEventHandler[] h = objHandler.GetComponents < SimpleEventHandler > ();
-			foreach(SimpleEventHandler ev in h) {
+			SimpleEventHandler[] objHandlers = objHandler.GetComponents < SimpleEventHandler > ();
+			foreach(SimpleEventHandler ev in objHandlers) {
 				btnHandlers.Add(ev);
 			}
 		}
 		
-		SimpleEventHandler[] h2 = gameObject.GetComponents < SimpleEventHandler > ();
-		foreach(SimpleEventHandler ev in h2) {
+		SimpleEventHandler[] ownHandlers = gameObject.GetComponents < SimpleEventHandler > ();
+		foreach(SimpleEventHandler ev in ownHandlers) {
 			btnHandlers.Add(ev);
 		}
 		
@@ -170,8 +170,7 @@ public class SimpleSlider : SimpleQuad
 	
 	public override bool processActiveContinued(Vector2 pos, Vector2 posDelta, int fingerId)
 	{
-		Vector2 screenSliderPos = pos;
-		updateFromScreenPos( screenSliderPos );
+		updateFromScreenPos( pos );
 		foreach(SimpleEventHandler ev in btnHandlers) {
 			ev.onEvent(this);
 		}
@@ -180,8 +179,7 @@ public class SimpleSlider : SimpleQuad
 	
 	public override bool processReleased(Vector2 pos, int fingerId)
 	{
-		Vector2 screenSliderPos = pos;
-		updateFromScreenPos( screenSliderPos );
+		updateFromScreenPos( pos );
 		foreach(SimpleEventHandler ev in btnHandlers) {
 			ev.onEvent(this);
 		}

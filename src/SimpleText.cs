@@ -66,14 +66,14 @@ public class SimpleText : SimpleGUIElement
 		
 		if (objHandler != null)
 		{
-			SimpleEventHandler[] h = objHandler.GetComponents < SimpleEventHandler > ();
-			foreach(SimpleEventHandler ev in h) {
+			SimpleEventHandler[] objHandlers = objHandler.GetComponents < SimpleEventHandler > ();
+			foreach(SimpleEventHandler ev in objHandlers) {
 				refreshHandlers.Add(ev);
 			}
 		}
 		
-		SimpleEventHandler[] h2 = gameObject.GetComponents < SimpleEventHandler > ();
-		foreach(SimpleEventHandler ev in h2) {
+		SimpleEventHandler[] ownHandlers = gameObject.GetComponents < SimpleEventHandler > ();
+		foreach(SimpleEventHandler ev in ownHandlers) {
 			refreshHandlers.Add(ev);
 		}
 		
