@@ -88,7 +88,7 @@ public class SimpleSlider : SimpleQuad
 		tButton.parent = myTransform;
 		btnSlider.init();
 		// One queue step above the thumb's own material.
-		btnSlider.getMeshRenderer().material.renderQueue = (btnSlider.getMeshRenderer().material.renderQueue+1);
+		btnSlider.getMeshRenderer().material.renderQueue += 1;
 
 		tButton.parent = myTransform;
 		tButton.localPosition = Vector3.zero;

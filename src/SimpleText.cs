@@ -100,9 +100,9 @@ public class SimpleText : SimpleGUIElement
 		// On first-generation devices the shared material is changed, which affects every user of
 		// that material; on others a per-renderer material copy is made.
 		if ( GameMgr.DEVICE_GEN == GameMgr.DEVICE_GEN1 )
-			meshRenderer.sharedMaterial.renderQueue = meshRenderer.sharedMaterial.renderQueue+3;
+			meshRenderer.sharedMaterial.renderQueue += 3;
 		else
-			meshRenderer.material.renderQueue = meshRenderer.material.renderQueue+3;
+			meshRenderer.material.renderQueue += 3;
 		
 		if (createShadow)
 		{
@@ -117,7 +117,7 @@ public class SimpleText : SimpleGUIElement
 			
 			textMeshShadow = (TextMesh)objShadow.GetComponent(typeof(TextMesh));
 			
-			meshRendererShadow.material.renderQueue = meshRendererShadow.material.renderQueue+2;
+			meshRendererShadow.material.renderQueue += 2;
 			// The shadow is always black; setTextAlpha keeps it black and only changes the alpha.
 			meshRendererShadow.material.color = Color.black;
 		}
