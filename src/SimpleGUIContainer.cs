@@ -483,9 +483,7 @@ public class SimpleGUIContainer : SimpleGUIElement
             calcScreenRect( );
             if( autoResize == true )
             {
-                Vector2 v = screenSizeToWorldSize( r.getSize() );
-
-                quadBg.setSize( v );
+                quadBg.setSize( screenSizeToWorldSize( r.getSize() ) );
             }
 
             quadBg.updatePosition( );
@@ -592,19 +590,19 @@ public class SimpleGUIContainer : SimpleGUIElement
             // container calc size does NOT include it's OWN relative size (r.min/r.max)
             // so we have to manually expand it...
             // AABB ll and ur points are calculated and we MUST add in the border to expand outward
-            Vector2 v2 = getBorderScreenOffset( );
+            Vector2 border = getBorderScreenOffset( );
 	        // The border is added on both sides. y is negative in the offset, hence the -2.
 	        // Example: a border of 10×8 screen units grows the rect by 20 in width and 16 in
 	        // height.
-	        r.expand(v2.x * 2.0f, v2.y * -2.0f);
+	        r.expand(border.x * 2.0f, border.y * -2.0f);
         }
         else
         {
             // left, bottom, width, height
             Vector2 xy = guiToScreen( relPos );
-            Vector2 v2 = relToScreen( relSize );
+            Vector2 wh = relToScreen( relSize );
             // The gui position is the top-left corner, so the bottom is y minus the height.
-            r.Set( xy.x, xy.y - v2.y, v2.x, v2.y );
+            r.Set( xy.x, xy.y - wh.y, wh.x, wh.y );
         }
     }
 
@@ -1228,8 +1226,8 @@ public class SimpleGUIContainer : SimpleGUIElement
         Color targetColor = Color.white;
         Color startColor = Color.white;
 
-        Color c1 = Color.white;
-        Color c2 = new Color( 0.5f, 0.5f, 0.5f, 1.0f );
+        Color colorWhite = Color.white;
+        Color colorGrey = new Color( 0.5f, 0.5f, 0.5f, 1.0f );
         
         if( m_meshPulse != null )
         {
@@ -1264,13 +1262,13 @@ public class SimpleGUIContainer : SimpleGUIElement
                     currentTime = 0.0f; // restart the lerp timer for the next 1 sec lerp time
                     if( lerpCount % 2 == 0 )
                     {
-			            targetColor = c1;
-                        startColor = c2;
+			            targetColor = colorWhite;
+                        startColor = colorGrey;
                     }
                     else
                     {
-                        targetColor = c2;
-                        startColor = c1;
+                        targetColor = colorGrey;
+                        startColor = colorWhite;
                     }
                 }
             }
@@ -1378,15 +1376,15 @@ public class SimpleGUIContainer : SimpleGUIElement
     {
 	    if (layoutMode == LayoutMode.HORIZONTAL)
 	    {
-	        Vector3 v2 = v;
-		    v2.x = Mathf.Clamp(v.x, layoutStartX - layoutSizeX, layoutStartX);
-		    return v2;
+	        Vector3 clamped = v;
+		    clamped.x = Mathf.Clamp(v.x, layoutStartX - layoutSizeX, layoutStartX);
+		    return clamped;
 	    }
 	    else if (layoutMode == LayoutMode.VERTICAL)
         {
-	        Vector3 v2 = v;
-		    v2.y = Mathf.Clamp(v.y, layoutStartY, maxY);
-		    return v2;
+	        Vector3 clamped = v;
+		    clamped.y = Mathf.Clamp(v.y, layoutStartY, maxY);
+		    return clamped;
 	    }
 
 	    return v;
@@ -1550,8 +1548,7 @@ public class SimpleGUIContainer : SimpleGUIElement
         SimpleGUIElement el = getSelection( );
         if( el != null && el is SimpleButton )
         {
-            SimpleButton b = ( SimpleButton )el;
-            b.simulatePress( );
+            ( ( SimpleButton )el ).simulatePress( );
         }
     }
 
