@@ -1653,7 +1653,7 @@ public class SimpleGUIContainer : SimpleGUIElement
 
 	    // A release more than 5% of the screen height from the press counts as a scroll rather
 	    // than a tap, and clears the selection when resetSelectionOnScroll is set.
-	    if (Vector2.Distance(posActivated, posReleased) > Screen.height * 0.05f)
+	    if (Vector2.Distance(posActivated, posReleased) > Screen.height * SimpleGUI.TAP_DISTANCE)
 	    {
             if( resetSelectionOnScroll == true )
             {
