@@ -172,7 +172,7 @@ public class SimpleGUIContainer : SimpleGUIElement
             }
 
             // Keeps the added source from sounding on its own; the clip plays only from
-            // playerSelectionAudioClip.
+            // playSelectionAudioClip.
             audio.playOnAwake = false;
         }
     }
@@ -1017,7 +1017,7 @@ public class SimpleGUIContainer : SimpleGUIElement
     /// <summary>
     ///  play the selection sound, at most once every 0.2 seconds
     /// </summary>
-    protected void playerSelectionAudioClip( )
+    protected void playSelectionAudioClip( )
     {
         // The 0.2 s throttle uses real time, so it still works while the game's time scale is 0.
         if( clipSelect != null && Time.realtimeSinceStartup - timeLastSelectSound > 0.2f )
@@ -1094,7 +1094,7 @@ public class SimpleGUIContainer : SimpleGUIElement
                 }
 
                 runSelectionEffects( );
-                playerSelectionAudioClip( );
+                playSelectionAudioClip( );
 
                 return;
             }
