@@ -31,7 +31,7 @@ public class GuiFrameworkTests : GameTest
 	public static Vector2 v(float x, float y) { return new Vector2(x, y); }
 	public static T on<T>(T e) where T : Component { Scene.on(e.gameObject); return e; }
 	public static Rec rec(Component c) { return c.GetComponent<Rec>(); }
-	public static RectLL rr(SimpleGUIContainer c, int i) { return c.getChildren()[i].r; }
+	public static RectLL rowRect(SimpleGUIContainer c, int i) { return c.getChildren()[i].r; }
 	static SimpleQuad row(SimpleGUIContainer c, int i) { return (SimpleQuad)c.getChildren()[i]; }
 
 	public static SimplePushButton button(string name, Vector2 pos, Transform parent = null)
@@ -230,8 +230,8 @@ public class GuiFrameworkTests : GameTest
 		for (int i = 0; i < 3; i++) c.getGuiPoolElement().containerOrder = i;
 		c.layout();
 		Assert.Equal(3, c.getGuiObjectPool().Count);
-		Assert.Equal(rr(c, 0).bottom - 14.4f, rr(c, 1).getUpperLeft().y, 1);
-		Assert.Equal(rr(c, 0).left, rr(c, 2).left, 1);
+		Assert.Equal(rowRect(c, 0).bottom - 14.4f, rowRect(c, 1).getUpperLeft().y, 1);
+		Assert.Equal(rowRect(c, 0).left, rowRect(c, 2).left, 1);
 		c.resetGuiPool();
 		Assert.Empty(c.getChildren());
 		Assert.All(c.getGuiObjectPool(), e => Assert.False(e.obj.activeSelf));
@@ -248,23 +248,23 @@ public class GuiFrameworkTests : GameTest
 		c.GetComponentsInChildren<SimpleQuad>()[1].size = v(1f, 0.5f);
 		Host.frame();
 		c.show(true);
-		Assert.Equal(rr(c, 0).getCenter().x, rr(c, 1).getCenter().x, 1);
-		Assert.Equal(rr(c, 0).bottom - 14.4f, rr(c, 1).getUpperLeft().y, 1);
+		Assert.Equal(rowRect(c, 0).getCenter().x, rowRect(c, 1).getCenter().x, 1);
+		Assert.Equal(rowRect(c, 0).bottom - 14.4f, rowRect(c, 1).getUpperLeft().y, 1);
 		c.layoutMode = SimpleGUIContainer.LayoutMode.HORIZONTAL;
 		c.layoutAlignCenter = false;
 		c.layout();
-		Assert.Equal(rr(c, 0).left + rr(c, 0).width + 25.6f, rr(c, 1).left, 1);
-		Assert.Equal(rr(c, 0).getUpperLeft().y, rr(c, 2).getUpperLeft().y, 1);
+		Assert.Equal(rowRect(c, 0).left + rowRect(c, 0).width + 25.6f, rowRect(c, 1).left, 1);
+		Assert.Equal(rowRect(c, 0).getUpperLeft().y, rowRect(c, 2).getUpperLeft().y, 1);
 		c.layoutMode = SimpleGUIContainer.LayoutMode.GRID;
 		c.layout();
-		Assert.Equal(rr(c, 0).left + rr(c, 0).width + 25.6f, rr(c, 1).left, 1);
-		Assert.Equal(rr(c, 0).left, rr(c, 2).left, 1);
-		Assert.Equal(rr(c, 0).bottom - 14.4f, rr(c, 2).getUpperLeft().y, 1);
+		Assert.Equal(rowRect(c, 0).left + rowRect(c, 0).width + 25.6f, rowRect(c, 1).left, 1);
+		Assert.Equal(rowRect(c, 0).left, rowRect(c, 2).left, 1);
+		Assert.Equal(rowRect(c, 0).bottom - 14.4f, rowRect(c, 2).getUpperLeft().y, 1);
 		c.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
 		c.vRelPadding = v(0.2f, 0.1f);
 		c.layout();
-		Assert.Equal(rr(c, 0).left + 256f, rr(c, 1).left, 1);
-		Assert.Equal(rr(c, 0).getUpperLeft().y - 72f, rr(c, 2).getUpperLeft().y, 1);
+		Assert.Equal(rowRect(c, 0).left + 256f, rowRect(c, 1).left, 1);
+		Assert.Equal(rowRect(c, 0).getUpperLeft().y - 72f, rowRect(c, 2).getUpperLeft().y, 1);
 		// the scroll range reaches the bottom of the part-filled last row
 		Assert.Equal(c.layoutStartY - (row(c, 2).transform.position.y - row(c, 2).size.y), c.layoutSizeY, 3);
 		noErrors();
@@ -310,9 +310,9 @@ public class GuiFrameworkTests : GameTest
 		c.setSelection(1);
 		Assert.Same(row(c, 1), c.getSelection());
 		Assert.True(hi.isEnabled && src.isPlaying);
-		Assert.Equal(rr(c, 0).width, hi.r.width, 1);
-		Assert.Equal(rr(c, 1).height, hi.r.height, 1);
-		Assert.Equal(rr(c, 1).getUpperLeft().y, hi.r.getUpperLeft().y, 1);
+		Assert.Equal(rowRect(c, 0).width, hi.r.width, 1);
+		Assert.Equal(rowRect(c, 1).height, hi.r.height, 1);
+		Assert.Equal(rowRect(c, 1).getUpperLeft().y, hi.r.getUpperLeft().y, 1);
 		src.Stop();
 		c.setSelection(2);
 		Assert.False(src.isPlaying);
@@ -330,13 +330,13 @@ public class GuiFrameworkTests : GameTest
 		SimpleGUIContainer c = list(3, false, k => k.deselectOnSameSelection = true);
 		Host.frame();
 		c.show(true);
-		Scene.click(rr(c, 1).getCenter());
+		Scene.click(rowRect(c, 1).getCenter());
 		Assert.Equal(1, c.getSelectionIndex());
 		Host.frames(15);
-		Scene.click(rr(c, 1).getCenter());
+		Scene.click(rowRect(c, 1).getCenter());
 		Assert.Null(c.getSelection());
 		Host.frames(15);
-		Scene.click(rr(c, 2).getCenter());
+		Scene.click(rowRect(c, 2).getCenter());
 		Assert.Equal(2, c.getSelectionIndex());
 		Host.frames(15);
 		Scene.click(new Vector2(c.r.getCenter().x, c.r.bottom + 20f));
@@ -352,12 +352,12 @@ public class GuiFrameworkTests : GameTest
 		foreach (SimplePushButton b in c.GetComponentsInChildren<SimplePushButton>()) b.gameObject.AddComponent<BtnSetActiveChild>().triggerSelect = true;
 		Host.frame();
 		c.show(true);
-		Scene.click(rr(c, 0).getCenter());
+		Scene.click(rowRect(c, 0).getCenter());
 		Assert.Equal(0, c.getSelectionIndex());
 		Assert.Equal(Color.grey, row(c, 2).color);
 		Host.frames(75);
 		Assert.InRange(row(c, 0).color.r, 0.6f, 0.9f);
-		Scene.click(rr(c, 1).getCenter());
+		Scene.click(rowRect(c, 1).getCenter());
 		Assert.Equal(1, c.getSelectionIndex());
 		Assert.Equal(Color.white, row(c, 1).color);
 		Host.frames(75);

@@ -83,16 +83,16 @@ public class InputTests : GameTest
 		SimpleGUIContainer c = list(3, false, k => k.resetSelectionOnScroll = false);
 		Host.frame();
 		c.show(true);
-		Scene.click(rr(c, 0).getCenter());
+		Scene.click(rowRect(c, 0).getCenter());
 		Assert.Equal(0, c.getSelectionIndex());
 		// held 0.32 s, or moved 37 px (over 5% of the height): no tap
-		mouse(rr(c, 1).getCenter(), true, 16);
-		mouse(rr(c, 1).getCenter(), false);
-		mouse(rr(c, 1).getCenter(), true);
-		mouse(rr(c, 1).getCenter() + v(37f, 0f), false);
+		mouse(rowRect(c, 1).getCenter(), true, 16);
+		mouse(rowRect(c, 1).getCenter(), false);
+		mouse(rowRect(c, 1).getCenter(), true);
+		mouse(rowRect(c, 1).getCenter() + v(37f, 0f), false);
 		Assert.Equal(0, c.getSelectionIndex());
-		mouse(rr(c, 1).getCenter(), true);
-		mouse(rr(c, 1).getCenter() + v(30f, 0f), false);
+		mouse(rowRect(c, 1).getCenter(), true);
+		mouse(rowRect(c, 1).getCenter() + v(30f, 0f), false);
 		Assert.Equal(1, c.getSelectionIndex());
 		noErrors();
 	}

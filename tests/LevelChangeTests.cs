@@ -36,7 +36,7 @@ public class LevelChangeTests : GameTest
 		Assert.True(map.mapContainer.isEnabled);
 		Assert.False(GameObject.Find("BackgroundFade").GetComponent<SimpleQuad>().isEnabled);	// not left dark
 		Scene.click(Program.savedGames.r.getCenter());	// travel's save names the start level
-		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, 0).getCenter());
+		Scene.click(GuiFrameworkTests.rowRect(Program.savedGameList, 0).getCenter());
 		Scene.click(Program.load.r.getCenter());
 		Host.frames(20);
 		Assert.Equal(MyGameMgr.getStartGameSceneName(), Application.loadedLevelName);

@@ -39,12 +39,12 @@ public class SaveLoadTests : GameTest
 		p.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).modifyBase(1);
 		p.attMgr.attributePointsToSpend--;
 		Scene.click(Program.savedGames.r.getCenter());
-		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, 1).getCenter());	// slot 2: empty
+		Scene.click(GuiFrameworkTests.rowRect(Program.savedGameList, 1).getCenter());	// slot 2: empty
 		Assert.Equal(Color.gray, loadColor());
 		Scene.click(Program.load.r.getCenter());
 		Host.frames(2);
 		Assert.Same(p, GameActorPlayer.instance);
-		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, 0).getCenter());
+		Scene.click(GuiFrameworkTests.rowRect(Program.savedGameList, 0).getCenter());
 		Assert.Equal(Color.white, loadColor());
 		Scene.click(Program.load.r.getCenter());
 		Host.frames(20);
@@ -68,7 +68,7 @@ public class SaveLoadTests : GameTest
 		Assert.Equal(2, GameActorNpc.listAllNpc.Count);
 		Scene.click(Program.save.r.getCenter());	// the NPCs restored from records saved again, then loaded again
 		Scene.click(Program.savedGames.r.getCenter());
-		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, 0).getCenter());
+		Scene.click(GuiFrameworkTests.rowRect(Program.savedGameList, 0).getCenter());
 		Scene.click(Program.load.r.getCenter());
 		Host.frames(20);
 		Assert.Equal(new string[] { "bandit_1", "bandit_2" }, GameActorNpc.listAllNpc.Select(n => n.ID));
@@ -88,7 +88,7 @@ public class SaveLoadTests : GameTest
 		Host.reset();
 		Program.start();
 		Scene.click(Program.savedGames.r.getCenter());
-		Scene.click(GuiFrameworkTests.rr(Program.savedGameList, GameConfig.activeSlotIndex).getCenter());
+		Scene.click(GuiFrameworkTests.rowRect(Program.savedGameList, GameConfig.activeSlotIndex).getCenter());
 		Scene.click(Program.load.r.getCenter());
 		Host.frames(20);
 		Assert.Equal("aven_city_scaled", Application.loadedLevelName);
