@@ -52,58 +52,58 @@ public class DataTests : GameTest
 	public void gameVarsAreKeptInPlayerPrefsAndReadBack()
 	{
 		Action register = () => {
-			GameVarMgr.registerInt("t5Gold", 10);
-			GameVarMgr.registerString("t5Name", "Ann", false);
-			GameVarMgr.registerFloat("t5Speed", 1f);
-			GameVarMgr.registerBool("t5Hard", false);
+			GameVarMgr.registerInt("testGold", 10);
+			GameVarMgr.registerString("testName", "Ann", false);
+			GameVarMgr.registerFloat("testSpeed", 1f);
+			GameVarMgr.registerBool("testHard", false);
 		};
 		register();
-		Assert.Equal(10, GameVarMgr.getInt("t5Gold"));
-		GameVarMgr.setInt("t5Gold", 12);
-		GameVarMgr.modifyInt("t5Gold", 3);
-		GameVarMgr.setString("t5Name", "Bo");
-		GameVarMgr.setFloat("t5Speed", 2.5f);
-		GameVarMgr.setBool("t5Hard", true);
+		Assert.Equal(10, GameVarMgr.getInt("testGold"));
+		GameVarMgr.setInt("testGold", 12);
+		GameVarMgr.modifyInt("testGold", 3);
+		GameVarMgr.setString("testName", "Bo");
+		GameVarMgr.setFloat("testSpeed", 2.5f);
+		GameVarMgr.setBool("testHard", true);
 		GameVarMgr.saveGameVars();
-		Assert.Equal(15, PlayerPrefs.GetInt("t5Gold"));
-		Assert.Equal("Bo", PlayerPrefs.GetString("SLOT1_t5Name"));
-		Assert.Equal(2.5f, PlayerPrefs.GetFloat("t5Speed", 0f));
-		Assert.Equal(1, PlayerPrefs.GetInt("t5Hard"));
+		Assert.Equal(15, PlayerPrefs.GetInt("testGold"));
+		Assert.Equal("Bo", PlayerPrefs.GetString("SLOT1_testName"));
+		Assert.Equal(2.5f, PlayerPrefs.GetFloat("testSpeed", 0f));
+		Assert.Equal(1, PlayerPrefs.GetInt("testHard"));
 		Host.quit();
 		Host.reset();	// the prefs file is read again
 		register();
-		Assert.Equal(15, GameVarMgr.getInt("t5Gold"));
-		Assert.Equal("Bo", GameVarMgr.getString("t5Name"));
-		Assert.Equal(2.5f, GameVarMgr.getFloat("t5Speed"));
-		Assert.True(GameVarMgr.getBool("t5Hard"));
+		Assert.Equal(15, GameVarMgr.getInt("testGold"));
+		Assert.Equal("Bo", GameVarMgr.getString("testName"));
+		Assert.Equal(2.5f, GameVarMgr.getFloat("testSpeed"));
+		Assert.True(GameVarMgr.getBool("testHard"));
 		GameVarMgr.resetVars();
-		Assert.Equal(10, GameVarMgr.getInt("t5Gold"));
-		Assert.Equal("Ann", GameVarMgr.getString("t5Name"));
-		Assert.Equal(1f, GameVarMgr.getFloat("t5Speed"));
-		Assert.False(GameVarMgr.getBool("t5Hard"));
+		Assert.Equal(10, GameVarMgr.getInt("testGold"));
+		Assert.Equal("Ann", GameVarMgr.getString("testName"));
+		Assert.Equal(1f, GameVarMgr.getFloat("testSpeed"));
+		Assert.False(GameVarMgr.getBool("testHard"));
 	}
 
 	[Fact]
 	public void optionVarsCycleAndKeepTheSelectedIndex()
 	{
 		Action register = () => {
-			GameVarMgr.registerOptionInt("t5Detail", new[] { "Low", "Mid", "High" }, new[] { 10, 20, 40 }, 1);
-			GameVarMgr.registerOptionFloat("t5Zoom", new[] { "Near", "Far" }, new[] { 0.5f, 2f }, 0);
+			GameVarMgr.registerOptionInt("testDetail", new[] { "Low", "Mid", "High" }, new[] { 10, 20, 40 }, 1);
+			GameVarMgr.registerOptionFloat("testZoom", new[] { "Near", "Far" }, new[] { 0.5f, 2f }, 0);
 		};
 		register();
-		Assert.Equal("Mid", GameVarMgr.getOptionDesc("t5Detail"));
-		Assert.Equal(20, GameVarMgr.getInt("t5Detail"));
-		GameVarMgr.cycleOptionVar("t5Detail");
-		GameVarMgr.cycleOptionVar("t5Detail");
-		Assert.Equal(10, GameVarMgr.getInt("t5Detail"));
-		GameVarMgr.cycleOptionVar("t5Zoom");
-		Assert.Equal(2f, GameVarMgr.getFloat("t5Zoom"));
+		Assert.Equal("Mid", GameVarMgr.getOptionDesc("testDetail"));
+		Assert.Equal(20, GameVarMgr.getInt("testDetail"));
+		GameVarMgr.cycleOptionVar("testDetail");
+		GameVarMgr.cycleOptionVar("testDetail");
+		Assert.Equal(10, GameVarMgr.getInt("testDetail"));
+		GameVarMgr.cycleOptionVar("testZoom");
+		Assert.Equal(2f, GameVarMgr.getFloat("testZoom"));
 		GameVarMgr.saveGameVars();
-		Assert.Equal(0, PlayerPrefs.GetInt("t5Detail"));
-		Assert.Equal(1, PlayerPrefs.GetInt("t5Zoom"));
+		Assert.Equal(0, PlayerPrefs.GetInt("testDetail"));
+		Assert.Equal(1, PlayerPrefs.GetInt("testZoom"));
 		register();
-		Assert.Equal("Low", GameVarMgr.getOptionDesc("t5Detail"));
-		Assert.Equal("Far", GameVarMgr.getOptionDesc("t5Zoom"));
+		Assert.Equal("Low", GameVarMgr.getOptionDesc("testDetail"));
+		Assert.Equal("Far", GameVarMgr.getOptionDesc("testZoom"));
 	}
 
 	[Fact]
