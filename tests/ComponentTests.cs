@@ -25,9 +25,9 @@ public class ComponentTests : GameTest
 	[Fact]
 	public void billboardFacesTheMainCameraAndSwitchesOffWithoutOne()
 	{
-		CameraFacingBillboard lb = on<CameraFacingBillboard>("Lone");
+		CameraFacingBillboard lone = on<CameraFacingBillboard>("Lone");
 		Host.frame();
-		Assert.False(lb.enabled);
+		Assert.False(lone.enabled);
 		Camera cam = mainCamera(Vector3.zero);
 		cam.transform.rotation = Quaternion.Euler(20, 90, 0);
 		Transform b = on<CameraFacingBillboard>("Billboard", c => c.transform.position = new Vector3(3, 0, 1)).transform;
@@ -105,16 +105,16 @@ public class ComponentTests : GameTest
 		on<BoxCollider>("Crate", b => b.transform.position = new Vector3(20, 0, 1));	// default layer: not ground
 		GameObject barrel = on<SpriteShadow>("Barrel", s => { s.transform.position = new Vector3(2, 3, 1); s.shadowMaterial = Scene.blankMaterial(); }).gameObject;
 		Host.frame();
-		Transform sh = barrel.transform.GetChild(0);
-		Assert.Equal("SpriteShadow", sh.name);
-		Assert.Equal(MyGameMgr.LAYER_WORLD_OVERLAY, sh.gameObject.layer);
-		Assert.Equal(4, sh.GetComponent<MeshFilter>().mesh.vertices.Length);
-		Assert.True(sh.renderer.enabled);
-		near(new Vector3(2, 0.55f, 1), sh.position);
+		Transform shadow = barrel.transform.GetChild(0);
+		Assert.Equal("SpriteShadow", shadow.name);
+		Assert.Equal(MyGameMgr.LAYER_WORLD_OVERLAY, shadow.gameObject.layer);
+		Assert.Equal(4, shadow.GetComponent<MeshFilter>().mesh.vertices.Length);
+		Assert.True(shadow.renderer.enabled);
+		near(new Vector3(2, 0.55f, 1), shadow.position);
 		barrel.transform.position = new Vector3(20, 3, 1);
 		Host.frame();
-		Assert.False(sh.renderer.enabled);
-		Assert.Equal(-10000f, sh.position.y);
+		Assert.False(shadow.renderer.enabled);
+		Assert.Equal(-10000f, shadow.position.y);
 		noErrors();
 	}
 

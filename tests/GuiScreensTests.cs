@@ -89,13 +89,13 @@ public class GuiScreensTests : GameTest
 		GuiFader f = q.gameObject.AddComponent<GuiFader>();
 		Scene.on(q.gameObject);
 		Host.frame();
-		List<int> st = new List<int>();
+		List<int> phases = new List<int>();
 		Color atTurn = Color.white;
 		float timeTurn = 0f;
-		f.startFade(Color.clear, Color.black, 0.4f, true, s => { st.Add(s); if (s == 1) { atTurn = f.renderer.material.color; timeTurn = Time.time; } });
+		f.startFade(Color.clear, Color.black, 0.4f, true, s => { phases.Add(s); if (s == 1) { atTurn = f.renderer.material.color; timeTurn = Time.time; } });
 		Assert.True(q.isEnabled);
 		Host.frames(40);
-		Assert.Equal(new int[] { 0, 1, 2 }, st);
+		Assert.Equal(new int[] { 0, 1, 2 }, phases);
 		Assert.Equal(Color.black, atTurn);
 		Assert.True(timeTurn < 0.3f);	// reverse splits the 0.4 s in two
 		Assert.Equal(Color.clear, f.renderer.material.color);

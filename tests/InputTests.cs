@@ -118,10 +118,10 @@ public class InputTests : GameTest
 	{
 		Dictionary<CI, ControllerInputInfo> map = pad(platform, name);
 		Assert.Equal(type, InputHandler.controllerType);
-		string[] n = names.Split(' ');
+		string[] expected = names.Split(' ');
 		for (CI id = CI.LStickX; id <= CI.Touchpanel; id++)
 		{
-			Assert.Equal(id - CI.LStickX < n.Length ? n[id - CI.LStickX] : "Unknown", map[id].inputName);
+			Assert.Equal(id - CI.LStickX < expected.Length ? expected[id - CI.LStickX] : "Unknown", map[id].inputName);
 			Assert.Equal(id <= CI.RTrigger, map[id].isAxis);
 			Input.GetButton(map[id].inputName);
 		}
