@@ -25,18 +25,18 @@ namespace UnityEngine
 		public float weight;
 		public WrapMode wrapMode = WrapMode.Default;
 		bool on;
-		float startTime, spd = 1f, stopped;
+		float startTime, speed = 1f, stoppedTime;
 
 		public float length { get { return clip != null ? clip.length : 0f; } }
 
 		public bool enabled {
 			get { return on; }
-			set { if (value != on) { if (value) startTime = Time.time - stopped / spd; else stopped = time; on = value; } }
+			set { if (value != on) { if (value) startTime = Time.time - stoppedTime / speed; else stoppedTime = time; on = value; } }
 		}
 
 		public float time {
-			get { return on ? (Time.time - startTime) * spd : stopped; }
-			set { stopped = value; startTime = Time.time - value / (spd == 0 ? 1 : spd); }
+			get { return on ? (Time.time - startTime) * speed : stoppedTime; }
+			set { stoppedTime = value; startTime = Time.time - value / (speed == 0 ? 1 : speed); }
 		}
 
 		// Still running: enabled and, for a clip that plays once, not past its end.
