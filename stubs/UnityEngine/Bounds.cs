@@ -3,19 +3,19 @@ namespace UnityEngine
 {
 	public struct Bounds
 	{
-		Vector3 c, ext;
+		Vector3 centerValue, extentsValue;
 
-		public Bounds(Vector3 center, Vector3 size) { c = center; ext = size * 0.5f; }
+		public Bounds(Vector3 center, Vector3 size) { centerValue = center; extentsValue = size * 0.5f; }
 
-		public Vector3 center { get { return c; } set { c = value; } }
-		public Vector3 size { get { return ext * 2f; } set { ext = value * 0.5f; } }
-		public Vector3 min { get { return c - ext; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return c + ext; } set { SetMinMax(min, value); } }
+		public Vector3 center { get { return centerValue; } set { centerValue = value; } }
+		public Vector3 size { get { return extentsValue * 2f; } set { extentsValue = value * 0.5f; } }
+		public Vector3 min { get { return centerValue - extentsValue; } set { SetMinMax(value, max); } }
+		public Vector3 max { get { return centerValue + extentsValue; } set { SetMinMax(min, value); } }
 
-		public void SetMinMax(Vector3 mn, Vector3 mx) { ext = (mx - mn) * 0.5f; c = mn + ext; }
+		public void SetMinMax(Vector3 mn, Vector3 mx) { extentsValue = (mx - mn) * 0.5f; centerValue = mn + extentsValue; }
 
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-		public void Expand(float amount) { ext += new Vector3(amount, amount, amount) * 0.5f; }
+		public void Expand(float amount) { extentsValue += new Vector3(amount, amount, amount) * 0.5f; }
 
 		public bool Contains(Vector3 p)
 		{
@@ -34,10 +34,10 @@ namespace UnityEngine
 		// Squared distance from the point to the box (0 inside).
 		public float SqrDistance(Vector3 p) { return (ClosestPoint(p) - p).sqrMagnitude; }
 
-		public static bool operator ==(Bounds a, Bounds b) { return a.c == b.c && a.ext == b.ext; }
+		public static bool operator ==(Bounds a, Bounds b) { return a.centerValue == b.centerValue && a.extentsValue == b.extentsValue; }
 		public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Bounds && this == (Bounds)o; }
-		public override int GetHashCode() { return c.GetHashCode() ^ (ext.GetHashCode() << 2); }
-		public override string ToString() { return "Center: " + c + ", Extents: " + ext; }
+		public override int GetHashCode() { return centerValue.GetHashCode() ^ (extentsValue.GetHashCode() << 2); }
+		public override string ToString() { return "Center: " + centerValue + ", Extents: " + extentsValue; }
 	}
 }

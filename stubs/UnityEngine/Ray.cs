@@ -3,13 +3,13 @@ namespace UnityEngine
 {
 	public struct Ray
 	{
-		Vector3 o, d;
+		Vector3 originValue, directionValue;
 
-		public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { originValue = origin; directionValue = direction.normalized; }
 
-		public Vector3 origin { get { return o; } set { o = value; } }
-		public Vector3 direction { get { return d; } set { d = value.normalized; } }
+		public Vector3 origin { get { return originValue; } set { originValue = value; } }
+		public Vector3 direction { get { return directionValue; } set { directionValue = value.normalized; } }
 
-		public override string ToString() { return "Origin: " + o + ", Dir: " + d; }
+		public override string ToString() { return "Origin: " + originValue + ", Dir: " + directionValue; }
 	}
 }
